@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// World data with no fields beyond those of ConstructeurMondes.
+/// </summary>
+[System.Serializable]
+public class BoisPome : ConstructeurMondes
+{
+
+}

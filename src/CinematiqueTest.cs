@@ -1,0 +1,43 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CinematiqueTest : MonoBehaviour
+{
+    [SerializeField]
+    private Vector3 destination;
+
+    [SerializeField]
+    private Animator animator;
+
+    [SerializeField]
+    private ProjectDreamDialogues dialoguesTest;
+
+    private void Awake()
+    {
+        animator = GetComponent<Animator>();
+    }
+
+    private IEnumerator Start()
+    {
+        yield return new WaitForSeconds(2f);
+
+        // Starts a new DeplacementDestination coroutine every frame until the position matches
+        // exactly. The loop relies on that coroutine landing exactly on the destination.
+        while(transform.position != destination)
+        {
+            StartCoroutine(ProjectDreamGeneral.DeplacementDestination(0.5f, destination, transform));
+            yield return null;
+        }
+
+        StartCoroutine(GestionDialogues.instance.Ouverture());
+        yield return new WaitForSeconds(0.37f);
+        GestionDialogues.instance.DemarreDialogue(dialoguesTest);
+        while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
+
+        ProjectDreamGeneral.FonduFermantForme();
+        yield return new WaitForSeconds(2f);
+
+        ProjectDreamGeneral.ChangementDeScene("EcranTitre", animator, 2);
+    }
+}

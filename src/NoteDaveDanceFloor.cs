@@ -1,0 +1,146 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Music note that flies to the reservoir when the player touches it, then triggers the animation
+/// for the current step and counts itself as collected.
+/// </summary>
+public class NoteDaveDanceFloor : MonoBehaviour
+{
+    [SerializeField]
+    bool activeSonApparition;
+
+    bool premiereActivation;
+
+    [SerializeField]
+    Transform reservoirDestination;
+
+    Collider2D colliderNote;
+
+    Animator animator;
+    ParticleSystem particules;
+    ParticleSystem particulesReservoir;
+
+    [SerializeField]
+    Material materialReservoir;
+
+    [SerializeField]
+    AudioClip sonApparition;
+
+    [SerializeField]
+    AudioClip sonReservoir;
+
+    DaveDanceFloor daveDanceFloor;
+    DaveDanceFloorAnimation daveDanceFloorAnimation;
+
+    IEnumerator ProcedureDeFin()
+    {
+        particules.Play();
+        ProjectDreamGeneral.EffetSonore(.3f, sonApparition);
+
+        animator.SetTrigger("Recuperee");
+        // The collider is removed at once so a second touch cannot start this sequence again.
+        if (colliderNote != null)
+            Destroy(colliderNote);
+
+        StartCoroutine(ProjectDreamGeneral.DeplacementCourbe(transform, 1.25f, 1f, transform.position, reservoirDestination.position, 1.5f, true));
+
+        while (!ProjectDreamGeneral.Distance(transform, reservoirDestination.position, .1f))
+        {
+            yield return null;
+        }
+
+        switch (daveDanceFloor.RetourneEtape)
+        {
+            case DaveDanceFloor.Etape.SecondMouvement:
+                StartCoroutine(daveDanceFloorAnimation.AnimationMouvement2());
+                break;
+
+            case DaveDanceFloor.Etape.QuatriemeMouvement:
+                StartCoroutine(daveDanceFloorAnimation.AnimationMouvement4());
+                break;
+
+            case DaveDanceFloor.Etape.CinquiemeMouvement:
+                StartCoroutine(daveDanceFloorAnimation.AnimationMouvement5());
+                break;
+        }
+
+        ProjectDreamGeneral.EffetSonore(.3f, sonReservoir);
+        particulesReservoir.Play();
+        yield return new WaitForSeconds(Time.deltaTime);
+
+        while (particulesReservoir.isPlaying)
+        {
+            yield return null;
+        }
+        yield return new WaitForSeconds(Time.deltaTime);
+
+        Destroy(gameObject);
+    }
+
+    void Start()
+    {
+        daveDanceFloor = FindFirstObjectByType<DaveDanceFloor>();
+        daveDanceFloorAnimation = daveDanceFloor.gameObject.GetComponent<DaveDanceFloorAnimation>();
+        particulesReservoir = reservoirDestination.gameObject.GetComponent<ParticleSystem>();
+        particules = GetComponentInChildren<ParticleSystem>();
+        animator = GetComponent<Animator>();
+        colliderNote = GetComponent<Collider2D>();
+      
+        // Hidden at start; premiereActivation keeps this first enable from playing the appearance
+        // sound.
+        gameObject.SetActive(false);
+    }
+
+    private void OnEnable()
+    {
+        if (activeSonApparition && premiereActivation)
+        {
+            ProjectDreamGeneral.EffetSonore(.3f, sonApparition);
+            particules.Play();
+        }
+        premiereActivation = true;
+    }
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.gameObject.GetComponent<JoueurGameplay2D>())
+        {
+            StartCoroutine(ProcedureDeFin());
+        }
+    }
+
+    /// <summary>
+    /// Counts on every destroy, scene unload included. Totals are cumulative: in the fourth move
+    /// the goal is notes of moves two and four, e.g. 3 + 4 = 7.
+    /// </summary>
+    private void OnDestroy()
+    {
+        daveDanceFloor.NotesRamassees++;
+        switch (daveDanceFloor.RetourneEtape)
+        {
+            case DaveDanceFloor.Etape.SecondMouvement:
+               
+                if (daveDanceFloor.NotesRamassees == daveDanceFloor.NombreNotesDeuxiemeMouvement())
+                {
+                    materialReservoir.SetFloat("_Progression", 1f);
+                }
+                 break;
+            case DaveDanceFloor.Etape.QuatriemeMouvement:
+                int nombre = daveDanceFloor.NombreNotesDeuxiemeMouvement() + daveDanceFloor.NombreNotesQuatriemeMouvement();
+                if (daveDanceFloor.NotesRamassees == nombre)
+                {
+                    materialReservoir.SetFloat("_EmissiveBandes", 1f);
+                }
+                break;
+
+            case DaveDanceFloor.Etape.CinquiemeMouvement:
+                nombre = daveDanceFloor.NombreNotesDeuxiemeMouvement() + daveDanceFloor.NombreNotesQuatriemeMouvement() + daveDanceFloor.NombreNotesCinquiemeMouvement();
+                if (daveDanceFloor.NotesRamassees == nombre)
+                {
+                    materialReservoir.SetFloat("_Emissive", 2f);
+                }
+                break;
+        }
+    }
+}
