@@ -1,0 +1,66 @@
+// Stand-in for Unity's Component, Behaviour and MonoBehaviour: the lookups every component has,
+// coroutines and print.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject go;
+        internal bool eveille;
+        internal bool demarre;
+        internal bool activeEnvoye;
+
+        public GameObject gameObject { get { return go; } }
+        public Transform transform { get { return go.transform; } }
+        public override string name { get { return go.name; } set { go.name = value; } }
+        public string tag { get { return go.tag; } set { go.tag = value; } }
+
+        public bool CompareTag(string t) { return go.tag == t; }
+        public Component GetComponent(Type type) { return go.GetComponent(type); }
+        public T GetComponent<T>() { return go.GetComponent<T>(); }
+        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+        public bool TryGetComponent<T>(out T composant) { return go.TryGetComponent(out composant); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
+    }
+
+    public class Behaviour : Component
+    {
+        private bool active = true;
+
+        public bool enabled
+        {
+            get { return active; }
+            set
+            {
+                if (active == value) return;
+                active = value;
+                Moteur.ChangementEnabled(this);
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return active && go.activeInHierarchy; } }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public Coroutine StartCoroutine(IEnumerator routine) { return Moteur.DemarrerCoroutine(this, routine); }
+
+        public void StopCoroutine(Coroutine routine) { Moteur.ArreterCoroutine(routine); }
+
+        public void StopCoroutine(IEnumerator routine) { Moteur.ArreterCoroutine(this, routine); }
+
+        public void StopAllCoroutines() { Moteur.ArreterCoroutines(this); }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject { return Activator.CreateInstance<T>(); }
+    }
+}
