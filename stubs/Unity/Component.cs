@@ -24,8 +24,11 @@ namespace UnityEngine
         public bool TryGetComponent<T>(out T composant) { return go.TryGetComponent(out composant); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+        public T GetComponentInParent<T>(bool includeInactive = false) { return go.GetComponentInParent<T>(includeInactive); }
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
+
+        /// <summary>The engine's own Awake for its components (an AudioSource's playOnAwake...).</summary>
+        internal virtual void NaissanceMoteur() { }
     }
 
     public class Behaviour : Component

@@ -101,10 +101,11 @@ namespace UnityEngine
 
         internal bool estPrefabOuDedans { get { return tr.root.gameObject.estPrefab; } }
 
-        public T GetComponentInParent<T>()
+        public T GetComponentInParent<T>(bool includeInactive = false)
         {
             for (Transform t = tr; t != null; t = t.parent)
             {
+                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
                 T c = t.gameObject.GetComponent<T>();
                 if (c != null) return c;
             }

@@ -125,6 +125,48 @@ namespace UnityEngine
             throw new ArgumentException("Champ introuvable: " + cible.GetType().Name + "." + nom);
         }
 
+        /// <summary>Wires every serialized reference field of a component that is still empty to a blank object,
+        /// as a scene's inspector would: a child object (with the component the field asks for) for a GameObject
+        /// or a component, a blank asset for a sprite, a clip or a material; arrays get that many entries.</summary>
+        public static void Remplir(Component composant, int tailleTableaux = 8)
+        {
+            for (Type t = composant.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(Tous).Where(Copieur.Serialise))
+                {
+                    object valeur = f.GetValue(composant);
+                    Type type = f.FieldType;
+                    if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
+                    {
+                        if (valeur != null && ((Array)valeur).Length > 0) continue;
+                        Array tableau = Array.CreateInstance(type.GetElementType(), tailleTableaux);
+                        for (int i = 0; i < tailleTableaux; i++) tableau.SetValue(Vierge(composant, type.GetElementType(), f.Name + i), i);
+                        f.SetValue(composant, tableau);
+                    }
+                    else if (typeof(Object).IsAssignableFrom(type) && (valeur == null || (valeur is Object o && o.detruit)))
+                    {
+                        f.SetValue(composant, Vierge(composant, type, f.Name));
+                    }
+                }
+            }
+        }
+
+        private static object Vierge(Component composant, Type type, string nom)
+        {
+            if (type == typeof(GameObject)) return Enfant(composant.gameObject, nom);
+            if (type == typeof(Transform)) return Enfant(composant.gameObject, nom).transform;
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour) || type.Assembly != typeof(Moteur).Assembly) return null;
+                bool ui = type.Namespace == "TMPro" || type.Namespace == "UnityEngine.UI";
+                return ui ? Enfant(composant.gameObject, nom, typeof(RectTransform), type).GetComponent(type) : Enfant(composant.gameObject, nom, type).GetComponent(type);
+            }
+            if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null && !type.IsValueType && type.GetConstructors(BindingFlags.Instance | BindingFlags.NonPublic).Length == 0) return null;
+            Object asset = (Object)Activator.CreateInstance(type, true);
+            asset.name = nom;
+            return asset;
+        }
+
         /// <summary>Reads a field by name (private ones too), as an inspector shows it.</summary>
         public static T Lire<T>(object cible, string nom)
         {
@@ -193,6 +235,7 @@ namespace UnityEngine
         {
             if (c.eveille || c.detruit) return;
             c.eveille = true;
+            c.NaissanceMoteur();
             if (c is MonoBehaviour mb) Message(mb, "Awake", null);
         }
 
@@ -223,12 +266,12 @@ namespace UnityEngine
             if (construction > 0 || go.detruit) return;
             bool apres = go.activeInHierarchy;
             if (avant == apres) return;
-            Parcourir(go, apres);
+            Parcourir(go, apres, true);
         }
 
-        private static void Parcourir(GameObject go, bool activer)
+        private static void Parcourir(GameObject go, bool activer, bool racine = false)
         {
-            if (!go.actif) return;
+            if (!go.actif && !racine) return;
             foreach (Component c in go.composants.ToArray())
             {
                 if (activer) { Eveiller(c); Activer(c); }
@@ -460,7 +503,7 @@ namespace UnityEngine
             if (o is null || o.detruit) return;
             if (o is GameObject go)
             {
-                if (go.activeInHierarchy) Parcourir(go, false);
+                if (go.activeInHierarchy) Parcourir(go, false, true);
                 foreach (Transform enfant in go.transform.enfants.ToArray()) DetruireMaintenant(enfant.gameObject);
                 foreach (Component c in go.composants.ToArray()) FinComposant(c);
                 go.detruit = true;

@@ -65,16 +65,16 @@ namespace UnityEngine
 
         public static T FindFirstObjectByType<T>() where T : Object { return Trouver<T>().FirstOrDefault(); }
 
-        public static T[] FindObjectsOfType<T>() where T : Object { return Trouver<T>().ToArray(); }
+        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object { return Trouver<T>(includeInactive).ToArray(); }
 
-        private static IEnumerable<T> Trouver<T>() where T : Object
+        private static IEnumerable<T> Trouver<T>(bool inactifs = false) where T : Object
         {
-            foreach (GameObject go in Moteur.ObjetsEnScene().Where(g => g.activeInHierarchy))
+            foreach (GameObject go in Moteur.ObjetsEnScene().Where(g => inactifs || g.activeInHierarchy))
             {
                 if (go is T g) yield return g;
                 foreach (Component c in go.composants.ToArray())
                 {
-                    if (c is T t && !(c is Behaviour b && !b.enabled)) yield return t;
+                    if (c is T t && (inactifs || !(c is Behaviour b && !b.enabled))) yield return t;
                 }
             }
         }
