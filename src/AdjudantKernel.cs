@@ -403,7 +403,7 @@ public class AdjudantKernel : MonoBehaviour
     {
         {
             // Freezes the boss for as long as Alex is not in his normal state.
-            if (ProjectDreamGeneral.Alex().RetourneEtat != EtatPersonnage.Normal)
+            if (ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal)
                 enabled = false;
         }
 

@@ -226,7 +226,7 @@ public class BaronVonBlacktruve : MonoBehaviour
     }
     private void Update()
     {
-        if (ProjectDreamGeneral.Alex().RetourneEtat != Alex.TypesEtats.None) { enabled = false; }
+        if (ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal) { enabled = false; }
     }
     private void OnTriggerStay2D(Collider2D collision)
     {

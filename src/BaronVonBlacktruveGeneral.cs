@@ -37,7 +37,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
     {
         ProjectDreamGeneral.RegardSpriteIdependant(8, ProjectDreamGeneral.AnimatorAlex());
 
-        StartCoroutine(ProjectDreamGeneral.FermetureBGM());
+        StartCoroutine(ProjectDreamGeneral.FermetureBGM(1f));
 
         ProjectDreamGeneral.CameraChangerCible(10, centrageCamera);
         while (!ProjectDreamGeneral.Distance(Camera.main.transform, centrageCamera, 0.1f))
@@ -118,7 +118,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
         while (!ProjectDreamGeneral.Distance(Camera.main.transform, kaiserVonDisko.transform, 0.1f))
             yield return null;
 
-        StartCoroutine(ProjectDreamGeneral.FermetureBGM());
+        StartCoroutine(ProjectDreamGeneral.FermetureBGM(1f));
 
         kaiserAnimator.SetFloat("PosesSpeciales", 0.3f);
 
@@ -314,7 +314,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;
 
-        StartCoroutine(ProjectDreamGeneral.FermetureBGM());
+        StartCoroutine(ProjectDreamGeneral.FermetureBGM(1f));
 
         ProjectDreamGeneral.EffetSonore(0.3f, interrupteur);
 

@@ -199,7 +199,7 @@ public class Biku : ConstructeurEnnemi
    public override void Deplacement()
    {
       // Moves only while Alex is in the walking state and no animation has set clamp.
-      if (!clamp && ProjectDreamGeneral.Alex().RetourneEtat == EtatAlex.Marche)
+      if (!clamp && ProjectDreamGeneral.Alex().RetourneEtat == PlayerBehavior.Etat.Normal)
       {
          // Se déplace au sol lorsqu'il t'attaque
          if (!lancerPierres)
@@ -305,7 +305,7 @@ public class Biku : ConstructeurEnnemi
 
       // Disabling stops Update and, through OnDisable, every coroutine including active rock
       // phases.
-      if (ProjectDreamGeneral.Alex().RetourneEtat != EtatAlex.Marche)
+      if (ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal)
       {
          enabled = false;
       }

@@ -114,7 +114,7 @@ public class BikuGeneral : ConstructeurMiniBoss
       // Teleport during the fade-out so the jump to the bound pose is hidden.
       ProjectDreamGeneral.TransformAlex().position = new Vector3(2, 59.7f, 0);
       ProjectDreamGeneral.CameraChangerCible(100f, positionDiscussionHenke);
-      ProjectDreamGeneral.Alex().InterversionAnimator((int)EtatAlex.Cle);
+      ProjectDreamGeneral.Alex().InterversionAnimator((int)SceneAlex.Cle);
 
       ProjectDreamGeneral.AnimatorAlex().SetFloat("PosesSpeciales",0.4f);
       yield return new WaitForSeconds(1f);
@@ -379,7 +379,7 @@ public class BikuGeneral : ConstructeurMiniBoss
 
       // Alex regarde face à Henke
       ProjectDreamGeneral.RegardSprite(ProjectDreamGeneral.TransformAlex().position, henke.transform.position, ProjectDreamGeneral.AnimatorAlex());
-      ProjectDreamGeneral.Alex().InterversionAnimator((int)EtatAlex.Cle);
+      ProjectDreamGeneral.Alex().InterversionAnimator((int)SceneAlex.Cle);
 
       // Regarde Henke
       destinationTempo = new Vector3(0, 58, 0);

@@ -46,7 +46,7 @@ public class CanonsRegiment : MonoBehaviour
         {
             // Shells are only fired while Alex is in the Normal state. The loop keeps running
             // every cadence seconds even when it does not fire.
-            if (tirActive == true && nombreObus < maximumObus && ProjectDreamGeneral.Alex().RetourneEtat == ProjectDreamGeneral.Personnages.Etat.Normal)
+            if (tirActive == true && nombreObus < maximumObus && ProjectDreamGeneral.Alex().RetourneEtat == PlayerBehavior.Etat.Normal)
             {
                 audioSource.Play();
 
@@ -116,7 +116,7 @@ public class CanonsRegiment : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if(ProjectDreamGeneral.Alex().RetourneEtat != ProjectDreamGeneral.Personnages.Etat.Normal)
+        if(ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal)
         {
             enabled = false;
         }

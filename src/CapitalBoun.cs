@@ -407,7 +407,7 @@ public class CapitalBoun : MonoBehaviour
     {
         // Once Alex is no longer alive the boss disables itself, which through OnDisable freezes
         // the animator and stops every coroutine.
-        if (ProjectDreamGeneral.Alex().RetourneEtat != Personnage.EtatPersonnage.ALIVE)
+        if (ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal)
         {
             enabled = false;
         }

@@ -120,7 +120,7 @@ public abstract class ConstructeurBoss : MonoBehaviour
 
         StartCoroutine(ProjectDreamGeneral.DeplacementDestination(3f, positionCleSecondPlacement, cleGagnee.transform));
         // The key must reach its second position before the landing trigger fires.
-        while(!ProjectDreamGeneral.Distance(cleGagnee.transform, positionCleSecondPlacement)) { yield return null; }
+        while(!ProjectDreamGeneral.Distance(cleGagnee.transform, positionCleSecondPlacement, 0.1f)) { yield return null; }
         animatorCle.SetTrigger("CleSePose");
 
         yield return new WaitForSeconds(3f);

@@ -124,7 +124,7 @@ public abstract class ConstructeurEnnemi : MonoBehaviour
 
             // Alex is only chased while his state is enMarche; in any other state the enemy heads
             // home.
-            if(poursuite && ProjectDreamGeneral.Alex().RetourneEtat == EtatAlex.enMarche)
+            if(poursuite && ProjectDreamGeneral.Alex().RetourneEtat == PlayerBehavior.Etat.Normal)
             {
                 destination = ProjectDreamGeneral.TransformAlex().position;
             }
@@ -143,7 +143,7 @@ public abstract class ConstructeurEnnemi : MonoBehaviour
 
         // Once Alex leaves the enMarche state the script disables itself and stays off until
         // something re-enables it; FixedUpdate stops with it.
-        if(ProjectDreamGeneral.Alex().RetourneEtat != EtatAlex.enMarche)
+        if(ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal)
         {
             this.enabled = false;
         }

@@ -90,7 +90,7 @@ public abstract class ConstructeurMiniBoss : MonoBehaviour
     {
         ProjectDreamGeneral.CameraChangerCible(ProjectDreamGeneral.CameraMemoireVitesse(), ProjectDreamGeneral.TransformAlex());
         ProjectDreamGeneral.AnimatorAlex().SetFloat("PosesSpeciales", 0f);
-        ProjectDreamGeneral.Alex().InterversionAnimator(SceneAlex.defaut);
+        ProjectDreamGeneral.Alex().InterversionAnimator((int)SceneAlex.defaut);
         blocageIndetermine = false;
         ProjectDreamGeneral.SceneActive.DesactiveSortie = true;
         ProjectDreamGeneral.NouvelleMusique(musiqueCombat, pitchMusique);
@@ -242,7 +242,7 @@ public abstract class ConstructeurMiniBoss : MonoBehaviour
             Instantiate(feeEffet, positionFee, Quaternion.identity);
         }
         ProjectDreamGeneral.SceneActive.DesactiveSortie = false;
-        ProjectDreamGeneral.Alex().InterversionAnimator(SceneAlex.defaut);
+        ProjectDreamGeneral.Alex().InterversionAnimator((int)SceneAlex.defaut);
         ProjectDreamGeneral.RegardSprite(ProjectDreamGeneral.TransformAlex().position, positionFee, ProjectDreamGeneral.AnimatorAlex());
         // Saves after the win flag is set, so the boss does not come back after a reload.
         ProjectDreamGeneral.GameManager().Sauvegarde();

@@ -55,7 +55,7 @@ public class GameOver : ConstructeurCinematique
             yield return null;
         }
 
-        StartCoroutine(ProjectDreamGeneral.FermetureBGM());
+        StartCoroutine(ProjectDreamGeneral.FermetureBGM(1f));
         // Needs at least eight actors. Actors 0–3 go to x -8 and actors 4–7 to x 7, keeping their
         // y and z.
         for (int i = 0; i < 4; i++)
@@ -89,7 +89,7 @@ public class GameOver : ConstructeurCinematique
 
         yield return new WaitForSeconds(2);
         disco.SetActive(true);
-        ProjectDreamGeneral.NouvelleMusique(slipParty);
+        ProjectDreamGeneral.NouvelleMusique(slipParty, 1f);
         AnimatorPrincipal.SetFloat("PosesSpeciales", 0.1f);
 
         // Snaps everyone into place whether or not their walk finished. Each side forms two
@@ -162,7 +162,7 @@ public class GameOver : ConstructeurCinematique
 
         yield return new WaitForSeconds(1.5f);
 
-        StartCoroutine(ProjectDreamGeneral.FermetureBGM());
+        StartCoroutine(ProjectDreamGeneral.FermetureBGM(1f));
 
         yield return new WaitForSeconds(.2f);
         jingleGameOver.Play();

@@ -116,7 +116,7 @@ public class GestionDialogues : MonoBehaviour
     {
         StartCoroutine(instance.Ouverture());
 
-        if(ProjectDreamGeneral.SceneActive.TypeDeScene() == TypeScene.Aventure)
+        if(ProjectDreamGeneral.SceneActive.TypeDeScene() == SceneBase.TypeScene.Gameplay)
         {
             ProjectDreamGeneral.AnimatorAlex().SetBool("IsMove", false);
         }

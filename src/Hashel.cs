@@ -146,7 +146,7 @@ public class Hashel : ConstructeurEnnemi
     {
         if (!clamp)
         {
-            if (ProjectDreamGeneral.Alex().RetourneEtat == ProjectDreamPlayer.Etat.normal)
+            if (ProjectDreamGeneral.Alex().RetourneEtat == PlayerBehavior.Etat.Normal)
             {
                 //Ne se déplace pas pendant une action.
                 if (!action)
@@ -261,7 +261,7 @@ public class Hashel : ConstructeurEnnemi
                 }
             }
         }
-        if (ProjectDreamGeneral.Alex().RetourneEtat != ProjectDreamPlayer.Etat.normal)
+        if (ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal)
         {
             enabled = false;
         }

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using ProjectDream.Sauvegarde;
 using UnityEngine.Localization.Settings;
 
 public class Hud : MonoBehaviour
@@ -62,7 +61,7 @@ public class Hud : MonoBehaviour
             {
                 playerDonnees = ProjectDreamGeneral.Alex().Donnees;
 
-                if(ProjectDreamGeneral.SceneActive.TypeDeScene() == TypeScene.Aventure && ProjectDreamGeneral.Alex().RetourneEtat == EtatJoueur.Normal)
+                if(ProjectDreamGeneral.SceneActive.TypeDeScene() == SceneBase.TypeScene.Gameplay && ProjectDreamGeneral.Alex().RetourneEtat == PlayerBehavior.Etat.Normal)
                 {
                     pvCanvas.SetActive(true);
                     viesCanvas.SetActive(true);
@@ -112,7 +111,7 @@ public class Hud : MonoBehaviour
     {
         while(true) 
         {
-            if(ProjectDreamGeneral.SceneActive.TypeDeScene() == TypeScene.Aventure && ProjectDreamGeneral.Alex().RetourneEtat == EtatJoueur.Normal && ProjectDreamGeneral.SceneActive.RetourneAppartenanceMonde() > 0) 
+            if(ProjectDreamGeneral.SceneActive.TypeDeScene() == SceneBase.TypeScene.Gameplay && ProjectDreamGeneral.Alex().RetourneEtat == PlayerBehavior.Etat.Normal && ProjectDreamGeneral.SceneActive.RetourneAppartenanceMonde() > 0) 
             {
                 etatMonde.SetActive(true);
 

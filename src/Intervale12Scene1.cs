@@ -212,8 +212,7 @@ public class Intervale12Scene1 : ConstructeurCinematique
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;
 
-        // Called with no position, unlike in FinDemo.
-        StartCoroutine(ProchaineScene());
+        StartCoroutine(ProchaineScene(Vector3.zero));
     }
 
     #endregion

@@ -32,11 +32,11 @@ public class Intervale12Scene2 : ConstructeurCinematique
         CameraPrincipale.transform.position = destinationsCamera[1];
 
         Vector3 destinationTempo = new(34.5f, 1.27f, 2.5f);
-        StartCoroutine(DeplacementCinematique(4, destinationTempo, Acteur(2).transform));
+        StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(4, destinationTempo, Acteur(2).transform));
 
         // Each walk is polled to arrival before the next leg starts, so a route runs as straight
         // segments in order.
-        while (!DistanceCinematique(Acteur(2).transform, destinationTempo))
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(2).transform, destinationTempo, 0.1f))
         {
             yield return null;
         }
@@ -46,9 +46,9 @@ public class Intervale12Scene2 : ConstructeurCinematique
         yield return new WaitForSeconds(Time.deltaTime);
         destinationTempo = new(34.5f, 1.27f, -4);
 
-        StartCoroutine(DeplacementCinematique(4, destinationTempo, Acteur(2).transform));
+        StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(4, destinationTempo, Acteur(2).transform));
 
-        while (!DistanceCinematique(Acteur(2).transform, destinationTempo))
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(2).transform, destinationTempo, 0.1f))
         {
             yield return null;
         }
@@ -69,27 +69,27 @@ public class Intervale12Scene2 : ConstructeurCinematique
         destinationTempo = new(34.5f, 1.27f, -11);
 
         AnimatorActeur(2).SetFloat("PosesSpeciales", 0.1f);
-        StartCoroutine(DeplacementCinematique(4, destinationTempo, Acteur(2).transform));
+        StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(4, destinationTempo, Acteur(2).transform));
 
-        while (!DistanceCinematique(Acteur(2).transform, destinationTempo))
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(2).transform, destinationTempo, 0.1f))
         {
             yield return null;
         }
 
         CameraPrincipale.transform.position = destinationsCamera[0];
         destinationTempo = new(-3.5f, 1.27f, 3);
-        StartCoroutine(DeplacementCinematique(4, destinationTempo, Acteur(1).transform));
+        StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(4, destinationTempo, Acteur(1).transform));
 
-        while (!DistanceCinematique(Acteur(1).transform, destinationTempo))
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(1).transform, destinationTempo, 0.1f))
         {
             yield return null;
         }
 
         yield return new WaitForSeconds(Time.deltaTime);
         destinationTempo = new(-3.2f, 1.27f, 3);
-        StartCoroutine(DeplacementCinematique(4, destinationTempo, Acteur(1).transform));
+        StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(4, destinationTempo, Acteur(1).transform));
 
-        while (!DistanceCinematique(Acteur(1).transform, destinationTempo))
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(1).transform, destinationTempo, 0.1f))
         {
             yield return null;
         }
@@ -140,7 +140,7 @@ public class Intervale12Scene2 : ConstructeurCinematique
 
         AnimatorActeur(0).SetFloat("PosesSpeciales", 0.4f);
         AnimatorActeur(18).SetFloat("PosesSpeciales", 0.8f);
-        StartCoroutine(CameraEnerveCinematique());
+        StartCoroutine(ProjectDreamGeneral.CameraEnerveCinematique());
         ProjectDreamGeneral.EffetSonore(0.5f, bruitages[2]);
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
 
@@ -213,11 +213,11 @@ public class Intervale12Scene2 : ConstructeurCinematique
         AnimatorActeur(1).SetFloat("PosesSpeciales", 0);
         // Actors 2 to 17 are the extras and are set to face direction 8; actor 1 faces direction
         // 2.
-        RegardSpriteIdependant(2, AnimatorActeur(1));
+        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(1));
 
         for (int i = 2; i < 18; i++)
         {
-            RegardSpriteIdependant(8, AnimatorActeur(i));
+            ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(i));
         }
         
         texteTransition.text = LocalizationSettings.StringDatabase.GetLocalizedString("cinematiqueIntervale12", "transition");
@@ -243,7 +243,7 @@ public class Intervale12Scene2 : ConstructeurCinematique
         // Première vague
         for (int i = 1; i < 4; i++)
         {
-            StartCoroutine(CameraEnerveCinematique());
+            StartCoroutine(ProjectDreamGeneral.CameraEnerveCinematique());
             ProjectDreamGeneral.EffetSonore(0.5f, bruitages[0]);
             AnimatorActeur(0).SetFloat("PosesSpeciales", 0.5f);
 
@@ -280,7 +280,7 @@ public class Intervale12Scene2 : ConstructeurCinematique
         }
 
         // Deuxième vague
-        StartCoroutine(CameraEnerveCinematique());
+        StartCoroutine(ProjectDreamGeneral.CameraEnerveCinematique());
         ProjectDreamGeneral.EffetSonore(0.5f, bruitages[2]);
         AnimatorActeur(0).SetFloat("PosesSpeciales", 0.6f);
 
@@ -309,8 +309,8 @@ public class Intervale12Scene2 : ConstructeurCinematique
         Vector3 projecteurDestination = new(projecteur.transform.position.x, 1.65f, projecteur.transform.position.z);
 
         ProjectDreamGeneral.EffetSonore(0.5f, bruitages[1]);
-        StartCoroutine(DeplacementCinematique(4.5f, projecteurDestination, projecteur.transform));
-        while (!DistanceCinematique(projecteur.transform, projecteurDestination))
+        StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(4.5f, projecteurDestination, projecteur.transform));
+        while (!ProjectDreamGeneral.DistanceCinematique(projecteur.transform, projecteurDestination, 0.1f))
         {
             yield return null;
         }
@@ -321,7 +321,7 @@ public class Intervale12Scene2 : ConstructeurCinematique
         yield return new WaitForSeconds(2);
 
         ProjectDreamGeneral.EffetSonore(0.5f, bruitages[0]);
-        StartCoroutine(CameraEnerveCinematique());
+        StartCoroutine(ProjectDreamGeneral.CameraEnerveCinematique());
 
         // Panic lasts only as long as dialogue 4; each extra is then sent back to its starting
         // point.
@@ -368,7 +368,7 @@ public class Intervale12Scene2 : ConstructeurCinematique
         projecteur.material.SetTexture("_BaseMap", null);
         ProjectDreamGeneral.EffetSonore(0.5f, bruitages[1]);
         // Not awaited: the projector rises while dialogue 7 plays.
-        StartCoroutine(DeplacementCinematique(4.5f, projecteurDestination, projecteur.transform));
+        StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(4.5f, projecteurDestination, projecteur.transform));
 
         GestionDialogues.instance.DemarreDialogue(dialoguesDeuxiemeEtape[7]);
 

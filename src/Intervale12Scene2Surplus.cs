@@ -31,7 +31,7 @@ public class Intervale12Scene2Surplus : MonoBehaviour
         // there.
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(6.5f, positionOrigine, transform));
 
-        while (!ProjectDreamGeneral.DistanceCinematique(transform, positionOrigine))
+        while (!ProjectDreamGeneral.DistanceCinematique(transform, positionOrigine, 0.1f))
         {
             yield return null;
         }
@@ -90,7 +90,7 @@ public class Intervale12Scene2Surplus : MonoBehaviour
     {
         if (panique)
         {
-            if (!ProjectDreamGeneral.DistanceCinematique(transform, destination))
+            if (!ProjectDreamGeneral.DistanceCinematique(transform, destination, 0.1f))
             {
                 ProjectDreamGeneral.RegardSpriteCinematique(transform.position, destination, animator);
                 // Moves at 6.5 units per second, the same speed as ReplacementOrigine.

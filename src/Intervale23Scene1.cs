@@ -33,18 +33,18 @@ public class Intervale23Scene1 : ConstructeurCinematique
         ProjectDreamGeneral.EffetSonore(0.3f, fuiteSon);
         Vector3 destinationTempo = new(0.5f, 0.88f, 0);
         // At speed 20 the soldier runs off in two legs: across to X 0.5, then out to Z -6.
-        StartCoroutine(DeplacementCinematique(20, destinationTempo, Acteur(4).transform));
+        StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(20, destinationTempo, Acteur(4).transform));
 
-        while (!DistanceCinematique(Acteur(4).transform, destinationTempo))
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(4).transform, destinationTempo, 0.1f))
         {
             yield return null;
         }
 
         yield return new WaitForSeconds(Time.deltaTime);
         destinationTempo = new(0.5f, 0.88f, -6);
-        StartCoroutine(DeplacementCinematique(20, destinationTempo, Acteur(4).transform));
+        StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(20, destinationTempo, Acteur(4).transform));
 
-        while (!DistanceCinematique(Acteur(4).transform, destinationTempo))
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(4).transform, destinationTempo, 0.1f))
         {
             yield return null;
         }
@@ -85,10 +85,10 @@ public class Intervale23Scene1 : ConstructeurCinematique
         yield return new WaitForSeconds(Time.deltaTime);
         Instantiate(impactPoingTrydoms, new(0.125f, 0.45f, 0.8f), Quaternion.identity);
         Vector3 destinationTempo = new(6.25f, 1.5f, 0.8f);
-        StartCoroutine(DeplacementCinematique(50, destinationTempo, Acteur(9).transform));
-        StartCoroutine(CameraEnerveCinematique());
+        StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(50, destinationTempo, Acteur(9).transform));
+        StartCoroutine(ProjectDreamGeneral.CameraEnerveCinematique());
 
-        while (!DistanceCinematique(Acteur(9).transform, destinationTempo))
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(9).transform, destinationTempo, 0.1f))
         {
             yield return null;
         }
@@ -109,9 +109,9 @@ public class Intervale23Scene1 : ConstructeurCinematique
 
         AnimatorActeur(8).SetFloat("PosesSpeciales", 1.3f);
         destinationTempo = new(-0.5f, 0.88f, 0);
-        StartCoroutine(DeplacementCinematique(3, destinationTempo, Acteur(4).transform));
+        StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(3, destinationTempo, Acteur(4).transform));
 
-        while (!DistanceCinematique(Acteur(4).transform, destinationTempo))
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(4).transform, destinationTempo, 0.1f))
         {
             yield return null;
         }
@@ -128,7 +128,7 @@ public class Intervale23Scene1 : ConstructeurCinematique
         }
 
         ProjectDreamGeneral.Jingle(trydomsEnerve, false);
-        StartCoroutine(CameraEnerveCinematique());
+        StartCoroutine(ProjectDreamGeneral.CameraEnerveCinematique());
         // No Ouverture: the box opened for dialogues[2] is still open.
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
 
@@ -146,9 +146,9 @@ public class Intervale23Scene1 : ConstructeurCinematique
         yield return new WaitForSeconds(2);
 
         destinationTempo = new(68, 1.25f, 1.75f);
-        StartCoroutine(DeplacementCinematique(3, destinationTempo, Acteur(10).transform));
+        StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(3, destinationTempo, Acteur(10).transform));
 
-        while (!DistanceCinematique(Acteur(10).transform, destinationTempo))
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(10).transform, destinationTempo, 0.1f))
         {
             yield return new WaitForSeconds(Time.deltaTime);
         }
@@ -164,7 +164,7 @@ public class Intervale23Scene1 : ConstructeurCinematique
         }
 
         ProjectDreamGeneral.Jingle(trydomsEnerve, false);
-        StartCoroutine(CameraEnerveCinematique());
+        StartCoroutine(ProjectDreamGeneral.CameraEnerveCinematique());
         GestionDialogues.instance.DemarreDialogue(dialogues[5]);
 
         while (GestionDialogues.instance.RetourneLecture())
@@ -173,7 +173,7 @@ public class Intervale23Scene1 : ConstructeurCinematique
         }
 
         // Etape 4
-        RegardSpriteIdependant(2, AnimatorActeur(4));
+        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(4));
         // Actors 8 and 9 are hidden before the camera cuts to the third viewpoint.
         Acteur(8).SetActive(false);
         Acteur(9).SetActive(false);
@@ -183,9 +183,9 @@ public class Intervale23Scene1 : ConstructeurCinematique
         // Actor 10 is teleported to Z -6 and walks in to Z -1.
         Acteur(10).transform.position = new(-0.5f, 1.25f, -6);
         destinationTempo = new(-0.5f, 1.25f, -1);
-        StartCoroutine(DeplacementCinematique(3, destinationTempo, Acteur(10).transform));
+        StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(3, destinationTempo, Acteur(10).transform));
 
-        while (!DistanceCinematique(Acteur(10).transform, destinationTempo))
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(10).transform, destinationTempo, 0.1f))
         {
             yield return new WaitForSeconds(Time.deltaTime);
         }
@@ -201,7 +201,7 @@ public class Intervale23Scene1 : ConstructeurCinematique
         }
 
         ProjectDreamGeneral.Jingle(trydomsEnerve, false);
-        StartCoroutine(CameraEnerveCinematique());
+        StartCoroutine(ProjectDreamGeneral.CameraEnerveCinematique());
         GestionDialogues.instance.DemarreDialogue(dialogues[7]);
 
         while (GestionDialogues.instance.RetourneLecture())

@@ -69,8 +69,8 @@ public class Intervale23Scene2 : ConstructeurCinematique
                 );
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(3, destiMichel, Acteur(1).transform));
         //On boucle jusqu'à ce que l'ensemble des acteurs du groupe ait atteint leur objectif
-        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(0).transform,  destiRainwoy)
-            || !ProjectDreamGeneral.DistanceCinematique(Acteur(1).transform, destiMichel)) {yield return null; }
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(0).transform,  destiRainwoy, 0.1f)
+            || !ProjectDreamGeneral.DistanceCinematique(Acteur(1).transform, destiMichel, 0.1f)) {yield return null; }
         //On remets tout ce beau monde à l'avant
         for (int a = ConstantesProject.ZERO; a < 2; a++)
         {
@@ -88,7 +88,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         Vector3 destinationTempo = Acteur(1).transform.position;
         destiMichel = new Vector3(ConstantesProject.M_TWO, 2.34f, -11f);
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(7, destiMichel, Acteur(1).transform));
-        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(1).transform, destiMichel)) { yield return null; }
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(1).transform, destiMichel, 0.1f)) { yield return null; }
         //Michel tape dans la table. 
 
         //On joue l'anim du toque
@@ -102,7 +102,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         //Michel retourne à sa destination initiale
         AnimatorActeur(1).SetFloat("PosesSpeciales", 0);
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(7, destinationTempo, Acteur(1).transform));
-        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(1).transform , destinationTempo)) { yield return null; }
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(1).transform , destinationTempo, 0.1f)) { yield return null; }
         //Michel s'assoit à son siège
         yield return new WaitForSeconds(Time.deltaTime);
         //Michel fixe Rainwoy
@@ -145,8 +145,8 @@ public class Intervale23Scene2 : ConstructeurCinematique
             ProjectDreamGeneral.DeplacementCinematique(7,destiMichel,Acteur(1).transform)
                 );
         //On attend l'arrivée
-        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(0).transform , destiRainwoy) ||
-            !ProjectDreamGeneral.DistanceCinematique(Acteur(1).transform, destiMichel)) { yield return null; }
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(0).transform , destiRainwoy, 0.1f) ||
+            !ProjectDreamGeneral.DistanceCinematique(Acteur(1).transform, destiMichel, 0.1f)) { yield return null; }
 
         //On commance la phase 2
         StartCoroutine(Etape2());
@@ -240,7 +240,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
             ProjectDreamGeneral.DeplacementCinematique(5,destinationTempo,Acteur(15).transform)
             );
 
-        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(15).transform,  destinationTempo))
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(15).transform,  destinationTempo, 0.1f))
         {
             yield return null;
         }
@@ -265,7 +265,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         StartCoroutine(
             ProjectDreamGeneral.DeplacementCinematique(5,origineHashel,Acteur(15).transform)
             );
-        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(15).transform, origineHashel))
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(15).transform, origineHashel, 0.1f))
         {
             yield return null;
         }
@@ -286,7 +286,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
             ProjectDreamGeneral.DeplacementCinematique(5,destinationTempo,Acteur(15).transform)
             );
 
-        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(15).transform,  destinationTempo))
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(15).transform,  destinationTempo, 0.1f))
         {
             yield return null;
         }
@@ -298,7 +298,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         GestionDialogues.instance.DemarreDialogue(dialogues[9]);
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
         // ProchaineScene starts only after the last dialogue has finished reading.
-        StartCoroutine(ProchaineScene());
+        StartCoroutine(ProchaineScene(Vector3.zero));
     }
     //Autres fonctions de la Scène
     public override void Preconfiguration()

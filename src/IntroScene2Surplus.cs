@@ -25,7 +25,7 @@ public class IntroScene2Surplus : MonoBehaviour
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(6f, destinationTempo, hopdrop.transform));
         // The position is snapped afterwards because DistanceCinematique only reports arrival
         // within a tolerance, so the actor can stop slightly off target.
-        while (!ProjectDreamGeneral.DistanceCinematique(hopdrop.transform, destinationTempo)) { yield return new WaitForSeconds(Time.deltaTime); }
+        while (!ProjectDreamGeneral.DistanceCinematique(hopdrop.transform, destinationTempo, 0.1f)) { yield return new WaitForSeconds(Time.deltaTime); }
         hopdrop.transform.position = new Vector3(-14.5f, 0.55f, 0.8f);
         yield return new WaitForSeconds(Time.deltaTime);
 
@@ -36,7 +36,7 @@ public class IntroScene2Surplus : MonoBehaviour
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(12f, destinationTempo, hopdrop.transform));
         // Waits for two things: the actor must reach the far point and the dialogue must be
         // closed. A long dialogue therefore holds the step even after arrival.
-        while (!ProjectDreamGeneral.DistanceCinematique(hopdrop.transform, destinationTempo) || GestionDialogues.instance.RetourneLecture()) { yield return new WaitForSeconds(Time.deltaTime); }
+        while (!ProjectDreamGeneral.DistanceCinematique(hopdrop.transform, destinationTempo, 0.1f) || GestionDialogues.instance.RetourneLecture()) { yield return new WaitForSeconds(Time.deltaTime); }
         // Fini stays true for 0.25 s so the polling scene sees it at least once before it is
         // reset. The same pulse pattern, with 1 s, is used by the other steps.
         fini = true;
@@ -49,7 +49,7 @@ public class IntroScene2Surplus : MonoBehaviour
         Vector3 destinationTempo = new Vector3(-14.5f, 6, -8f);
 
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(3f, destinationTempo, camera.transform));
-        while (!ProjectDreamGeneral.DistanceCinematique(camera.transform, destinationTempo)) { yield return new WaitForSeconds(Time.deltaTime); }
+        while (!ProjectDreamGeneral.DistanceCinematique(camera.transform, destinationTempo, 0.1f)) { yield return new WaitForSeconds(Time.deltaTime); }
         fini = true;
         yield return new WaitForSeconds(1f);
         fini = false;
@@ -66,7 +66,7 @@ public class IntroScene2Surplus : MonoBehaviour
         Vector3 destinationTempo = new Vector3(-12.5f, 0.55f, 0f);
 
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(20f, destinationTempo, reineDesFees.transform));
-        while (!ProjectDreamGeneral.DistanceCinematique(reineDesFees.transform, destinationTempo)) 
+        while (!ProjectDreamGeneral.DistanceCinematique(reineDesFees.transform, destinationTempo, 0.1f)) 
         {
             // Each frame, actor 1 turns to face the queen while she approaches.
             ProjectDreamGeneral.RegardSprite(hopdrop.transform.position, reineDesFees.transform.position, introScene.AnimatorActeur(1));
@@ -85,7 +85,7 @@ public class IntroScene2Surplus : MonoBehaviour
         Vector3 destinationTempo = new Vector3(-14.5f, 0.55f, -6f);
 
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(3f, destinationTempo, hopdrop.transform));
-        while (!ProjectDreamGeneral.DistanceCinematique(hopdrop.transform, destinationTempo)) { yield return new WaitForSeconds(Time.deltaTime); }
+        while (!ProjectDreamGeneral.DistanceCinematique(hopdrop.transform, destinationTempo, 0.1f)) { yield return new WaitForSeconds(Time.deltaTime); }
         fini = true;
         yield return new WaitForSeconds(1f);
         fini = false;
@@ -100,7 +100,7 @@ public class IntroScene2Surplus : MonoBehaviour
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(6f, destinationTempoRainwoy, introScene.Acteur(5).transform));
         // Only actor 4's arrival is checked. Actor 5 runs at the same speed, but its path may be
         // longer or shorter, so it can still be moving when the facing is set.
-        while (!ProjectDreamGeneral.DistanceCinematique(introScene.Acteur(4).transform, destinationTempoTrydoms))
+        while (!ProjectDreamGeneral.DistanceCinematique(introScene.Acteur(4).transform, destinationTempoTrydoms, 0.1f))
         {
             yield return new WaitForSeconds(Time.deltaTime);
         }
@@ -131,7 +131,7 @@ public class IntroScene2Surplus : MonoBehaviour
         Vector3 destinationTempo = new Vector3(-14.5f, 0.85f, -13f);
 
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(12f, destinationTempo, introScene.Acteur(4).transform));
-        while (!ProjectDreamGeneral.DistanceCinematique(introScene.Acteur(4).transform, destinationTempo)) { yield return new WaitForSeconds(Time.deltaTime); }
+        while (!ProjectDreamGeneral.DistanceCinematique(introScene.Acteur(4).transform, destinationTempo, 0.1f)) { yield return new WaitForSeconds(Time.deltaTime); }
 
         fini = true;
         yield return new WaitForSeconds(1f);
@@ -142,7 +142,7 @@ public class IntroScene2Surplus : MonoBehaviour
     {
         Vector3 destinationTempo = new Vector3(-4.5f, 0.55f, 0.8f);
 
-        while (!ProjectDreamGeneral.DistanceCinematique(introScene.Acteur(9).transform, destinationTempo))
+        while (!ProjectDreamGeneral.DistanceCinematique(introScene.Acteur(9).transform, destinationTempo, 0.1f))
         {
             ProjectDreamGeneral.RegardSpriteIdependant(6, introScene.AnimatorActeur(9));
             // Moves right at 4 units per second with y and z pinned. The loop only ends once
@@ -191,7 +191,7 @@ public class IntroScene2Surplus : MonoBehaviour
         Vector3 destinationTempo = new Vector3(-4.2f, 0.8f, 4.5f);
 
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(6f, destinationTempo, transform));
-        while (!ProjectDreamGeneral.DistanceCinematique(transform, destinationTempo))
+        while (!ProjectDreamGeneral.DistanceCinematique(transform, destinationTempo, 0.1f))
         {
             yield return null;
         }

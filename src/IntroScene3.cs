@@ -35,7 +35,7 @@ public class IntroScene3 : ConstructeurCinematique
 
         Vector3 destinationTempo = new Vector3(-1f, 0.55f, 0.5f);
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(3f, destinationTempo, Acteur(9).transform));
-        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(9).transform, destinationTempo)) { yield return new WaitForSeconds(Time.deltaTime); }
+        while (!ProjectDreamGeneral.DistanceCinematique(Acteur(9).transform, destinationTempo, 0.1f)) { yield return new WaitForSeconds(Time.deltaTime); }
 
         ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(9));
 

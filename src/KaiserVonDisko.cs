@@ -316,7 +316,7 @@ public class KaiserVonDisko : MonoBehaviour
     void Update()
     {
         //Désactive le script si le joueur est détruit, afin d'éviter les erreurs.
-        if (ProjectDreamGeneral.Alex().RetourneEtat != ProjectDreamPlayer.Etat.normal)
+        if (ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal)
         {
             // Turning the script off fires OnDisable, which stops every coroutine of the boss.
             enabled = false;
@@ -327,7 +327,7 @@ public class KaiserVonDisko : MonoBehaviour
         //Déplacement.
         if (!clamp && deplacement)
         {
-            if (ProjectDreamGeneral.Alex().RetourneEtat == ProjectDreamPlayer.Etat.normal)
+            if (ProjectDreamGeneral.Alex().RetourneEtat == PlayerBehavior.Etat.Normal)
             {
                 transform.position = Vector3.MoveTowards(transform.position, destination, velocite * Time.fixedDeltaTime);
             }

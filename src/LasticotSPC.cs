@@ -86,7 +86,7 @@ public class LasticotSPC : ConstructeurEnnemi
         }
         // Stops updating whenever the player leaves the DEFAULT state; nothing shown re-enables
         // it.
-        if (ProjectDreamGeneral.Alex().RetourneEtat != StatutPlayer.DEFAULT)
+        if (ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal)
         {
             this.enabled = false;
         }

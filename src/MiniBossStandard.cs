@@ -108,7 +108,7 @@ public class MiniBossStandard : ConstructeurEnnemi
         }
 
         //Désactiver script si Alex n'est plus dans son état normal
-        if (ProjectDreamGeneral.Alex().RetourneEtat != EtatPersonnage.Normal)
+        if (ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal)
             enabled = false;
     }
 }

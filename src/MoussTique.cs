@@ -147,7 +147,7 @@ public class MoussTique : ConstructeurEnnemi
                     Poursuite = false;
                 }
                 ProjectDreamGeneral.RegardSprite(transform.position, Destination, Animator);
-                if (Poursuite && ProjectDreamGeneral.Alex().RetourneEtat == Alex.TypesEtats.None)
+                if (Poursuite && ProjectDreamGeneral.Alex().RetourneEtat == PlayerBehavior.Etat.Normal)
                 {
                     Destination = ProjectDreamGeneral.TransformAlex().position;
                 }
@@ -162,6 +162,6 @@ public class MoussTique : ConstructeurEnnemi
             
         }
         // Stops this enemy for good as soon as the player leaves the None state.
-        if (ProjectDreamGeneral.Alex().RetourneEtat != Alex.TypesEtats.None) { enabled = false; }
+        if (ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal) { enabled = false; }
     }
 }

@@ -115,7 +115,7 @@ public class MoussTiqueSPC : ConstructeurEnnemi
                 // Always chasing, unlike MoussTique, which only chases inside its detection range.
                 Poursuite = true;
                 ProjectDreamGeneral.RegardSprite(transform.position, Destination, Animator);
-                if (Poursuite && ProjectDreamGeneral.Alex().RetourneEtat == Alex.TypesEtats.None)
+                if (Poursuite && ProjectDreamGeneral.Alex().RetourneEtat == PlayerBehavior.Etat.Normal)
                 {
                     Destination = ProjectDreamGeneral.TransformAlex().position;
                 }
@@ -129,6 +129,6 @@ public class MoussTiqueSPC : ConstructeurEnnemi
             }
             
         }
-        if (ProjectDreamGeneral.Alex().RetourneEtat != Alex.TypesEtats.None) { enabled = false; }
+        if (ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal) { enabled = false; }
     }
 }

@@ -78,7 +78,7 @@ public class VolcanQuiPeteUneDurite : MonoBehaviour
 
         // Any state other than Normal stops the traps and the shaking for good. The camera size
         // stays wherever the pulse was.
-        if (ProjectDreamGeneral.Alex().RetourneEtat != AlexControleur.Etat.Normal)
+        if (ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal)
         {
             enabled = false;
             StopAllCoroutines();

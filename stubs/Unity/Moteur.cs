@@ -534,6 +534,7 @@ namespace UnityEngine
         #region Instantiate
         internal static T Instancier<T>(T original, Vector3? position, Quaternion? rotation, Transform parent) where T : Object
         {
+            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original is Component oc ? oc.gameObject : original as GameObject;
             if (source == null) return (T)Copieur.CopieAsset(original);
             Copieur copieur = new Copieur();
@@ -608,7 +609,7 @@ namespace UnityEngine
 
         internal static bool Serialise(FieldInfo f)
         {
-            if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) return false;
+            if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.IsLiteral) return false;
             return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
         }
 
