@@ -410,7 +410,6 @@ namespace UnityEngine
                 case WaitForFixedUpdate _: return phase == "fixe";
                 case WaitForEndOfFrame _: return phase == "fin";
                 case WaitForSeconds _: return phase == "update" && Time.temps >= c.tempsReprise - 1e-6;
-                case CustomYieldInstruction y: return phase == "update" && !y.keepWaiting;
                 default:
                     if (c.enfant != null) return c.enfant.fini;
                     return phase == "update" && Time.frameCount >= c.frameReprise;
