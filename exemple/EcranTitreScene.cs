@@ -36,7 +36,8 @@ public static class EcranTitreScene
         Moteur.Champ(selection, "retourMenuPrincipal", Bouton(sousMenu, "Retour", selection, "Retour"));
         Moteur.Champ(selection, "eventSystem", eventSystem);
         Moteur.Remplir(selection);
-        foreach (string panneau in new[] { "detailsPartie", "cadre", "mauvaiseVersion" }) Moteur.Lire<GameObject>(selection, panneau).SetActive(false);
+        foreach (string panneau in new[] { "detailsPartie", "cadre", "mauvaiseVersion", "lancerPartieExistante", "lancerNouvellePartie",
+            "supprimerPartie", "retourMenuPrincipal" }) Moteur.Lire<GameObject>(selection, panneau).SetActive(false);
         Prefabs.DonneesParDefaut(selection);
         sousMenu.SetActive(false);
         fichiers.SetActive(false);
