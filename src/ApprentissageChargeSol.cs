@@ -84,12 +84,6 @@ public class ApprentissageChargeSol : ConstructeurPNJ
     public override void Execution()
     {
         StartCoroutine(Etape());
-
-        // When the layer is 5 or more the scene coroutine runs a second time alongside the first.
-        if(ProjectDreamGeneral.Alex().RetourneLayer() >= 5)
-        {
-            StartCoroutine(Etape());
-        }
     }
 
     private void Awake()

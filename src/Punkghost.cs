@@ -240,9 +240,7 @@ public class Punkghost : ConstructeurPNJ
             if(fee != null)
             {
                 int id = fee.GetComponent<Fee>().RetourneID;
-                // This looks up the fairy in ArchipelPacifique, while the ghost's flags are kept
-                // in ManoirDeBlacktruve.
-                if (!ProjectDreamGeneral.GameManager().RetourneMondes.ArchipelPacifique().VerificationFee(id))
+                if (!ProjectDreamGeneral.GameManager().RetourneMondes.ManoirDeBlacktruve().VerificationFee(id))
                 {
                     fee.transform.position = positionFee;
                 }
