@@ -1,6 +1,7 @@
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
 using UnityEngine.Localization.Settings;
 using UnityEngine.UI;
 using Xunit;
@@ -49,6 +50,32 @@ public class DialoguesTests : Jeu
             LocalizationSettings.StringDatabase.DefinirEntree("Dialogues", dialogue.cle[i], lignes[i]);
         }
         return dialogue;
+    }
+
+    /// <summary>A character as a scene holds it: its body (sprite, animator), the talk zone under it (a trigger, its
+    /// own PlayerInput, the script) whose first sprite is the talk prompt.</summary>
+    private static T Personnage<T>(Vector3 position, params (string champ, object valeur)[] champs) where T : ConstructeurPNJ
+    {
+        GameObject corps = new GameObject(typeof(T).Name, typeof(SpriteRenderer), typeof(Animator));
+        corps.transform.position = position;
+        GameObject zone = Moteur.Enfant(corps, "Zone", typeof(BoxCollider2D), typeof(PlayerInput), typeof(T));
+        zone.GetComponent<BoxCollider2D>().isTrigger = true;
+        zone.GetComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+        Moteur.Enfant(zone, "DialoguePossible", typeof(SpriteRenderer), typeof(Animation));
+        T pnj = zone.GetComponent<T>();
+        foreach (var (champ, valeur) in champs) Moteur.Champ(pnj, champ, valeur);
+        Moteur.Remplir(pnj);
+        return pnj;
+    }
+
+    /// <summary>Alex walks right up to a character (his interaction zone in its trigger), then presses Action.</summary>
+    private static void ParleA()
+    {
+        Input.DefinirAxe("Horizontal", 1f);
+        Moteur.Frames(25);
+        Input.DefinirAxe("Horizontal", 0f);
+        PlayerInput.Declencher("Action");
+        Moteur.Secondes(1f);
     }
 
     private static string Texte { get { return GameObject.Find("Contenu").GetComponent<TMP_Text>().text; } }
@@ -107,6 +134,74 @@ public class DialoguesTests : Jeu
         Assert.False(Choix.instance.gameObject.activeSelf);
         Assert.False(boite.RetourneLecture());
         Assert.False(Alex.Blocage);
+        SansErreur();
+    }
+
+    [Fact]
+    public void UnPersonnageParleSurActionSeulementSiLaZoneDAlexEstDansSonTrigger()
+    {
+        Scene("Test", contenu: () => { BoiteDialogue(); Personnage<SimplePNJ>(new Vector3(4f, 0f), ("dialogue", Dialogue("Salut Alex !"))); });
+        PlayerInput.Declencher("Action");
+        Moteur.Secondes(1f);
+        Assert.False(GestionDialogues.instance.RetourneLecture());
+
+        ParleA();
+        Assert.Equal("Salut Alex !", Texte);
+        Assert.True(Alex.Blocage);
+        Assert.True(Prefabs.Clic("Suivant"));
+        Moteur.Frames(3);
+        Assert.False(Alex.Blocage);
+        SansErreur();
+    }
+
+    [Fact]
+    public void JeanDidierDonneLaFeeUneFoisLesLivresTrouves()
+    {
+        ManoirDeBlacktruve manoir = Moteur.Lire<Mondes>(Prefabs.GameManager.GetComponent<GameManager>(), "mondes").ManoirDeBlacktruve();
+        manoir.QueteCollectablesLocaux = true;
+        manoir.NbCollectablesLocaux = 4;
+        JeanDidier jean = null;
+        Scene("Manoir", monde: SceneBase.Monde.ManoirDeBlacktruve, contenu: () =>
+        {
+            BoiteDialogue();
+            jean = Personnage<JeanDidier>(new Vector3(4f, 0f), ("dialogueTousLivres", Dialogue("Tous mes livres !")));
+        });
+        ParleA();
+        Assert.Equal("Tous mes livres !", Texte);
+        Assert.True(Prefabs.Clic("Suivant"));
+        Moteur.Frames(3);
+
+        Assert.True(JsonUtility.FromJson<Mondes>(Sauvegarde("MondesData0.json")).ManoirDeBlacktruve().QueteCollectablesLocauxFinie);
+        Assert.Equal(new Vector3(69f, 36f, 0f), Moteur.Lire<GameObject>(jean, "fee").transform.position);
+        Assert.False(Alex.Blocage);
+        SansErreur();
+    }
+
+    [Fact]
+    public void LeMaitreDeLaChargeAuSolLApprendSauveEtDisparait()
+    {
+        System.Action contenu = () =>
+        {
+            BoiteDialogue();
+            ApprentissageChargeSol maitre = Personnage<ApprentissageChargeSol>(new Vector3(4f, 0f), ("dialogue", Dialogue("Frappe le sol !")));
+            Moteur.Champ(maitre, "parent", maitre.transform.parent.gameObject);
+        };
+        Moteur.EnregistrerScene("Test", () => { Prefabs.Scene("Test", SceneBase.TypeScene.Gameplay); contenu(); });
+        Scene("Test", contenu: contenu);
+        Alex.GetComponentInChildren<SpriteRenderer>().sortingOrder = 5; // up high, where the lesson once ran twice
+        ParleA();
+        Assert.Equal("Frappe le sol !", Texte);
+        Assert.True(Prefabs.Clic("Suivant"));
+        Moteur.Secondes(1f);
+
+        Assert.True(Alex.Donnees.ChargeSolApprise);
+        Assert.Contains("\"chargeSolApprise\": true", Sauvegarde("AlexData0.json"));
+        Assert.Empty(Object.FindObjectsOfType<ApprentissageChargeSol>());
+        Assert.False(Alex.Blocage);
+
+        SceneManager.LoadScene("Test");
+        Moteur.Frames(2);
+        Assert.Empty(Object.FindObjectsOfType<ApprentissageChargeSol>());
         SansErreur();
     }
 }
