@@ -1,0 +1,207 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using UnityEngine.Localization.Settings;
+using UnityEngine.UI;
+using Xunit;
+
+public class DialoguesTests : Jeu
+{
+    /// <summary>The dialogue box as a scene holds it: the text first, the next button and the two-choice panel
+    /// (their onClick persistent calls as the inspector sets them), hidden until the box shows them.</summary>
+    internal static GestionDialogues BoiteDialogue()
+    {
+        GameObject boite = new GameObject("BoiteDialogue", typeof(RectTransform), typeof(Animator), typeof(GestionDialogues));
+        GestionDialogues gestion = boite.GetComponent<GestionDialogues>();
+        Moteur.Enfant(boite, "Contenu", typeof(RectTransform), typeof(TextMeshProUGUI));
+        GameObject suivant = Bouton(boite, "Suivant", gestion, "VerificationMessage");
+        GameObject panneau = Moteur.Enfant(boite, "ChoixCanvas", typeof(RectTransform), typeof(Choix));
+        Choix choix = panneau.GetComponent<Choix>();
+        GameObject[] intitules = { Bouton(panneau, "Choix1", choix, "Choix1"), Bouton(panneau, "Choix2", choix, "Choix2") };
+        foreach (GameObject intitule in intitules) intitule.GetComponent<Button>().onClick.AjouterAppelPersistant(gestion, "VerificationMessage");
+        Moteur.Champ(choix, "choix", intitules);
+        Moteur.Champ(gestion, "choix", intitules);
+        Moteur.Champ(gestion, "nextBoutton", suivant);
+        Moteur.Champ(gestion, "choixCanvas", panneau);
+        Moteur.Champ(choix, "sonsInterfaces", Moteur.Enfant(panneau, "Sons", typeof(SonsSysteme)).GetComponent<SonsSysteme>());
+        Moteur.Remplir(choix);
+        Moteur.Remplir(gestion);
+        suivant.SetActive(false);
+        panneau.SetActive(false);
+        return gestion;
+    }
+
+    private static GameObject Bouton(GameObject parent, string nom, Object cible, string methode)
+    {
+        GameObject bouton = Moteur.Enfant(parent, nom, typeof(RectTransform), typeof(TextMeshProUGUI), typeof(Button));
+        bouton.GetComponent<Button>().onClick.AjouterAppelPersistant(cible, methode);
+        return bouton;
+    }
+
+    /// <summary>A dialogue as the inspector fills one, its lines put into the string table "Dialogues".</summary>
+    internal static ProjectDreamDialogues Dialogue(params string[] lignes)
+    {
+        ProjectDreamDialogues dialogue = new ProjectDreamDialogues { table = "Dialogues", cle = new string[lignes.Length], face = new Sprite[lignes.Length], intitules = new string[0] };
+        for (int i = 0; i < lignes.Length; i++)
+        {
+            dialogue.cle[i] = "Ligne" + i;
+            dialogue.face[i] = new Sprite { name = "Visage" + i };
+            LocalizationSettings.StringDatabase.DefinirEntree("Dialogues", dialogue.cle[i], lignes[i]);
+        }
+        return dialogue;
+    }
+
+    /// <summary>A character as a scene holds it: its body (sprite, animator), the talk zone under it (a trigger, its
+    /// own PlayerInput, the script) whose first sprite is the talk prompt.</summary>
+    private static T Personnage<T>(Vector3 position, params (string champ, object valeur)[] champs) where T : ConstructeurPNJ
+    {
+        GameObject corps = new GameObject(typeof(T).Name, typeof(SpriteRenderer), typeof(Animator));
+        corps.transform.position = position;
+        GameObject zone = Moteur.Enfant(corps, "Zone", typeof(BoxCollider2D), typeof(PlayerInput), typeof(T));
+        zone.GetComponent<BoxCollider2D>().isTrigger = true;
+        zone.GetComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+        Moteur.Enfant(zone, "DialoguePossible", typeof(SpriteRenderer), typeof(Animation));
+        T pnj = zone.GetComponent<T>();
+        foreach (var (champ, valeur) in champs) Moteur.Champ(pnj, champ, valeur);
+        Moteur.Remplir(pnj);
+        return pnj;
+    }
+
+    /// <summary>Alex walks right up to a character (his interaction zone in its trigger), then presses Action.</summary>
+    private static void ParleA()
+    {
+        Input.DefinirAxe("Horizontal", 1f);
+        Moteur.Frames(25);
+        Input.DefinirAxe("Horizontal", 0f);
+        PlayerInput.Declencher("Action");
+        Moteur.Secondes(1f);
+    }
+
+    private static string Texte { get { return GameObject.Find("Contenu").GetComponent<TMP_Text>().text; } }
+
+    [Fact]
+    public void TroisLignesSeSuiventEtLaDerniereLibereAlex()
+    {
+        GestionDialogues boite = null;
+        Scene("Test", contenu: () => boite = BoiteDialogue());
+        ProjectDreamDialogues dialogue = Dialogue("Bonjour Alex !", "Les fees ont disparu.");
+        dialogue.cle = new[] { "Ligne0", "Ligne1", "Absente" };
+        dialogue.face = new[] { dialogue.face[0], dialogue.face[1], null };
+
+        boite.DemarreDialogue(dialogue);
+        Assert.Equal("Bonjo", Texte);
+        Moteur.Frames(5);
+        Assert.Equal("Bonjour Alex !", Texte);
+        Assert.Same(dialogue.face[0], Moteur.Lire<Image>(boite, "face").sprite);
+        Assert.True(Alex.Blocage);
+        Assert.False(Prefabs.Clic("Choix1"));
+
+        Assert.True(Prefabs.Clic("Suivant"));
+        Moteur.Frames(5);
+        Assert.Equal("Les fees ont disparu.", Texte);
+        Assert.True(Prefabs.Clic("Suivant"));
+        Moteur.Frames(15);
+        Assert.Equal("No translation found for 'Absente' in Dialogues", Texte);
+        Assert.True(Alex.Blocage);
+
+        Assert.True(Prefabs.Clic("Suivant"));
+        Moteur.Frames(2);
+        Assert.False(boite.RetourneLecture());
+        Assert.False(Alex.Blocage);
+        Assert.Equal("BoiteDialogueFermeture", Moteur.Lire<string>(boite.GetComponent<Animator>(), "etat"));
+        SansErreur();
+    }
+
+    [Fact]
+    public void LeChoixDeuxEstEnregistreEtFermeLePanneau()
+    {
+        GestionDialogues boite = null;
+        Scene("Test", contenu: () => boite = BoiteDialogue());
+        ProjectDreamDialogues dialogue = Dialogue("On y va ?", "Oui", "Non");
+        dialogue.choixActif = true;
+        dialogue.intitules = new[] { "Ligne1", "Ligne2" };
+        dialogue.cle = new[] { "Ligne0" };
+
+        boite.DemarreDialogue(dialogue);
+        Moteur.Frames(3);
+        Assert.False(Prefabs.Clic("Suivant"));
+        Assert.Equal("Non", GameObject.Find("Choix2").GetComponent<TMP_Text>().text);
+        Assert.True(Prefabs.Clic("Choix2"));
+        Moteur.Frames(2);
+
+        Assert.Equal(2, Choix.instance.RetourneResultat());
+        Assert.False(Choix.instance.gameObject.activeSelf);
+        Assert.False(boite.RetourneLecture());
+        Assert.False(Alex.Blocage);
+        SansErreur();
+    }
+
+    [Fact]
+    public void UnPersonnageParleSurActionSeulementSiLaZoneDAlexEstDansSonTrigger()
+    {
+        Scene("Test", contenu: () => { BoiteDialogue(); Personnage<SimplePNJ>(new Vector3(4f, 0f), ("dialogue", Dialogue("Salut Alex !"))); });
+        PlayerInput.Declencher("Action");
+        Moteur.Secondes(1f);
+        Assert.False(GestionDialogues.instance.RetourneLecture());
+
+        ParleA();
+        Assert.Equal("Salut Alex !", Texte);
+        Assert.True(Alex.Blocage);
+        Assert.True(Prefabs.Clic("Suivant"));
+        Moteur.Frames(3);
+        Assert.False(Alex.Blocage);
+        SansErreur();
+    }
+
+    [Fact]
+    public void JeanDidierDonneLaFeeUneFoisLesLivresTrouves()
+    {
+        ManoirDeBlacktruve manoir = Moteur.Lire<Mondes>(Prefabs.GameManager.GetComponent<GameManager>(), "mondes").ManoirDeBlacktruve();
+        manoir.QueteCollectablesLocaux = true;
+        manoir.NbCollectablesLocaux = 4;
+        JeanDidier jean = null;
+        Scene("Manoir", monde: SceneBase.Monde.ManoirDeBlacktruve, contenu: () =>
+        {
+            BoiteDialogue();
+            jean = Personnage<JeanDidier>(new Vector3(4f, 0f), ("dialogueTousLivres", Dialogue("Tous mes livres !")));
+        });
+        ParleA();
+        Assert.Equal("Tous mes livres !", Texte);
+        Assert.True(Prefabs.Clic("Suivant"));
+        Moteur.Frames(3);
+
+        Assert.True(JsonUtility.FromJson<Mondes>(Sauvegarde("MondesData0.json")).ManoirDeBlacktruve().QueteCollectablesLocauxFinie);
+        Assert.Equal(new Vector3(69f, 36f, 0f), Moteur.Lire<GameObject>(jean, "fee").transform.position);
+        Assert.False(Alex.Blocage);
+        SansErreur();
+    }
+
+    [Fact]
+    public void LeMaitreDeLaChargeAuSolLApprendSauveEtDisparait()
+    {
+        System.Action contenu = () =>
+        {
+            BoiteDialogue();
+            ApprentissageChargeSol maitre = Personnage<ApprentissageChargeSol>(new Vector3(4f, 0f), ("dialogue", Dialogue("Frappe le sol !")));
+            Moteur.Champ(maitre, "parent", maitre.transform.parent.gameObject);
+        };
+        Moteur.EnregistrerScene("Test", () => { Prefabs.Scene("Test", SceneBase.TypeScene.Gameplay); contenu(); });
+        Scene("Test", contenu: contenu);
+        Alex.GetComponentInChildren<SpriteRenderer>().sortingOrder = 5; // up high, where the lesson once ran twice
+        ParleA();
+        Assert.Equal("Frappe le sol !", Texte);
+        Assert.True(Prefabs.Clic("Suivant"));
+        Moteur.Secondes(1f);
+
+        Assert.True(Alex.Donnees.ChargeSolApprise);
+        Assert.Contains("\"chargeSolApprise\": true", Sauvegarde("AlexData0.json"));
+        Assert.Empty(Object.FindObjectsOfType<ApprentissageChargeSol>());
+        Assert.False(Alex.Blocage);
+
+        SceneManager.LoadScene("Test");
+        Moteur.Frames(2);
+        Assert.Empty(Object.FindObjectsOfType<ApprentissageChargeSol>());
+        SansErreur();
+    }
+}
