@@ -48,14 +48,15 @@ public class PlayerGestionScene : MonoBehaviour
     private void Awake()
     {
         input = GetComponent<PlayerInput>();
-        // Found by name once in Awake. An object named "Gameplay" must exist at that moment.
-        gameplay = GameObject.Find("Gameplay");
     }
 
     private void Update()
     {
         if(sceneParametres != GameObject.Find("GeneralScene")) 
         {
+            // Kept so the switch runs once per scene change; each scene holds its own "Gameplay".
+            sceneParametres = GameObject.Find("GeneralScene");
+            gameplay = GameObject.Find("Gameplay");
             // Gameplay and MiniJeu give control back. Cinematique and Systeme take it away.
             switch(ProjectDreamGeneral.SceneActive.TypeDeScene())
             {
