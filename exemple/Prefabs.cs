@@ -31,6 +31,7 @@ public static class Prefabs
         GameObject alex = Moteur.Prefab("Alex", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(PlayerInput), typeof(PlayerBehavior),
             typeof(PlayerBibliotheque), typeof(PlayerInteractions), typeof(PlayerMortGestion), typeof(PlayerGestionScene));
         alex.layer = 3;
+        alex.tag = "Player";
         GameObject sprite = Moteur.Enfant(alex, "Sprite", typeof(SpriteRenderer), typeof(Animator), typeof(PlayerAnimation));
         sprite.GetComponent<SpriteRenderer>().sortingOrder = 1;
         Moteur.Remplir(sprite.GetComponent<PlayerAnimation>());
