@@ -58,6 +58,8 @@ public class PasserelleIleEstInterrupteur : ConstructeurInterrupteur
         }
         else if (ProjectDreamGeneral.GameManager().RetourneMondes.ArchipelPacifique().EtapesInterrupteurPasserelleEst == 2)
         {
+            DejaEnfonce = true;
+
             StartCoroutine(AnimationDeFin());
         }
     }
