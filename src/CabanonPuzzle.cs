@@ -31,8 +31,9 @@ public class CabanonPuzzle : MonoBehaviour
         yield return new WaitForSeconds(1.5f);
 
         // OnTriggerExit2D clears caisse, so a crate that leaves within 1.5 s cancels the check.
-        if (caisse != null)
+        if (caisse != null && !puzzleReussi)
         {
+            puzzleReussi = true;
             for (int i = 0; i < ensembleCaisses.Count; i++)
             {
                 ensembleCaisses[i].Rigidbody.isKinematic = true;
