@@ -39,6 +39,7 @@ public static class Prefabs
         foreach (var (cote, position) in new[] { ("Gauche", Vector3.left), ("Droite", Vector3.right), ("Haut", Vector3.up), ("Bas", Vector3.down) })
         {
             GameObject frappe = Zone(alex, "Frappe" + cote, "PlayerBlow", position * 0.75f, typeof(PlayerBlow));
+            frappe.layer = 11;
             Moteur.Champ(frappe.GetComponent<PlayerBlow>(), "playerBibliotheque", alex.GetComponent<PlayerBibliotheque>());
             Moteur.Champ(interactions, "frappe" + cote, frappe);
             Moteur.Champ(interactions, "interaction" + cote, Zone(alex, "Interaction" + cote, "Interaction", position * 0.75f));
