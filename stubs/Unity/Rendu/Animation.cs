@@ -1,6 +1,6 @@
 // Stand-in for Unity's animation: Animator (a store of parameters and of the state last played),
-// the legacy Animation (named clips; isPlaying ends when the clip's length has passed), clips as
-// blank placeholders with a length, AnimationCurve.
+// the legacy Animation (named clips, the default clip played when it awakes; isPlaying ends when the
+// clip's length has passed), clips as blank placeholders with a length, AnimationCurve.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -54,6 +54,7 @@ namespace UnityEngine
         private bool enCours;
 
         public AnimationClip clip;
+        public bool playAutomatically = true;
 
         public bool isPlaying { get { return enCours && Lecture.Horloge(false) < debut + longueur; } }
 
@@ -78,6 +79,8 @@ namespace UnityEngine
         }
 
         public void Stop() { enCours = false; }
+
+        internal override void NaissanceMoteur() { if (playAutomatically && enabled && clip != null) Play(); }
 
         public void Stop(string name) { if (clipJoue == name) enCours = false; }
     }
