@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Localization.Settings;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class CinematiquesTests : Jeu
+{
+    public CinematiquesTests() { ProjectDreamGeneral.JingleEnCours = false; }
+
+    /// <summary>The dialogue box as a scene holds it: its text, the next button (wired to VerificationMessage and
+    /// selected first), the choice panel and the EventSystem.</summary>
+    private static GameObject BoiteDialogue()
+    {
+        GameObject boite = new GameObject("BoiteDialogue", typeof(RectTransform), typeof(Animator), typeof(GestionDialogues));
+        GestionDialogues gestion = boite.GetComponent<GestionDialogues>();
+        Moteur.Enfant(boite, "Texte", typeof(RectTransform), typeof(TextMeshProUGUI));
+        GameObject suivant = Moteur.Enfant(boite, "Suivant", typeof(RectTransform), typeof(Button));
+        suivant.GetComponent<Button>().onClick.AjouterAppelPersistant(gestion, "VerificationMessage");
+        suivant.SetActive(false);
+        GameObject choix = Moteur.Enfant(boite, "Choix", typeof(RectTransform));
+        Moteur.Champ(gestion, "choix", new[] { Moteur.Enfant(choix, "Choix1", typeof(TextMeshProUGUI)), Moteur.Enfant(choix, "Choix2", typeof(TextMeshProUGUI)) });
+        choix.SetActive(false);
+        EventSystem eventSystem = new GameObject("EventSystem", typeof(EventSystem)).GetComponent<EventSystem>();
+        eventSystem.firstSelectedGameObject = suivant;
+        Moteur.Champ(gestion, "nextBoutton", suivant);
+        Moteur.Champ(gestion, "choixCanvas", choix);
+        Moteur.Champ(gestion, "eventSystem", eventSystem);
+        Moteur.Remplir(gestion);
+        return suivant;
+    }
+
+    [Fact]
+    public void FinDemoJoueSesDialoguesEtSesCreditsSauvegardePlaceAlexEtChargeLaSceneSuivante()
+    {
+        AudioClip theme = AudioClip.Creer("ThemeTrydoms", 60f);
+        Animation credits = null;
+        GameObject suivant = null;
+        var lignes = new List<string>();
+        for (int i = 0; i < 5; i++) LocalizationSettings.StringDatabase.DefinirEntree("dialogues", "fin" + i, "Ligne " + i);
+        LocalizationSettings.StringDatabase.DefinirEntree("credits", "creditDemo", "Merci d'avoir joué");
+        Moteur.EnregistrerScene("Hub", () => Prefabs.Scene("Hub", SceneBase.TypeScene.Gameplay));
+
+        SceneBase scene = Scene("FinDemo", SceneBase.TypeScene.Cinematique, contenu: () =>
+        {
+            GameObject.Find("GeneralScene").GetComponent<AudioSource>().clip = AudioClip.Creer("MusiqueScene", 60f);
+            new GameObject("CameraCinematique", typeof(Camera)).tag = "MainCamera";
+            suivant = BoiteDialogue();
+            GameObject finDemo = new GameObject("FinDemo", typeof(Animator), typeof(FinDemo));
+            FinDemo script = finDemo.GetComponent<FinDemo>();
+            var acteurs = new GameObject[8];
+            for (int i = 0; i < 8; i++) acteurs[i] = new GameObject("Garde" + i, typeof(Animator));
+            Moteur.Champ(script, "acteurs", acteurs);
+            var dialogues = new ProjectDreamDialogues[5];
+            for (int i = 0; i < 5; i++) dialogues[i] = new ProjectDreamDialogues { table = "dialogues", cle = new[] { "fin" + i }, face = new Sprite[1] };
+            Moteur.Champ(script, "dialogues", dialogues);
+            Moteur.Champ(script, "introTrydoms", AudioClip.Creer("IntroTrydoms", 2f));
+            Moteur.Champ(script, "themeTrydoms", theme);
+            Moteur.Champ(script, "prochaineScene", "Hub");
+            credits = Moteur.Enfant(finDemo, "Credits", typeof(Animation)).GetComponent<Animation>();
+            credits.clip = AnimationClip.Creer("Credits", 3f);
+            credits.gameObject.SetActive(false);
+            Moteur.Champ(script, "credit", credits);
+            Moteur.Remplir(script);
+        });
+        AudioSource musique = scene.AudioSource();
+
+        Assert.False(Alex.enabled);
+        Assert.True(musique.mute);
+        Assert.Equal("Merci d'avoir joué", Moteur.Lire<TMP_Text>(Object.FindFirstObjectByType<FinDemo>(), "creditText").text);
+        Moteur.Secondes(1f);
+        Assert.Same(theme, musique.clip);
+        Assert.True(musique.isPlaying && !musique.mute && musique.volume == 1f);
+
+        while (Alex.transform.position != new Vector3(42.5f, 79.5f, 0f) && Time.time < 60f)
+        {
+            Moteur.Frames(1);
+            if (suivant.activeInHierarchy)
+            {
+                lignes.Add(suivant.transform.parent.GetComponentInChildren<TMP_Text>().text);
+                EventSystem.current.Valider();
+            }
+        }
+        Assert.Equal(new[] { "Ligne 0", "Ligne 1", "Ligne 2", "Ligne 3", "Ligne 4" }, lignes);
+        Assert.True(credits.gameObject.activeSelf && !credits.isPlaying);
+        Assert.Contains("\"vies\"", Sauvegarde("AlexData0.json"));
+
+        Moteur.Secondes(1.5f);
+        Assert.Equal(0f, musique.volume);
+        Assert.Equal("FinDemo", SceneManager.GetActiveScene().name);
+        Moteur.Secondes(1f);
+        Assert.Equal("Hub", SceneManager.GetActiveScene().name);
+        Moteur.Frames(2);
+        Assert.True(Alex.enabled);
+        Assert.Equal(new Vector3(42.5f, 79.5f, 0f), Alex.transform.position);
+        SansErreur();
+    }
+}
