@@ -16,7 +16,7 @@ public class CanonsRegiment : MonoBehaviour
     #region Variables
     private bool tirActive;
     /// <summary>
-    /// The count is kept from outside through NombreObus. This script never changes it itself.
+    /// Raised here when a shell is fired; Missile lowers it through NombreObus when a shell is gone.
     /// </summary>
     private int nombreObus;
 
@@ -53,11 +53,20 @@ public class CanonsRegiment : MonoBehaviour
                 // The lanes are split at x -0.75 and 0. When x is exactly one of those values, no
                 // shell is fired.
                 if(alex.transform.position.x < -0.75f)
+                {
                     Instantiate(obus, positionSpawn[0], Quaternion.identity);
+                    nombreObus++;
+                }
                 else if (alex.transform.position.x > -0.75f && alex.transform.position.x < 0f)
+                {
                     Instantiate(obus, positionSpawn[1], Quaternion.identity);
+                    nombreObus++;
+                }
                 else if (alex.transform.position.x > 0f)
+                {
                     Instantiate(obus, positionSpawn[2], Quaternion.identity);
+                    nombreObus++;
+                }
             }
             yield return new WaitForSeconds(cadence);
         }
