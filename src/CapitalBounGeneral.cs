@@ -183,7 +183,7 @@ public class CapitalBounGeneral : ConstructeurBoss
         }
         ProjectDreamGeneral.RegardSprite(ProjectDreamGeneral.TransformAlex().position, capitalBoun.transform.position, ProjectDreamGeneral.AnimatorAlex());
         capitalBounAnimator.SetTrigger("Plonge");
-        while (capitalBounComportement.PlongeonFini)
+        while (!capitalBounComportement.PlongeonFini)
         {
             yield return null;
         }
