@@ -114,4 +114,35 @@ public class MiniJeuxTests : Jeu
         Assert.Equal("x3", Moteur.Lire<TMP_Text>(hud, "viesHud").text);
         SansErreur();
     }
+
+    [Fact]
+    public void LaPlongeeLanceUnChronoDe200SecondesEtUnCoffreCompte()
+    {
+        GameObject coffre = null;
+        JoueurScaphandre scaphandre = null;
+        Scene("ArchipelPacifiqueFondsMarins", SceneBase.TypeScene.MiniJeu, SceneBase.Monde.ArchipelPacifique, contenu: () =>
+        {
+            BoiteDialogue();
+            GameObject joueur = new GameObject("AlexScaphandre", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(JoueurScaphandre));
+            joueur.transform.position = new Vector3(20f, -20f, 0f);
+            Moteur.Enfant(joueur, "Sprite", typeof(Animator));
+            scaphandre = joueur.GetComponent<JoueurScaphandre>();
+            Moteur.Champ(scaphandre, "substitutHud", SubstitutHud());
+            Moteur.Champ(scaphandre, "explication", Dialogue());
+            Moteur.Remplir(scaphandre);
+            coffre = new GameObject("Coffre", typeof(BoxCollider2D));
+            coffre.transform.position = new Vector3(23f, -20f, 0f);
+        });
+        LireDialogue();
+        Moteur.Frames(1);
+        Assert.Equal(200, ProjectDreamGeneral.ChronoRetourneTemps());
+        Input.DefinirAxe("Horizontal", 1f);
+        Moteur.Secondes(2.1f);
+
+        Assert.Equal(198, ProjectDreamGeneral.ChronoRetourneTemps());
+        Assert.True(coffre == null);
+        Assert.Equal(1, Mondes.ArchipelPacifique().TresorsRecuperes);
+        Assert.Equal("1/5", Moteur.Lire<TMP_Text>(scaphandre, "coffreHUD").text);
+        SansErreur();
+    }
 }
