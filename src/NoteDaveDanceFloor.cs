@@ -111,8 +111,8 @@ public class NoteDaveDanceFloor : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts on every destroy, scene unload included. Totals are cumulative: in the fourth move
-    /// the goal is notes of moves two and four, e.g. 3 + 4 = 7.
+    /// Counts on every destroy, scene unload included. Totals are per move, as DaveDanceFloor sets
+    /// the count back to 0 at the start of the fourth and fifth moves.
     /// </summary>
     private void OnDestroy()
     {
@@ -127,7 +127,7 @@ public class NoteDaveDanceFloor : MonoBehaviour
                 }
                  break;
             case DaveDanceFloor.Etape.QuatriemeMouvement:
-                int nombre = daveDanceFloor.NombreNotesDeuxiemeMouvement() + daveDanceFloor.NombreNotesQuatriemeMouvement();
+                int nombre = daveDanceFloor.NombreNotesQuatriemeMouvement();
                 if (daveDanceFloor.NotesRamassees == nombre)
                 {
                     materialReservoir.SetFloat("_EmissiveBandes", 1f);
@@ -135,7 +135,7 @@ public class NoteDaveDanceFloor : MonoBehaviour
                 break;
 
             case DaveDanceFloor.Etape.CinquiemeMouvement:
-                nombre = daveDanceFloor.NombreNotesDeuxiemeMouvement() + daveDanceFloor.NombreNotesQuatriemeMouvement() + daveDanceFloor.NombreNotesCinquiemeMouvement();
+                nombre = daveDanceFloor.NombreNotesCinquiemeMouvement();
                 if (daveDanceFloor.NotesRamassees == nombre)
                 {
                     materialReservoir.SetFloat("_Emissive", 2f);
