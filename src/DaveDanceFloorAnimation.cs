@@ -49,7 +49,7 @@ public class DaveDanceFloorAnimation : MonoBehaviour
         float diviseurAnimation = 1f / daveDanceFloor.NombreNotesCinquiemeMouvement();
         float progressionReservoir = materialReservoir.GetFloat("_Emissive") + diviseurAnimation;
 
-        while (materialReservoir.GetFloat("_Emissive") >= progressionReservoir)
+        while (materialReservoir.GetFloat("_Emissive") <= progressionReservoir)
         {
             materialReservoir.SetFloat("_Emissive", Mathf.Lerp(materialReservoir.GetFloat("_Emissive"), progressionReservoir, Time.deltaTime * 2));
 
