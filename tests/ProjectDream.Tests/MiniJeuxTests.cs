@@ -5,6 +5,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+// The mini-games: the mine cart, the diving suit, the side-view levels and Dave's dance floor, each
+// from its start (intro, dialogue, countdown) through the game's own code.
 public class MiniJeuxTests : Jeu
 {
     /// <summary>The dialogue box that the mini-games open, whose "Suivant" button reads on.</summary>
@@ -14,6 +16,7 @@ public class MiniJeuxTests : Jeu
         GestionDialogues gestion = boite.GetComponent<GestionDialogues>();
         GameObject suivant = Moteur.Enfant(boite, "Suivant", typeof(RectTransform), typeof(Button));
         suivant.GetComponent<Button>().onClick.AjouterAppelPersistant(gestion, "VerificationMessage");
+        suivant.SetActive(false);
         Moteur.Champ(gestion, "nextBoutton", suivant);
         Moteur.Remplir(gestion, 2);
     }
@@ -29,6 +32,15 @@ public class MiniJeuxTests : Jeu
         for (int i = 0; !Prefabs.Clic("Suivant"); i++)
         {
             Assert.True(i < 3000, "aucun dialogue à lire");
+            Moteur.Frames(1);
+        }
+    }
+
+    private static void Attendre(System.Func<bool> condition)
+    {
+        for (int i = 0; !condition(); i++)
+        {
+            Assert.True(i < 3000, "condition jamais remplie");
             Moteur.Frames(1);
         }
     }
@@ -143,6 +155,108 @@ public class MiniJeuxTests : Jeu
         Assert.True(coffre == null);
         Assert.Equal(1, Mondes.ArchipelPacifique().TresorsRecuperes);
         Assert.Equal("1/5", Moteur.Lire<TMP_Text>(scaphandre, "coffreHUD").text);
+        SansErreur();
+    }
+
+    private static GameObject[] Notes(Transform reservoir, Material material, params float[] xs)
+    {
+        GameObject[] notes = new GameObject[xs.Length];
+        for (int i = 0; i < xs.Length; i++)
+        {
+            notes[i] = new GameObject("Note", typeof(Animator), typeof(BoxCollider2D), typeof(NoteDaveDanceFloor));
+            notes[i].transform.position = new Vector3(xs[i], -20f, 0f);
+            notes[i].GetComponent<BoxCollider2D>().isTrigger = true;
+            Moteur.Enfant(notes[i], "Particules", typeof(ParticleSystem));
+            Moteur.Champ(notes[i].GetComponent<NoteDaveDanceFloor>(), "reservoirDestination", reservoir);
+            Moteur.Champ(notes[i].GetComponent<NoteDaveDanceFloor>(), "materialReservoir", material);
+            Moteur.Remplir(notes[i].GetComponent<NoteDaveDanceFloor>());
+        }
+        return notes;
+    }
+
+    /// <summary>Walks the side-view Alex along the Horizontal axis for that long, then stops.</summary>
+    private static void Marcher(float sens, float secondes)
+    {
+        Input.DefinirAxe("Horizontal", sens);
+        Moteur.Secondes(secondes);
+        Input.DefinirAxe("Horizontal", 0f);
+    }
+
+    [Fact]
+    public void LeDanceFloorPasseAuMouvementSuivantQuandSesNotesSontRamasseesEtLeReservoirAtteintSaDerniereEtape()
+    {
+        DaveDanceFloor dave = null;
+        Material reservoir = null;
+        GameObject[] notes2 = null, notes4 = null, notes5 = null;
+        Scene("ManoirDeBlacktruveDaveDanceFloor", SceneBase.TypeScene.Gameplay, SceneBase.Monde.ManoirDeBlacktruve, contenu: () =>
+        {
+            BoiteDialogue();
+            GameObject joueur = new GameObject("AlexGameplay2D", typeof(Animator), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(JoueurGameplay2D));
+            joueur.tag = "Player";
+            joueur.transform.position = new Vector3(0f, -20f, 0f);
+            Moteur.Champ(joueur.GetComponent<JoueurGameplay2D>(), "substitutHud", SubstitutHud());
+            Moteur.Remplir(joueur.GetComponent<JoueurGameplay2D>(), 2);
+
+            GameObject niveau = new GameObject("DaveDanceFloor", typeof(DaveDanceFloor), typeof(DaveDanceFloorAnimation));
+            dave = niveau.GetComponent<DaveDanceFloor>();
+            Moteur.Remplir(niveau.GetComponent<DaveDanceFloorAnimation>());
+            reservoir = Moteur.Lire<Material>(niveau.GetComponent<DaveDanceFloorAnimation>(), "materialReservoir");
+            Transform destination = new GameObject("Reservoir", typeof(ParticleSystem)).transform;
+            destination.position = new Vector3(0f, -15f, 0f);
+            notes2 = Notes(destination, reservoir, 2f, 3f);
+            notes4 = Notes(destination, reservoir, -2f, -3f);
+            notes5 = Notes(destination, reservoir, -1f, 2f);
+            GameObject plateforme = new GameObject("PlateformeFinale", typeof(BoxCollider2D), typeof(DaveDanceFloorPlateformeFinale));
+            plateforme.transform.position = new Vector3(8f, -20f, 0f);
+            plateforme.GetComponent<BoxCollider2D>().isTrigger = true;
+            GameObject crossFade = new GameObject("CrossFade", typeof(Animation), typeof(CrossFade));
+            crossFade.SetActive(false);
+            Transform cible = new GameObject("CibleTraveling").transform;
+            cible.position = new Vector3(0f, 5f, 28f);
+
+            Moteur.Champ(dave, "alex2D", joueur.GetComponent<JoueurGameplay2D>());
+            Moteur.Champ(dave, "notesDeuxiemeMouvement", notes2);
+            Moteur.Champ(dave, "notesQuatriemeMouvement", notes4);
+            Moteur.Champ(dave, "notesCinquiemeMouvement", notes5);
+            Moteur.Champ(dave, "plateformeFinale", plateforme.transform);
+            Moteur.Champ(dave, "crossFade", crossFade.GetComponent<CrossFade>());
+            Moteur.Champ(dave, "cibleTraveling", cible);
+            GameObject nonoss = Moteur.Prefab("Nonoss", typeof(Animator), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(NonossDanseur));
+            Moteur.Remplir(nonoss.GetComponent<NonossDanseur>(), 2);
+            Moteur.Champ(dave, "nonoss", nonoss);
+            Moteur.Champ(dave, "nonossTroisiemeMouvement", 1);
+            Moteur.Champ(dave, "placementNonossDanceFloor", new[] { new Vector3(-6f, -20f, 0f) });
+            Moteur.Champ(dave, "troisiemeMouvementInstantiation1", new Vector3[0]);
+            Moteur.Champ(dave, "cinquiemeMouvementDestination1", new Vector3[0]);
+            foreach (string dialogue in new[] { "dialogueDebut", "dialogueSecondMouvement", "dialogueTrosiemeMouvement", "dialogueSixiemeMouvement" })
+                Moteur.Champ(dave, dialogue, Dialogue());
+            Moteur.Remplir(dave);
+        });
+        LireDialogue();
+        LireDialogue();
+        Attendre(() => dave.RetourneEtape == DaveDanceFloor.Etape.SecondMouvement);
+        Assert.True(notes2[0].activeSelf && notes2[1].activeSelf && !notes4[0].activeSelf);
+
+        Marcher(1f, 0.4f);
+        LireDialogue();
+        Assert.Equal(1f, reservoir.GetFloat("_Progression"));
+        Attendre(() => dave.RetourneEtape == DaveDanceFloor.Etape.QuatriemeMouvement);
+        Assert.True(notes4[0].activeSelf && notes4[1].activeSelf && !notes5[0].activeSelf);
+
+        Marcher(-1f, 0.75f);
+        Attendre(() => dave.RetourneEtape == DaveDanceFloor.Etape.CinquiemeMouvement);
+        Assert.Equal(1f, reservoir.GetFloat("_EmissiveBandes"));
+
+        Marcher(1f, 0.25f);
+        Attendre(() => notes5[0] == null);
+        Assert.InRange(reservoir.GetFloat("_Emissive"), 1.01f, 1.99f);
+        Marcher(1f, 0.3f);
+        LireDialogue();
+        Assert.Equal(2f, reservoir.GetFloat("_Emissive"));
+        Attendre(() => dave.RetourneEtape == DaveDanceFloor.Etape.SixiemeMouvement);
+        Marcher(1f, 0.7f);
+        Assert.Equal(DaveDanceFloor.Etape.GrandFinal, dave.RetourneEtape);
+        Attendre(() => SceneManager.GetActiveScene().name == "ManoirDeBlacktruveChapelle");
         SansErreur();
     }
 }
