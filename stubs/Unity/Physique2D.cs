@@ -17,14 +17,7 @@ namespace UnityEngine
 
         internal virtual Vector3 Taille() { return Vector3.one; }
 
-        internal void Limites(out Vector3 min, out Vector3 max)
-        {
-            Vector3 e = transform.lossyScale;
-            Vector3 centre = transform.position + Vector3.Scale(e, offset);
-            Vector3 t = Vector3.Scale(new Vector3(Math.Abs(e.x), Math.Abs(e.y), Math.Abs(e.z)), Taille()) / 2f;
-            min = centre - t;
-            max = centre + t;
-        }
+        internal void Limites(out Vector3 min, out Vector3 max) { Physics2D.Boite(transform, offset, Taille(), out min, out max); }
     }
 
     public class BoxCollider2D : Collider2D
@@ -125,6 +118,16 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>World bounds of a collider's box: its transform, scale, offset and size (no rotation).</summary>
+        internal static void Boite(Transform transform, Vector3 decalage, Vector3 taille, out Vector3 min, out Vector3 max)
+        {
+            Vector3 e = transform.lossyScale;
+            Vector3 centre = transform.position + Vector3.Scale(e, decalage);
+            Vector3 t = Vector3.Scale(new Vector3(Math.Abs(e.x), Math.Abs(e.y), Math.Abs(e.z)), taille) / 2f;
+            min = centre - t;
+            max = centre + t;
+        }
+
         internal static List<T> Actifs<T>() where T : Behaviour
         {
             return Moteur.ObjetsEnScene().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).Where(c => c.enabled).ToList();
@@ -221,14 +224,7 @@ namespace UnityEngine
 
         internal virtual Vector3 Taille() { return Vector3.one; }
 
-        internal void Limites(out Vector3 min, out Vector3 max)
-        {
-            Vector3 e = transform.lossyScale;
-            Vector3 c = transform.position + Vector3.Scale(e, center);
-            Vector3 t = Vector3.Scale(new Vector3(Math.Abs(e.x), Math.Abs(e.y), Math.Abs(e.z)), Taille()) / 2f;
-            min = c - t;
-            max = c + t;
-        }
+        internal void Limites(out Vector3 min, out Vector3 max) { Physics2D.Boite(transform, center, Taille(), out min, out max); }
     }
 
     public class BoxCollider : Collider

@@ -14,20 +14,6 @@ public class BossTests : Jeu
         return dialogues;
     }
 
-    /// <summary>The dialogue box that every fight scene holds.</summary>
-    private static void BoiteDialogue()
-    {
-        GameObject boite = new GameObject("BoiteDialogue", typeof(RectTransform), typeof(Animator), typeof(GestionDialogues));
-        Moteur.Remplir(boite.GetComponent<GestionDialogues>(), 2);
-    }
-
-    private static void Marche(float axe, float secondes)
-    {
-        Input.DefinirAxe("Horizontal", axe);
-        Moteur.Secondes(secondes);
-        Input.DefinirAxe("Horizontal", 0f);
-    }
-
     /// <summary>The Nonoss horde of the manor (one Nonoss in the first wave, none in the second), its zone on
     /// Alex's right, and the reward fairy.</summary>
     private static void ManoirHorde()
@@ -72,7 +58,7 @@ public class BossTests : Jeu
         HordeNonossGeneral general = UnityEngine.Object.FindFirstObjectByType<HordeNonossGeneral>();
         Nonoss nonoss = general.GetComponentInChildren<Nonoss>();
 
-        Marche(1f, 0.5f);
+        Marcher(1f, 0.5f);
         Moteur.Secondes(1f);
         Assert.True(general.CombatEngage);
         Assert.True(nonoss.enabled);
@@ -130,7 +116,7 @@ public class BossTests : Jeu
             Moteur.Champ(general, "dialoguesFinCombat", Dialogues(1));
         });
 
-        Marche(1f, 0.5f);
+        Marcher(1f, 0.5f);
         for (int i = 0; i < 500 && !general.CombatEngage; i++) Moteur.Frames(1);
         Assert.True(general.CombatEngage);
         Assert.False(soleil.activeSelf);

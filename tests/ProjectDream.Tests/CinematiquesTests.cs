@@ -11,28 +11,6 @@ public class CinematiquesTests : Jeu
 {
     public CinematiquesTests() { ProjectDreamGeneral.JingleEnCours = false; }
 
-    /// <summary>The dialogue box as a scene holds it: its text, the next button (wired to VerificationMessage and
-    /// selected first), the choice panel and the EventSystem.</summary>
-    private static GameObject BoiteDialogue()
-    {
-        GameObject boite = new GameObject("BoiteDialogue", typeof(RectTransform), typeof(Animator), typeof(GestionDialogues));
-        GestionDialogues gestion = boite.GetComponent<GestionDialogues>();
-        Moteur.Enfant(boite, "Texte", typeof(RectTransform), typeof(TextMeshProUGUI));
-        GameObject suivant = Moteur.Enfant(boite, "Suivant", typeof(RectTransform), typeof(Button));
-        suivant.GetComponent<Button>().onClick.AjouterAppelPersistant(gestion, "VerificationMessage");
-        suivant.SetActive(false);
-        GameObject choix = Moteur.Enfant(boite, "Choix", typeof(RectTransform));
-        Moteur.Champ(gestion, "choix", new[] { Moteur.Enfant(choix, "Choix1", typeof(TextMeshProUGUI)), Moteur.Enfant(choix, "Choix2", typeof(TextMeshProUGUI)) });
-        choix.SetActive(false);
-        EventSystem eventSystem = new GameObject("EventSystem", typeof(EventSystem)).GetComponent<EventSystem>();
-        eventSystem.firstSelectedGameObject = suivant;
-        Moteur.Champ(gestion, "nextBoutton", suivant);
-        Moteur.Champ(gestion, "choixCanvas", choix);
-        Moteur.Champ(gestion, "eventSystem", eventSystem);
-        Moteur.Remplir(gestion);
-        return suivant;
-    }
-
     [Fact]
     public void FinDemoJoueSesDialoguesEtSesCreditsSauvegardePlaceAlexEtChargeLaSceneSuivante()
     {
@@ -48,7 +26,7 @@ public class CinematiquesTests : Jeu
         {
             GameObject.Find("GeneralScene").GetComponent<AudioSource>().clip = AudioClip.Creer("MusiqueScene", 60f);
             new GameObject("CameraCinematique", typeof(Camera)).tag = "MainCamera";
-            suivant = BoiteDialogue();
+            suivant = Moteur.Lire<GameObject>(BoiteDialogue(), "nextBoutton");
             GameObject finDemo = new GameObject("FinDemo", typeof(Animator), typeof(FinDemo));
             FinDemo script = finDemo.GetComponent<FinDemo>();
             var acteurs = new GameObject[8];

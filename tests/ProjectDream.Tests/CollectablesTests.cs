@@ -56,8 +56,8 @@ public class CollectablesTests : Jeu
         Fee fee = null;
         Scene("Test", contenu: () =>
         {
-            DialoguesTests.BoiteDialogue();
-            ProjectDreamDialogues toutes = DialoguesTests.Dialogue("Toutes les fees sont sauvees !");
+            BoiteDialogue();
+            ProjectDreamDialogues toutes = Dialogue("Toutes les fees sont sauvees !");
             fee = Objet<Fee>("Fee", new Vector3(3f, 0f), ("idFee", 5), ("couleurLight", new Color[9]), ("toutesFees", Enumerable.Repeat(toutes, 9).ToArray()));
             Moteur.Enfant(fee.gameObject, "Eclat", typeof(Light2D), typeof(TrailRenderer));
         });

@@ -8,50 +8,6 @@ using Xunit;
 
 public class DialoguesTests : Jeu
 {
-    /// <summary>The dialogue box as a scene holds it: the text first, the next button and the two-choice panel
-    /// (their onClick persistent calls as the inspector sets them), hidden until the box shows them.</summary>
-    internal static GestionDialogues BoiteDialogue()
-    {
-        GameObject boite = new GameObject("BoiteDialogue", typeof(RectTransform), typeof(Animator), typeof(GestionDialogues));
-        GestionDialogues gestion = boite.GetComponent<GestionDialogues>();
-        Moteur.Enfant(boite, "Contenu", typeof(RectTransform), typeof(TextMeshProUGUI));
-        GameObject suivant = Bouton(boite, "Suivant", gestion, "VerificationMessage");
-        GameObject panneau = Moteur.Enfant(boite, "ChoixCanvas", typeof(RectTransform), typeof(Choix));
-        Choix choix = panneau.GetComponent<Choix>();
-        GameObject[] intitules = { Bouton(panneau, "Choix1", choix, "Choix1"), Bouton(panneau, "Choix2", choix, "Choix2") };
-        foreach (GameObject intitule in intitules) intitule.GetComponent<Button>().onClick.AjouterAppelPersistant(gestion, "VerificationMessage");
-        Moteur.Champ(choix, "choix", intitules);
-        Moteur.Champ(gestion, "choix", intitules);
-        Moteur.Champ(gestion, "nextBoutton", suivant);
-        Moteur.Champ(gestion, "choixCanvas", panneau);
-        Moteur.Champ(choix, "sonsInterfaces", Moteur.Enfant(panneau, "Sons", typeof(SonsSysteme)).GetComponent<SonsSysteme>());
-        Moteur.Remplir(choix);
-        Moteur.Remplir(gestion);
-        suivant.SetActive(false);
-        panneau.SetActive(false);
-        return gestion;
-    }
-
-    private static GameObject Bouton(GameObject parent, string nom, Object cible, string methode)
-    {
-        GameObject bouton = Moteur.Enfant(parent, nom, typeof(RectTransform), typeof(TextMeshProUGUI), typeof(Button));
-        bouton.GetComponent<Button>().onClick.AjouterAppelPersistant(cible, methode);
-        return bouton;
-    }
-
-    /// <summary>A dialogue as the inspector fills one, its lines put into the string table "Dialogues".</summary>
-    internal static ProjectDreamDialogues Dialogue(params string[] lignes)
-    {
-        ProjectDreamDialogues dialogue = new ProjectDreamDialogues { table = "Dialogues", cle = new string[lignes.Length], face = new Sprite[lignes.Length], intitules = new string[0] };
-        for (int i = 0; i < lignes.Length; i++)
-        {
-            dialogue.cle[i] = "Ligne" + i;
-            dialogue.face[i] = new Sprite { name = "Visage" + i };
-            LocalizationSettings.StringDatabase.DefinirEntree("Dialogues", dialogue.cle[i], lignes[i]);
-        }
-        return dialogue;
-    }
-
     /// <summary>A character as a scene holds it: its body (sprite, animator), the talk zone under it (a trigger, its
     /// own PlayerInput, the script) whose first sprite is the talk prompt.</summary>
     private static T Personnage<T>(Vector3 position, params (string champ, object valeur)[] champs) where T : ConstructeurPNJ

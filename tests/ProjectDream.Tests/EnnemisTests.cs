@@ -18,13 +18,6 @@ public class EnnemisTests : Jeu
         return ennemi;
     }
 
-    private static void Marche(float axe, float secondes)
-    {
-        Input.DefinirAxe("Horizontal", axe);
-        Moteur.Secondes(secondes);
-        Input.DefinirAxe("Horizontal", 0f);
-    }
-
     [Fact]
     public void UnEnnemiPoursuitAlexRentreChezLuiCouteUnCoeurEtTombeAuPremierCoup()
     {
@@ -39,12 +32,12 @@ public class EnnemisTests : Jeu
         Moteur.Secondes(0.5f);
         Assert.True(ennemi.transform.position.x < maison.x - 1f);
 
-        Marche(-1f, 3f);
+        Marcher(-1f, 3f);
         Moteur.Secondes(6f);
         Assert.Equal(maison, ennemi.transform.position);
 
         int coeurs = Alex.Donnees.PointsCoeur;
-        Marche(1f, 3f);
+        Marcher(1f, 3f);
         Moteur.Secondes(3f);
         Assert.Equal(coeurs - 1, Alex.Donnees.PointsCoeur);
         Assert.True(ennemi != null);
@@ -95,7 +88,7 @@ public class EnnemisTests : Jeu
             Moteur.Champ(systeme.GetComponent<CanonsRegiment>(), "obus", obus);
             Moteur.Champ(systeme.GetComponent<CanonsRegiment>(), "cadence", 0.1f);
         });
-        Marche(1f, 0.2f);
+        Marcher(1f, 0.2f);
         int plus = 0;
         for (int i = 0; i < 500; i++)
         {

@@ -2,7 +2,11 @@
 // scene holds (through the example's prefabs and scene objects).
 using System;
 using System.IO;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Localization.Settings;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -40,6 +44,78 @@ public abstract class Jeu : IDisposable
     protected static Mondes Mondes { get { return ProjectDreamGeneral.GameManager().RetourneMondes; } }
 
     protected string Sauvegarde(string fichier) { return File.ReadAllText(Path.Combine(dossier, "Saves", fichier)); }
+
+    /// <summary>The dialogue box as a scene holds it: the text first, the next button "Suivant" (selected first) and
+    /// the two-choice panel (their onClick persistent calls as the inspector sets them), hidden until the box shows
+    /// them, and the EventSystem.</summary>
+    protected static GestionDialogues BoiteDialogue()
+    {
+        GameObject boite = new GameObject("BoiteDialogue", typeof(RectTransform), typeof(Animator), typeof(GestionDialogues));
+        GestionDialogues gestion = boite.GetComponent<GestionDialogues>();
+        Moteur.Enfant(boite, "Contenu", typeof(RectTransform), typeof(TextMeshProUGUI));
+        GameObject suivant = Bouton(boite, "Suivant", gestion, "VerificationMessage");
+        GameObject panneau = Moteur.Enfant(boite, "ChoixCanvas", typeof(RectTransform), typeof(Choix));
+        Choix choix = panneau.GetComponent<Choix>();
+        GameObject[] intitules = { Bouton(panneau, "Choix1", choix, "Choix1"), Bouton(panneau, "Choix2", choix, "Choix2") };
+        foreach (GameObject intitule in intitules) intitule.GetComponent<Button>().onClick.AjouterAppelPersistant(gestion, "VerificationMessage");
+        EventSystem eventSystem = new GameObject("EventSystem", typeof(EventSystem)).GetComponent<EventSystem>();
+        eventSystem.firstSelectedGameObject = suivant;
+        Moteur.Champ(choix, "choix", intitules);
+        Moteur.Champ(gestion, "choix", intitules);
+        Moteur.Champ(gestion, "nextBoutton", suivant);
+        Moteur.Champ(gestion, "choixCanvas", panneau);
+        Moteur.Champ(gestion, "eventSystem", eventSystem);
+        Moteur.Champ(choix, "sonsInterfaces", Moteur.Enfant(panneau, "Sons", typeof(SonsSysteme)).GetComponent<SonsSysteme>());
+        Moteur.Remplir(choix);
+        Moteur.Remplir(gestion);
+        suivant.SetActive(false);
+        panneau.SetActive(false);
+        return gestion;
+    }
+
+    private static GameObject Bouton(GameObject parent, string nom, UnityEngine.Object cible, string methode)
+    {
+        GameObject bouton = Moteur.Enfant(parent, nom, typeof(RectTransform), typeof(TextMeshProUGUI), typeof(Button));
+        bouton.GetComponent<Button>().onClick.AjouterAppelPersistant(cible, methode);
+        return bouton;
+    }
+
+    /// <summary>A dialogue as the inspector fills one, its lines put into the string table "Dialogues".</summary>
+    protected static ProjectDreamDialogues Dialogue(params string[] lignes)
+    {
+        ProjectDreamDialogues dialogue = new ProjectDreamDialogues { table = "Dialogues", cle = new string[lignes.Length], face = new Sprite[lignes.Length], intitules = new string[0] };
+        for (int i = 0; i < lignes.Length; i++)
+        {
+            dialogue.cle[i] = "Ligne" + i;
+            dialogue.face[i] = new Sprite { name = "Visage" + i };
+            LocalizationSettings.StringDatabase.DefinirEntree("Dialogues", dialogue.cle[i], lignes[i]);
+        }
+        return dialogue;
+    }
+
+    /// <summary>Waits for the dialogue's line to be shown, then clicks its next button, as a player would.</summary>
+    protected static void LireDialogue()
+    {
+        Attendre(() => Prefabs.Clic("Suivant"));
+    }
+
+    /// <summary>Runs frames until the condition holds (a minute at most).</summary>
+    protected static void Attendre(Func<bool> condition)
+    {
+        for (int i = 0; !condition(); i++)
+        {
+            Assert.True(i < 3000, "condition jamais remplie");
+            Moteur.Frames(1);
+        }
+    }
+
+    /// <summary>Holds the Horizontal axis for that long, then lets it go.</summary>
+    protected static void Marcher(float axe, float secondes)
+    {
+        Input.DefinirAxe("Horizontal", axe);
+        Moteur.Secondes(secondes);
+        Input.DefinirAxe("Horizontal", 0f);
+    }
 
     /// <summary>No exception was thrown by the game's code (Unity would have logged it and gone on).</summary>
     protected static void SansErreur() { Assert.Empty(Moteur.Erreurs); }

@@ -9,42 +9,6 @@ using Xunit;
 // from its start (intro, dialogue, countdown) through the game's own code.
 public class MiniJeuxTests : Jeu
 {
-    /// <summary>The dialogue box that the mini-games open, whose "Suivant" button reads on.</summary>
-    private static void BoiteDialogue()
-    {
-        GameObject boite = new GameObject("BoiteDialogue", typeof(RectTransform), typeof(Animator), typeof(GestionDialogues));
-        GestionDialogues gestion = boite.GetComponent<GestionDialogues>();
-        GameObject suivant = Moteur.Enfant(boite, "Suivant", typeof(RectTransform), typeof(Button));
-        suivant.GetComponent<Button>().onClick.AjouterAppelPersistant(gestion, "VerificationMessage");
-        suivant.SetActive(false);
-        Moteur.Champ(gestion, "nextBoutton", suivant);
-        Moteur.Remplir(gestion, 2);
-    }
-
-    private static ProjectDreamDialogues Dialogue()
-    {
-        return new ProjectDreamDialogues { table = "dialogues", cle = new[] { "ligne" }, face = new Sprite[1], intitules = new string[0] };
-    }
-
-    /// <summary>Waits for the dialogue's line to be shown, then clicks its button.</summary>
-    private static void LireDialogue()
-    {
-        for (int i = 0; !Prefabs.Clic("Suivant"); i++)
-        {
-            Assert.True(i < 3000, "aucun dialogue à lire");
-            Moteur.Frames(1);
-        }
-    }
-
-    private static void Attendre(System.Func<bool> condition)
-    {
-        for (int i = 0; !condition(); i++)
-        {
-            Assert.True(i < 3000, "condition jamais remplie");
-            Moteur.Frames(1);
-        }
-    }
-
     private static GameObject Bloc(string nom, string tag, Vector3 position, Vector3 taille, bool declencheur)
     {
         GameObject bloc = new GameObject(nom, typeof(BoxCollider));
@@ -78,8 +42,8 @@ public class MiniJeuxTests : Jeu
             Moteur.Enfant(wagon, "Camera", typeof(Camera));
             JoueurMineCart joueur = wagon.GetComponent<JoueurMineCart>();
             Moteur.Champ(joueur, "reineDesFees", new GameObject("ReineDesFees", typeof(SpriteRenderer)));
-            Moteur.Champ(joueur, "explication", Dialogue());
-            Moteur.Champ(joueur, "retente", Dialogue());
+            Moteur.Champ(joueur, "explication", Dialogue("..."));
+            Moteur.Champ(joueur, "retente", Dialogue("..."));
             Moteur.Remplir(joueur);
             Bloc("Rails", "Scene3DSol", new Vector3(0f, -1f, 0f), new Vector3(100f, 1f, 1f), false);
             Bloc("Arrivee", "Finish", new Vector3(4f, 0f, 0f), Vector3.one, true);
@@ -140,7 +104,7 @@ public class MiniJeuxTests : Jeu
             Moteur.Enfant(joueur, "Sprite", typeof(Animator));
             scaphandre = joueur.GetComponent<JoueurScaphandre>();
             Moteur.Champ(scaphandre, "substitutHud", SubstitutHud());
-            Moteur.Champ(scaphandre, "explication", Dialogue());
+            Moteur.Champ(scaphandre, "explication", Dialogue("..."));
             Moteur.Remplir(scaphandre);
             coffre = new GameObject("Coffre", typeof(BoxCollider2D));
             coffre.transform.position = new Vector3(23f, -20f, 0f);
@@ -172,14 +136,6 @@ public class MiniJeuxTests : Jeu
             Moteur.Remplir(notes[i].GetComponent<NoteDaveDanceFloor>());
         }
         return notes;
-    }
-
-    /// <summary>Walks the side-view Alex along the Horizontal axis for that long, then stops.</summary>
-    private static void Marcher(float sens, float secondes)
-    {
-        Input.DefinirAxe("Horizontal", sens);
-        Moteur.Secondes(secondes);
-        Input.DefinirAxe("Horizontal", 0f);
     }
 
     [Fact]
@@ -229,7 +185,7 @@ public class MiniJeuxTests : Jeu
             Moteur.Champ(dave, "troisiemeMouvementInstantiation1", new Vector3[0]);
             Moteur.Champ(dave, "cinquiemeMouvementDestination1", new Vector3[0]);
             foreach (string dialogue in new[] { "dialogueDebut", "dialogueSecondMouvement", "dialogueTrosiemeMouvement", "dialogueSixiemeMouvement" })
-                Moteur.Champ(dave, dialogue, Dialogue());
+                Moteur.Champ(dave, dialogue, Dialogue("..."));
             Moteur.Remplir(dave);
         });
         LireDialogue();
