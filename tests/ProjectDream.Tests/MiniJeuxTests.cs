@@ -1,5 +1,6 @@
 using TMPro;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using UnityEngine.Rendering.Universal;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -213,6 +214,194 @@ public class MiniJeuxTests : Jeu
         Marcher(1f, 0.7f);
         Assert.Equal(DaveDanceFloor.Etape.GrandFinal, dave.RetourneEtape);
         Attendre(() => SceneManager.GetActiveScene().name == "ManoirDeBlacktruveChapelle");
+        SansErreur();
+    }
+
+    [Fact]
+    public void LeWagonSauteUnWagonEnnemiCouteUnCoeurEtLaChuteDansLeVideTue()
+    {
+        GameObject wagon = null, ennemi = null;
+        Scene("MontagneVerteMineCart", SceneBase.TypeScene.MiniJeu, contenu: () =>
+        {
+            BoiteDialogue();
+            wagon = new GameObject("AlexMineCart", typeof(Rigidbody), typeof(BoxCollider), typeof(Animator), typeof(AudioSource), typeof(PlayerInput), typeof(JoueurMineCart));
+            Moteur.Enfant(wagon, "Camera", typeof(Camera));
+            JoueurMineCart joueur = wagon.GetComponent<JoueurMineCart>();
+            Moteur.Champ(joueur, "forceSaut", 500f);
+            Moteur.Champ(joueur, "reineDesFees", new GameObject("ReineDesFees", typeof(SpriteRenderer)));
+            Moteur.Champ(joueur, "explication", Dialogue("..."));
+            Moteur.Remplir(joueur);
+            Bloc("Rails", "Scene3DSol", new Vector3(5f, -1f, 0f), new Vector3(20f, 1f, 1f), false).AddComponent<MeshRenderer>().gameObject.AddComponent<MineCartPacours>();
+            Bloc("Vide", "Scene3DVide", new Vector3(20f, -10f, 0f), new Vector3(100f, 1f, 1f), true);
+            ennemi = Bloc("EnnemiMineCart", "EnemyStrong1", new Vector3(9f, 0f, 0f), Vector3.one, false);
+            ennemi.AddComponent<Animator>();
+            GameObject detection = Moteur.Enfant(ennemi, "Detection", typeof(EnnemiMineCartDetection));
+            detection.AddComponent<BoxCollider>().isTrigger = true;
+            detection.GetComponent<BoxCollider>().center = new Vector3(-3f, 0f, 0f);
+            detection.GetComponent<BoxCollider>().size = new Vector3(6f, 1f, 1f);
+            ennemi.AddComponent<EnnemiMineCart>();
+        });
+        LireDialogue();
+        Attendre(() => wagon.transform.position.x > 8f);
+        Assert.Equal(7, Alex.Donnees.PointsCoeur);
+        Assert.True(ennemi.transform.position.x < 6f);
+
+        // Jumping off the end of the rails: the cart flies, then falls into the void.
+        PlayerInput.Declencher("Saut");
+        Moteur.Secondes(0.5f);
+        Assert.True(wagon.transform.position.y > 2f);
+        Attendre(() => Alex.Donnees.PointsCoeur == 0);
+        Moteur.Frames(5);
+        float x = wagon.transform.position.x;
+        Moteur.Frames(5);
+        Assert.Equal(x, wagon.transform.position.x);
+        Assert.Equal(2, Alex.Donnees.Vies);
+        SansErreur();
+    }
+
+    [Fact]
+    public void DeProfilEn3DLeJoueurAvanceSauteEstToucheEtOuvreLaPause()
+    {
+        GameObject joueur = null, cc = null;
+        Scene("Profil3D", SceneBase.TypeScene.MiniJeu, SceneBase.Monde.Hub, contenu: () =>
+        {
+            joueur = new GameObject("AlexGameplay2D", typeof(Animator), typeof(Rigidbody), typeof(BoxCollider), typeof(PlayerInput), typeof(JoueurGameplay2DRigidbody3D));
+            joueur.transform.position = new Vector3(20f, -20f, 0f);
+            Moteur.Champ(joueur.GetComponent<JoueurGameplay2DRigidbody3D>(), "jouable", true);
+            Moteur.Champ(joueur.GetComponent<JoueurGameplay2DRigidbody3D>(), "forceSaut", 500f);
+            GameObject menu = Moteur.Prefab("MenuPause", typeof(RectTransform), typeof(AudioSource), typeof(MenuPause));
+            Moteur.Remplir(menu.GetComponent<MenuPause>());
+            Moteur.Champ(joueur.GetComponent<JoueurGameplay2DRigidbody3D>(), "menuPause", menu);
+            Moteur.Remplir(joueur.GetComponent<JoueurGameplay2DRigidbody3D>());
+            Bloc("Sol", "Scene3DSol", new Vector3(20f, -21f, 0f), new Vector3(20f, 1f, 1f), false);
+            Bloc("Nonoss", "EnemyStrong1", new Vector3(22f, -20f, 0f), Vector3.one, false);
+
+            cc = new GameObject("AlexCC", typeof(Animator), typeof(CharacterController), typeof(PlayerInput), typeof(JoueurGameplay2DCC));
+            cc.transform.position = new Vector3(20f, -30f, 0f);
+            Moteur.Champ(cc.GetComponent<JoueurGameplay2DCC>(), "etat", JoueurGameplay2DCC.Etat.Jouable);
+            Bloc("SolCC", "Scene3DSol", new Vector3(20f, -31.5f, 0f), new Vector3(20f, 1f, 1f), false);
+        });
+        Marcher(1f, 0.3f);
+        Assert.Equal(7, Alex.Donnees.PointsCoeur);
+        Assert.True(joueur.transform.position.x > 22f && cc.transform.position.x > 22f);
+        PlayerInput.Declencher("Saut");
+        Moteur.Secondes(0.4f);
+        Assert.True(joueur.transform.position.y > -18f && cc.transform.position.y > -27f);
+        Moteur.Secondes(1f);
+        Assert.Equal(-30f, cc.transform.position.y);
+        PlayerInput.Declencher("Pause");
+        Moteur.Frames(2);
+        Assert.NotNull(Object.FindFirstObjectByType<MenuPause>());
+        Assert.Equal(0f, Time.timeScale);
+        SansErreur();
+    }
+
+    /// <summary>A character as a scene holds it: its body, the talk zone under it (trigger, PlayerInput, script)
+    /// whose first sprite is the talk prompt.</summary>
+    private static T Personnage<T>(Vector3 position) where T : ConstructeurPNJ
+    {
+        GameObject corps = new GameObject(typeof(T).Name, typeof(SpriteRenderer), typeof(Animator));
+        corps.transform.position = position;
+        GameObject zone = Moteur.Enfant(corps, "Zone", typeof(BoxCollider2D), typeof(PlayerInput), typeof(T));
+        zone.GetComponent<BoxCollider2D>().isTrigger = true;
+        Moteur.Enfant(zone, "DialoguePossible", typeof(SpriteRenderer), typeof(Animation));
+        return zone.GetComponent<T>();
+    }
+
+    private static ProjectDreamDialogues Question()
+    {
+        ProjectDreamDialogues question = Dialogue("?", "Non", "Oui");
+        question.choixActif = true;
+        question.intitules = new[] { "Ligne1", "Ligne2" };
+        question.cle = new[] { "Ligne0" };
+        return question;
+    }
+
+    [Fact]
+    public void RemonterFinitLaPlongeeEtMonsieurMartinClotLaMission()
+    {
+        Moteur.EnregistrerScene("ArchipelPacifiqueMaisons", () =>
+        {
+            Prefabs.Scene("ArchipelPacifiqueMaisons", SceneBase.TypeScene.Gameplay, SceneBase.Monde.ArchipelPacifique);
+            BoiteDialogue();
+            MonsieurMartin martin = Personnage<MonsieurMartin>(new Vector3(40f, 5f, 0f));
+            Moteur.Champ(martin, "finMission", new[] { Dialogue("0"), Dialogue("1"), Dialogue("2"), Dialogue("3"), Dialogue("4"), Dialogue("5"), Dialogue("6") });
+            Moteur.Remplir(martin);
+        });
+        JoueurScaphandre scaphandre = null;
+        Scene("ArchipelPacifiqueFondsMarins", SceneBase.TypeScene.MiniJeu, SceneBase.Monde.ArchipelPacifique, contenu: () =>
+        {
+            BoiteDialogue();
+            GameObject joueur = new GameObject("AlexScaphandre", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(JoueurScaphandre));
+            joueur.transform.position = new Vector3(20f, -20f, 0f);
+            Moteur.Enfant(joueur, "Sprite", typeof(Animator));
+            Moteur.Enfant(joueur, "CanvasCoffres", typeof(Canvas));
+            GameObject interaction = Moteur.Enfant(joueur, "InteractionDroite", typeof(BoxCollider2D));
+            interaction.tag = "Interaction";
+            interaction.GetComponent<BoxCollider2D>().isTrigger = true;
+            interaction.transform.localPosition = new Vector3(0.75f, 0f, 0f);
+            scaphandre = joueur.GetComponent<JoueurScaphandre>();
+            Moteur.Champ(scaphandre, "substitutHud", SubstitutHud());
+            Moteur.Champ(scaphandre, "interactionDroite", interaction);
+            Moteur.Champ(scaphandre, "explication", Dialogue("..."));
+            Moteur.Remplir(scaphandre);
+            new GameObject("Coffre", typeof(BoxCollider2D)).transform.position = new Vector3(23f, -20f, 0f);
+            GameObject remonter = new GameObject("Remonter", typeof(BoxCollider2D), typeof(PlayerInput), typeof(Remonter));
+            remonter.transform.position = new Vector3(26f, -20f, 0f);
+            remonter.GetComponent<BoxCollider2D>().isTrigger = true;
+            Moteur.Champ(remonter.GetComponent<Remonter>(), "dialogueRemonter", Question());
+        });
+        LireDialogue();
+        Input.DefinirAxe("Horizontal", 1f);
+        Attendre(() => !scaphandre.enabled);
+        Input.DefinirAxe("Horizontal", 0f);
+        Assert.Equal(1, Mondes.ArchipelPacifique().TresorsRecuperes);
+        Attendre(() => Prefabs.Clic("Choix2"));
+        Attendre(() => SceneManager.GetActiveScene().name == "ArchipelPacifiqueMaisons");
+        Assert.False(ProjectDreamGeneral.ChronoRetourneActivation());
+        LireDialogue();
+        Moteur.Frames(3);
+
+        string sauvegarde = Sauvegarde("MondesData0.json");
+        Assert.Contains("\"plongeeSousMarine\": false", sauvegarde);
+        Assert.Contains("\"tresorsRecuperes\": 0", sauvegarde);
+        Assert.False(Alex.Blocage);
+        SansErreur();
+    }
+
+    [Fact]
+    public void DaveLanceLeDanceFloorEtAuRetourEnregistreLaMissionAccomplie()
+    {
+        Dave dave = null;
+        System.Action chapelle = () =>
+        {
+            BoiteDialogue();
+            dave = Personnage<Dave>(new Vector3(4f, 0f, 0f));
+            Moteur.Champ(dave, "premiereRencontre", Question());
+            Moteur.Champ(dave, "siAccepter", Dialogue("..."));
+            Moteur.Champ(dave, "finDaveDanceFloorFee", Dialogue("..."));
+            Moteur.Remplir(dave);
+        };
+        Moteur.EnregistrerScene("ManoirDeBlacktruveChapelle", () => { Prefabs.Scene("ManoirDeBlacktruveChapelle", SceneBase.TypeScene.Gameplay, SceneBase.Monde.ManoirDeBlacktruve); chapelle(); });
+        Moteur.EnregistrerScene("ManoirDeBlacktruveDaveDanceFloor", () => Prefabs.Scene("ManoirDeBlacktruveDaveDanceFloor", SceneBase.TypeScene.Gameplay, SceneBase.Monde.ManoirDeBlacktruve));
+        Scene("ManoirDeBlacktruveChapelle", monde: SceneBase.Monde.ManoirDeBlacktruve, contenu: chapelle);
+        Marcher(1f, 0.5f);
+        PlayerInput.Declencher("Action");
+        Attendre(() => Prefabs.Clic("Choix1"));
+        LireDialogue();
+        Attendre(() => SceneManager.GetActiveScene().name == "ManoirDeBlacktruveDaveDanceFloor");
+        Assert.True(Mondes.ManoirDeBlacktruve().DaveDanceFloor);
+        Assert.Contains("\"daveDejaParle\": true", Sauvegarde("MondesData0.json"));
+
+        SceneManager.LoadScene("ManoirDeBlacktruveChapelle");
+        Moteur.Secondes(1f);
+        LireDialogue();
+        Moteur.Frames(3);
+        string sauvegarde = Sauvegarde("MondesData0.json");
+        Assert.Contains("\"daveDanceFloor\": false", sauvegarde);
+        Assert.Contains("\"daveDanceFloorAccompli\": true", sauvegarde);
+        Assert.Equal(new Vector3(-2f, 22f, 0f), Moteur.Lire<GameObject>(dave, "fee").transform.position);
+        Assert.False(Alex.Blocage);
         SansErreur();
     }
 }
