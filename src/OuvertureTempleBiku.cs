@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Floor switch for the temple door. Every press adds to one saved step counter shared by the
-/// door's switches. A count of 1 records this switch, 2 runs the opening, and higher counts do
-/// nothing.
+/// door's switches. A count of 1 records this switch and 2 runs the opening; a pressed switch
+/// stays pressed.
 /// </summary>
 public class OuvertureTempleBiku : ConstructeurInterrupteur 
 {
@@ -82,6 +82,8 @@ public class OuvertureTempleBiku : ConstructeurInterrupteur
         }
         else if (ProjectDreamGeneral.GameManager().RetourneMondes.ArchipelPacifique().EtapesInterrupteurTempleBiku == 2)
         {
+            DejaEnfonce = true;
+
             StartCoroutine(AnimationDeFin());
         }
     }
