@@ -46,9 +46,8 @@ public class PontFragile : ConstructeurPlateformesMobiles
             animator.SetBool("Tremble", false);
 
             StartCoroutine(ProjectDreamGeneral.DeplacementDestination(Vitesse, positionChute, transform));
-            // Exact Vector3 equality: this relies on the move ending exactly on positionChute, or
-            // the loop never ends.
-            while (transform.position != positionChute)
+            // The same test as DeplacementDestination, which stops within 0.1 of positionChute.
+            while (ProjectDreamGeneral.Distance(transform, positionChute, 0.1f) == false)
             {
                 yield return new WaitForSeconds(Time.deltaTime);
             }
