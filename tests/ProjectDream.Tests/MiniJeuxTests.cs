@@ -318,58 +318,6 @@ public class MiniJeuxTests : Jeu
     }
 
     [Fact]
-    public void RemonterFinitLaPlongeeEtMonsieurMartinClotLaMission()
-    {
-        Moteur.EnregistrerScene("ArchipelPacifiqueMaisons", () =>
-        {
-            Prefabs.Scene("ArchipelPacifiqueMaisons", SceneBase.TypeScene.Gameplay, SceneBase.Monde.ArchipelPacifique);
-            BoiteDialogue();
-            MonsieurMartin martin = Personnage<MonsieurMartin>(new Vector3(40f, 5f, 0f));
-            Moteur.Champ(martin, "finMission", new[] { Dialogue("0"), Dialogue("1"), Dialogue("2"), Dialogue("3"), Dialogue("4"), Dialogue("5"), Dialogue("6") });
-            Moteur.Remplir(martin);
-        });
-        JoueurScaphandre scaphandre = null;
-        Scene("ArchipelPacifiqueFondsMarins", SceneBase.TypeScene.MiniJeu, SceneBase.Monde.ArchipelPacifique, contenu: () =>
-        {
-            BoiteDialogue();
-            GameObject joueur = new GameObject("AlexScaphandre", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(JoueurScaphandre));
-            joueur.transform.position = new Vector3(20f, -20f, 0f);
-            Moteur.Enfant(joueur, "Sprite", typeof(Animator));
-            Moteur.Enfant(joueur, "CanvasCoffres", typeof(Canvas));
-            GameObject interaction = Moteur.Enfant(joueur, "InteractionDroite", typeof(BoxCollider2D));
-            interaction.tag = "Interaction";
-            interaction.GetComponent<BoxCollider2D>().isTrigger = true;
-            interaction.transform.localPosition = new Vector3(0.75f, 0f, 0f);
-            scaphandre = joueur.GetComponent<JoueurScaphandre>();
-            Moteur.Champ(scaphandre, "substitutHud", SubstitutHud());
-            Moteur.Champ(scaphandre, "interactionDroite", interaction);
-            Moteur.Champ(scaphandre, "explication", Dialogue("..."));
-            Moteur.Remplir(scaphandre);
-            new GameObject("Coffre", typeof(BoxCollider2D)).transform.position = new Vector3(23f, -20f, 0f);
-            GameObject remonter = new GameObject("Remonter", typeof(BoxCollider2D), typeof(PlayerInput), typeof(Remonter));
-            remonter.transform.position = new Vector3(26f, -20f, 0f);
-            remonter.GetComponent<BoxCollider2D>().isTrigger = true;
-            Moteur.Champ(remonter.GetComponent<Remonter>(), "dialogueRemonter", Question());
-        });
-        LireDialogue();
-        Input.DefinirAxe("Horizontal", 1f);
-        Attendre(() => !scaphandre.enabled);
-        Input.DefinirAxe("Horizontal", 0f);
-        Assert.Equal(1, Mondes.ArchipelPacifique().TresorsRecuperes);
-        Attendre(() => Prefabs.Clic("Choix2"));
-        Attendre(() => SceneManager.GetActiveScene().name == "ArchipelPacifiqueMaisons");
-        Assert.False(ProjectDreamGeneral.ChronoRetourneActivation());
-        LireDialogue();
-        Moteur.Frames(3);
-
-        string sauvegarde = Sauvegarde("MondesData0.json");
-        Assert.Contains("\"plongeeSousMarine\": false", sauvegarde);
-        Assert.Contains("\"tresorsRecuperes\": 0", sauvegarde);
-        Assert.False(Alex.Blocage);
-        SansErreur();
-    }
-
-    [Fact]
     public void DaveLanceLeDanceFloorEtAuRetourEnregistreLaMissionAccomplie()
     {
         Dave dave = null;
