@@ -1,8 +1,9 @@
 // Stand-in for Unity's 2D and 3D physics, plainly: box and circle colliders (others as boxes) have
 // world bounds from their transform, offset and size; each physics step moves the rigidbodies by their
 // velocity (or MovePosition), then sends OnTriggerEnter/Stay/Exit (when either collider is a trigger)
-// or OnCollisionEnter/Stay/Exit to both objects of each overlapping pair, skipping disabled colliders,
-// inactive objects and ignored layers. No gravity, rotation, friction or contact solving.
+// or OnCollisionEnter/Stay/Exit to both objects of each overlapping pair of which one at least moves
+// with a rigidbody (or a CharacterController), skipping disabled colliders, inactive objects and
+// ignored layers. No gravity, rotation, friction or contact solving.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -165,7 +166,7 @@ namespace UnityEngine
                 {
                     Behaviour a = colliders[i], b = colliders[j];
                     if (a.gameObject == b.gameObject || ignores.Contains((a.gameObject.layer, b.gameObject.layer)) || MemeCorps(a, b)) continue;
-                    if (!chevauchent(a, b)) continue;
+                    if (!chevauchent(a, b) || (Corps(a) == null && Corps(b) == null)) continue;
                     presents.Add((a, b));
                     bool trigger = declencheur(a) || declencheur(b);
                     string phase = contacts.ContainsKey((a, b)) ? "Stay" : "Enter";
@@ -178,6 +179,12 @@ namespace UnityEngine
                 contacts.Remove(fin.Key);
                 Envoyer(fin.Key.Item1, fin.Key.Item2, fin.Value, "Exit", suffixe);
             }
+        }
+
+        /// <summary>The rigidbody a collider moves with; two colliders without one never touch, as in Unity.</summary>
+        private static Component Corps(Component c)
+        {
+            return (Component)c.GetComponentInParent<Rigidbody2D>() ?? (Component)c.GetComponentInParent<Rigidbody>() ?? c.GetComponent<CharacterController>();
         }
 
         /// <summary>Colliders attached to one rigidbody do not touch each other.</summary>

@@ -138,7 +138,8 @@ public class MecanismesSuiteTests : Jeu
         CapitalBounCanon canon = null; GameObject potence = null;
         Scene("CapitalBoun", monde: SceneBase.Monde.ArchipelPacifique, contenu: () =>
         {
-            GameObject boulet = Moteur.Prefab("Boulet", typeof(BoxCollider2D), typeof(CapitalBounBoulet));
+            GameObject boulet = Moteur.Prefab("Boulet", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(CapitalBounBoulet));
+            boulet.GetComponent<Rigidbody2D>().isKinematic = true;
             boulet.GetComponent<BoxCollider2D>().isTrigger = true;
             Moteur.Champ(boulet.GetComponent<CapitalBounBoulet>(), "effetExplosion", Moteur.Prefab("Explosion"));
             potence = new GameObject("Potence", typeof(BoxCollider2D));
