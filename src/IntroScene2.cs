@@ -718,7 +718,7 @@ public class IntroScene2 : ConstructeurCinematique
     {
         surplus = GetComponent<IntroScene2Surplus>();
         spriteAlex = GetComponent<SpriteRenderer>();
-        videoPlayer = video.GetComponentInChildren<VideoPlayer>();
+        videoPlayer = video.GetComponentInChildren<VideoPlayer>(true);
         Acteur(0).transform.position = new Vector3(24.5f, 0.55f, 45.5f);
         AnimatorPrincipal.SetFloat("PosesSpeciales", 0.2f);
         groupeActeur[0].SetActive(true);
