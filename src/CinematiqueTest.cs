@@ -22,9 +22,9 @@ public class CinematiqueTest : MonoBehaviour
     {
         yield return new WaitForSeconds(2f);
 
-        // Starts a new DeplacementDestination coroutine every frame until the position matches
-        // exactly. The loop relies on that coroutine landing exactly on the destination.
-        while(transform.position != destination)
+        // Starts a new DeplacementDestination coroutine every frame until the position is within
+        // the 0.1 that coroutine stops at.
+        while(!ProjectDreamGeneral.Distance(transform, destination, .1f))
         {
             StartCoroutine(ProjectDreamGeneral.DeplacementDestination(0.5f, destination, transform));
             yield return null;
