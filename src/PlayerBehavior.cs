@@ -197,6 +197,14 @@ public class PlayerBehavior : MonoBehaviour
         Touche(collision.tag);
     }
 
+    /// <summary>
+    /// Un piège qui prend son tag une fois posé sur Alex (BouleDiscoTombante, HashelProjectile) blesse aussi.
+    /// </summary>
+    private void OnTriggerStay2D(Collider2D collision)
+    {
+        Touche(collision.tag);
+    }
+
     private void OnCollisionEnter2D(Collision2D collision)
     {
         Touche(collision.gameObject.tag);
