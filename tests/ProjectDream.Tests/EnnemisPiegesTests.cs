@@ -152,4 +152,71 @@ public class EnnemisPiegesTests : Jeu
         Assert.Equal("Untagged", gueule.tag);
         SansErreur();
     }
+
+    [Fact]
+    public void HashelSeTeleporteEtLancePotionsSurAlexApresUnCoupEtTombeAuDeuxieme()
+    {
+        Hashel hashel = null;
+        Scene("Test", contenu: () =>
+        {
+            hashel = Ennemi<Hashel>(new Vector3(-27f, 52f, 0f));
+            GameObject potion = Moteur.Prefab("Potion", typeof(SpriteRenderer), typeof(Animation), typeof(TrailRenderer), typeof(BoxCollider2D), typeof(HashelProjectile));
+            potion.GetComponent<BoxCollider2D>().isTrigger = true;
+            Moteur.Remplir(potion.GetComponent<HashelProjectile>(), 4);
+            Moteur.Champ(hashel, "potion", potion);
+            Moteur.Champ(hashel, "coupsNecessaires", 2);
+        });
+        Alex.transform.position = new Vector3(-27f, 54f, 0f);
+        Moteur.Secondes(2f);
+        PlayerInput.Declencher("Frappe");
+        Moteur.Secondes(4.6f);
+        Assert.Equal(1, hashel.CoupsRecus);
+        Assert.False(hashel.Vaincu);
+        Assert.NotEqual(Alex.transform.position, hashel.transform.position);
+
+        for (int i = 0; i < 2; i++)
+        {
+            hashel.gameObject.SendMessage("InstancePotion");
+            hashel.gameObject.SendMessage("ActivePotionLancement");
+            hashel.gameObject.SendMessage("IncrementeNombrePotion");
+            Attendre(() => Object.FindFirstObjectByType<HashelProjectile>() == null);
+        }
+        // The engine's seed draws the two potions that call a Nonoss and a Ghoulin where Alex stood
+        foreach (string appele in new[] { "nonoss(Clone)", "ghoulin(Clone)" }) Assert.Equal(Alex.transform.position, GameObject.Find(appele).transform.position);
+
+        Moteur.Secondes(2.5f);
+        Assert.Equal("EnemyStrong1", hashel.tag);
+        PlayerInput.Declencher("Frappe");
+        Moteur.Secondes(0.6f);
+        Assert.True(hashel.Vaincu);
+        SansErreur();
+    }
+
+    [Fact]
+    public void BikuFaitTomberDesPierresSurAlexDepuisLePlafondPuisTombeAuSecondCoupAuSol()
+    {
+        Biku biku = null;
+        Scene("Test", contenu: () =>
+        {
+            biku = Ennemi<Biku>(new Vector3(0f, 46f, 0f));
+            Moteur.Champ(biku, "coupsNecessaires", 2);
+            Moteur.Champ(biku, "cailloux", Piege<PierreTombante>("Untagged"));
+        });
+        Alex.transform.position = new Vector3(0f, 50f, 0f);
+        for (int coup = 1; coup <= 2; coup++)
+        {
+            Moteur.Secondes(3f);
+            Assert.False(biku.ColliderPrincipal.enabled);
+            Assert.Equal(Alex.transform.position.x, Object.FindFirstObjectByType<PierreTombante>().transform.position.x);
+            PlayerInput.Declencher("Frappe");
+            Moteur.Secondes(9.5f);
+            Assert.Equal(coup - 1, biku.CoupsRecus);
+            Assert.True(biku.ColliderPrincipal.enabled);
+            PlayerInput.Declencher("Frappe");
+            Moteur.Secondes(0.6f);
+            Assert.Equal(coup, biku.CoupsRecus);
+            Assert.Equal(coup == 2, biku.Vaincu);
+        }
+        SansErreur();
+    }
 }
