@@ -74,7 +74,7 @@ namespace UnityEngine
                 if (go is T g) yield return g;
                 foreach (Component c in go.composants.ToArray())
                 {
-                    if (c is T t && (inactifs || !(c is Behaviour b && !b.enabled))) yield return t;
+                    if (c is T t) yield return t;
                 }
             }
         }
