@@ -219,4 +219,43 @@ public class EnnemisPiegesTests : Jeu
         }
         SansErreur();
     }
+
+    [Fact]
+    public void UnZonionDuTutorielExploseAuPremierCoupEtCompteCommeVaincu()
+    {
+        ZonionSPC zonion = null;
+        ReineDesFeesTutoriel tutoriel = null;
+        Scene("Test", contenu: () =>
+        {
+            tutoriel = new GameObject("Reine", typeof(ReineDesFeesTutoriel)).GetComponent<ReineDesFeesTutoriel>();
+            tutoriel.enabled = false;
+            zonion = Ennemi<ZonionSPC>(new Vector3(4f, 0f, 0f));
+        });
+        Assert.Equal(Alex.transform.position, zonion.transform.position);
+        PlayerInput.Declencher("Frappe");
+        Moteur.Frames(5);
+        Assert.True(zonion == null);
+        Assert.NotNull(GameObject.Find("vaincuEffet(Clone)"));
+        Assert.Equal(1, tutoriel.EnnemisVaincus);
+        SansErreur();
+    }
+
+    [Fact]
+    public void UnMiniBossFuitQuandIlEstFrappeEtNEstVaincuQuAuCoupQuIlLuiFaut()
+    {
+        MiniBossStandard caporal = null;
+        Scene("Test", contenu: () => { caporal = Ennemi<MiniBossStandard>(new Vector3(4f, 0f, 0f)); Moteur.Champ(caporal, "coupsNecessaires", 2); });
+        for (int coup = 1; coup <= 2; coup++)
+        {
+            PlayerInput.Declencher("Frappe");
+            Moteur.Secondes(0.4f);
+            Assert.Equal("Untagged", caporal.tag);
+            Assert.True(Vector3.Distance(Alex.transform.position, caporal.transform.position) > 1f);
+            Moteur.Secondes(2.6f);
+            Assert.Equal(coup, caporal.CoupsRecus);
+            Assert.Equal(coup == 2, caporal.Vaincu);
+            Assert.Equal(coup == 2 ? "Untagged" : "EnemyStrong1", caporal.tag);
+        }
+        SansErreur();
+    }
 }
