@@ -47,8 +47,6 @@ namespace UnityEngine
             Moteur.ChangementActivite(this, avant);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         #region Composants
         public Component AddComponent(Type type) { return AjouterComposant(type, true); }
 
@@ -138,18 +136,6 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             return Moteur.ObjetsEnScene().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return Moteur.ObjetsEnScene().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Moteur.ObjetsEnScene().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
         #endregion
     }

@@ -104,8 +104,6 @@ namespace UnityEngine
             else { ignores.Remove((layer1, layer2)); ignores.Remove((layer2, layer1)); }
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignores.Contains((layer1, layer2)); }
-
         /// <summary>The first collider (not on the Ignore Raycast layer) that overlaps the area between the two corners.</summary>
         public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB)
         {

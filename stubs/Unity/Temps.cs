@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float deltaTime { get { return (float)pas * echelle; } }
         public static float fixedDeltaTime { get { return (float)pas * echelle; } }
         public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float unscaledDeltaTime { get { return (float)pas; } }
         public static int frameCount { get { return frame; } }
         public static float timeScale { get { return echelle; } set { echelle = value; } }
 

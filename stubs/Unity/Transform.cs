@@ -1,14 +1,12 @@
 // Stand-in for Unity's Transform and RectTransform: parent and children, local and world position,
 // rotation and scale (the world values follow the parent).
-using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> enfants = new List<Transform>();
         private Transform parentT;
@@ -20,14 +18,6 @@ namespace UnityEngine
         public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 
         public Transform root { get { return parentT == null ? this : parentT.root; } }
-
-        public int childCount { get { return enfants.Count; } }
-
-        public Transform GetChild(int index) { return enfants[index]; }
-
-        public Transform Find(string n) { return enfants.FirstOrDefault(e => e.name == n); }
-
-        public IEnumerator GetEnumerator() { return enfants.ToList().GetEnumerator(); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -69,10 +59,6 @@ namespace UnityEngine
             get { return parentT == null ? rotationLocale : parentT.rotation * rotationLocale; }
             set { rotationLocale = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
-
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
-        public Vector3 localEulerAngles { get { return rotationLocale.eulerAngles; } set { rotationLocale = Quaternion.Euler(value); } }
 
         public Vector3 localScale { get { return echelleLocale; } set { echelleLocale = value; } }
 
@@ -116,6 +102,5 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = value; } }
     }
 }

@@ -9,6 +9,6 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public float orthographicSize = 5f;
 
-        public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); } }
+        public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.tag == "MainCamera"); } }
     }
 }

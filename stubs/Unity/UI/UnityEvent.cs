@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Events.UnityEvent: the persistent calls set in the editor (a target object and a
-// method name, with an optional argument; Instantiate points their target at the copy, as Unity does), then
-// the listeners added at run time (not copied by Instantiate).
+// method name, with an optional argument; Instantiate points their target at the copy, as Unity does).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,20 +8,13 @@ using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
     [Serializable]
     public class UnityEvent
     {
         [SerializeField] private List<AppelPersistant> m_PersistentCalls = new List<AppelPersistant>();
-        private List<UnityAction> ecouteurs;
-
-        public void AddListener(UnityAction call) { (ecouteurs ??= new List<UnityAction>()).Add(call); }
-
         public void Invoke()
         {
             foreach (AppelPersistant appel in m_PersistentCalls.ToArray()) appel.Appeler();
-            if (ecouteurs != null) foreach (UnityAction ecouteur in ecouteurs.ToArray()) ecouteur();
         }
 
         /// <summary>Host's part: a persistent call as the editor sets one (a scene or a prefab), e.g.
