@@ -108,8 +108,7 @@ public static class Prefabs
     [Serializable]
     private class DonneesDefaut
     {
-        public PlayerDonnees alexDonneesParDefaut;
-        public Mondes mondesDonneesParDefaut;
+        public Mondes mondesDonneesParDefaut = null;
     }
 
     /// <summary>A click on a button of the scene, found by name, as the UI does: only if it is active and enabled.</summary>
