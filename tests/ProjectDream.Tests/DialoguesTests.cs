@@ -8,22 +8,6 @@ using Xunit;
 
 public class DialoguesTests : Jeu
 {
-    /// <summary>A character as a scene holds it: its body (sprite, animator), the talk zone under it (a trigger, its
-    /// own PlayerInput, the script) whose first sprite is the talk prompt.</summary>
-    private static T Personnage<T>(Vector3 position, params (string champ, object valeur)[] champs) where T : ConstructeurPNJ
-    {
-        GameObject corps = new GameObject(typeof(T).Name, typeof(SpriteRenderer), typeof(Animator));
-        corps.transform.position = position;
-        GameObject zone = Moteur.Enfant(corps, "Zone", typeof(BoxCollider2D), typeof(PlayerInput), typeof(T));
-        zone.GetComponent<BoxCollider2D>().isTrigger = true;
-        zone.GetComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
-        Moteur.Enfant(zone, "DialoguePossible", typeof(SpriteRenderer), typeof(Animation));
-        T pnj = zone.GetComponent<T>();
-        foreach (var (champ, valeur) in champs) Moteur.Champ(pnj, champ, valeur);
-        Moteur.Remplir(pnj);
-        return pnj;
-    }
-
     /// <summary>Alex walks right up to a character (his interaction zone in its trigger), then presses Action.</summary>
     private static void ParleA()
     {

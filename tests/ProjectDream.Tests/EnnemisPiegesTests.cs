@@ -34,17 +34,6 @@ public class EnnemisPiegesTests : Jeu
         return piege;
     }
 
-    /// <summary>Alex jumps and hits in the air (the ground charge, once learnt), then lands.</summary>
-    private static void ChargeSol()
-    {
-        Alex.Donnees.ChargeSolApprise = true;
-        PlayerInput.Declencher("Saut");
-        Moteur.Frames(1);
-        PlayerInput.Declencher("Frappe");
-        Moteur.Frames(15);
-        ProjectDreamGeneral.AnimatorAlex().SendMessage("RetourSol");
-    }
-
     [Fact]
     public void UnCercueilLibereSonGhoulinQuiBlesseAlexEtTombeSousLaChargeAuSol()
     {

@@ -5,6 +5,7 @@ using System.IO;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.InputSystem;
 using UnityEngine.Localization.Settings;
 using UnityEngine.UI;
 using Xunit;
@@ -91,6 +92,43 @@ public abstract class Jeu : IDisposable
             LocalizationSettings.StringDatabase.DefinirEntree("Dialogues", dialogue.cle[i], lignes[i]);
         }
         return dialogue;
+    }
+
+    /// <summary>A question as the inspector fills one: a line, then the two choices' labels.</summary>
+    protected static ProjectDreamDialogues Question()
+    {
+        ProjectDreamDialogues question = Dialogue("?", "1", "2");
+        question.choixActif = true;
+        question.intitules = new[] { "Ligne1", "Ligne2" };
+        question.cle = new[] { "Ligne0" };
+        return question;
+    }
+
+    /// <summary>A character as a scene holds it: its body (sprite, animator), the talk zone under it (a trigger, its
+    /// own PlayerInput, the script) whose first sprite is the talk prompt.</summary>
+    protected static T Personnage<T>(Vector3 position, params (string champ, object valeur)[] champs) where T : ConstructeurPNJ
+    {
+        GameObject corps = new GameObject(typeof(T).Name, typeof(SpriteRenderer), typeof(Animator));
+        corps.transform.position = position;
+        GameObject zone = Moteur.Enfant(corps, "Zone", typeof(BoxCollider2D), typeof(PlayerInput), typeof(T));
+        zone.GetComponent<BoxCollider2D>().isTrigger = true;
+        zone.GetComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+        Moteur.Enfant(zone, "DialoguePossible", typeof(SpriteRenderer), typeof(Animation));
+        T pnj = zone.GetComponent<T>();
+        foreach (var (champ, valeur) in champs) Moteur.Champ(pnj, champ, valeur);
+        Moteur.Remplir(pnj);
+        return pnj;
+    }
+
+    /// <summary>Alex jumps and hits in the air (the ground charge, once learnt), then lands (the jump's animation event).</summary>
+    protected static void ChargeSol()
+    {
+        Alex.Donnees.ChargeSolApprise = true;
+        PlayerInput.Declencher("Saut");
+        Moteur.Frames(1);
+        PlayerInput.Declencher("Frappe");
+        Moteur.Frames(15);
+        ProjectDreamGeneral.AnimatorAlex().SendMessage("RetourSol");
     }
 
     /// <summary>Waits for the dialogue's line to be shown, then clicks its next button, as a player would.</summary>

@@ -10,17 +10,6 @@ public class MecanismesSuiteTests : Jeu
 {
     public MecanismesSuiteTests() { ProjectDreamGeneral.JingleEnCours = false; }
 
-    /// <summary>Alex jumps and hits in the air (the ground charge, once learnt), then lands (the jump's animation event).</summary>
-    private static void ChargeSol()
-    {
-        Alex.Donnees.ChargeSolApprise = true;
-        PlayerInput.Declencher("Saut");
-        Moteur.Frames(1);
-        PlayerInput.Declencher("Frappe");
-        Moteur.Frames(15);
-        ProjectDreamGeneral.AnimatorAlex().SendMessage("RetourSol");
-    }
-
     /// <summary>A switch, a platform or a floor as a scene holds it: its fields set, the others wired to blank objects.</summary>
     private static T Objet<T>(string nom, Vector3 position, params (string champ, object valeur)[] champs) where T : Component
     {

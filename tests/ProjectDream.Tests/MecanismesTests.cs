@@ -8,17 +8,6 @@ public class MecanismesTests : Jeu
 {
     public MecanismesTests() { ProjectDreamGeneral.JingleEnCours = false; }
 
-    /// <summary>Alex jumps and hits in the air (the ground charge, once learnt), then lands (the jump's animation event).</summary>
-    private static void ChargeSol()
-    {
-        Alex.Donnees.ChargeSolApprise = true;
-        PlayerInput.Declencher("Saut");
-        Moteur.Frames(1);
-        PlayerInput.Declencher("Frappe");
-        Moteur.Frames(15);
-        ProjectDreamGeneral.AnimatorAlex().SendMessage("RetourSol");
-    }
-
     private static T Interrupteur<T>(Vector3 position, bool enHauteur = false) where T : ConstructeurInterrupteur
     {
         GameObject go = new GameObject("Interrupteur", typeof(SpriteRenderer), typeof(Animator), typeof(T));

@@ -296,27 +296,6 @@ public class MiniJeuxTests : Jeu
         SansErreur();
     }
 
-    /// <summary>A character as a scene holds it: its body, the talk zone under it (trigger, PlayerInput, script)
-    /// whose first sprite is the talk prompt.</summary>
-    private static T Personnage<T>(Vector3 position) where T : ConstructeurPNJ
-    {
-        GameObject corps = new GameObject(typeof(T).Name, typeof(SpriteRenderer), typeof(Animator));
-        corps.transform.position = position;
-        GameObject zone = Moteur.Enfant(corps, "Zone", typeof(BoxCollider2D), typeof(PlayerInput), typeof(T));
-        zone.GetComponent<BoxCollider2D>().isTrigger = true;
-        Moteur.Enfant(zone, "DialoguePossible", typeof(SpriteRenderer), typeof(Animation));
-        return zone.GetComponent<T>();
-    }
-
-    private static ProjectDreamDialogues Question()
-    {
-        ProjectDreamDialogues question = Dialogue("?", "Non", "Oui");
-        question.choixActif = true;
-        question.intitules = new[] { "Ligne1", "Ligne2" };
-        question.cle = new[] { "Ligne0" };
-        return question;
-    }
-
     [Fact]
     public void DaveLanceLeDanceFloorEtAuRetourEnregistreLaMissionAccomplie()
     {

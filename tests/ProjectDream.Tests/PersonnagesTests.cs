@@ -11,30 +11,6 @@ public class PersonnagesTests : Jeu
 {
     public PersonnagesTests() { ProjectDreamGeneral.JingleEnCours = false; }
 
-    /// <summary>A character as DialoguesTests builds one.</summary>
-    private static T Personnage<T>(Vector3 position, params (string champ, object valeur)[] champs) where T : ConstructeurPNJ
-    {
-        GameObject corps = new GameObject(typeof(T).Name, typeof(SpriteRenderer), typeof(Animator));
-        corps.transform.position = position;
-        GameObject zone = Moteur.Enfant(corps, "Zone", typeof(BoxCollider2D), typeof(PlayerInput), typeof(T));
-        zone.GetComponent<BoxCollider2D>().isTrigger = true;
-        zone.GetComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
-        Moteur.Enfant(zone, "DialoguePossible", typeof(SpriteRenderer), typeof(Animation));
-        T pnj = zone.GetComponent<T>();
-        foreach (var (champ, valeur) in champs) Moteur.Champ(pnj, champ, valeur);
-        Moteur.Remplir(pnj);
-        return pnj;
-    }
-
-    private static ProjectDreamDialogues Question()
-    {
-        ProjectDreamDialogues q = Dialogue("?", "Oui", "Non");
-        q.choixActif = true;
-        q.intitules = new[] { "Ligne1", "Ligne2" };
-        q.cle = new[] { "Ligne0" };
-        return q;
-    }
-
     private static ProjectDreamDialogues[] Dialogues(int n) { return Enumerable.Range(0, n).Select(i => Dialogue("...")).ToArray(); }
 
     private static AudioClip Jingle { get { return AudioClip.Creer("Jingle", 3f); } }
