@@ -10,8 +10,6 @@ using Xunit;
 
 public class CinematiquesSonsTests : Jeu
 {
-    public CinematiquesSonsTests() { ProjectDreamGeneral.JingleEnCours = false; }
-
     /// <summary>A cutscene scene: camera, dialogue box, actors, and the cutscene (its dialogues one line each).</summary>
     private static T Cinematique<T>(int nbActeurs, string suite, Action<T, GameObject[]> reglages, params Type[] autres) where T : ConstructeurCinematique
     {

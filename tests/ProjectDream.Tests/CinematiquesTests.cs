@@ -9,8 +9,6 @@ using Xunit;
 
 public class CinematiquesTests : Jeu
 {
-    public CinematiquesTests() { ProjectDreamGeneral.JingleEnCours = false; }
-
     [Fact]
     public void FinDemoJoueSesDialoguesEtSesCreditsSauvegardePlaceAlexEtChargeLaSceneSuivante()
     {

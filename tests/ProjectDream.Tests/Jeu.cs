@@ -21,6 +21,8 @@ public abstract class Jeu : IDisposable
         Environment.SetEnvironmentVariable("PROJECTDREAM_DONNEES", dossier);
         Moteur.Reinitialiser();
         Prefabs.Preparer();
+        // A new run of the game: no jingle left playing from another test.
+        ProjectDreamGeneral.JingleEnCours = false;
     }
 
     public void Dispose()

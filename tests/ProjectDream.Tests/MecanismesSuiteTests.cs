@@ -7,8 +7,6 @@ using Xunit;
 /// <summary>The floor switches, cracked floors and platforms that MecanismesTests does not run.</summary>
 public class MecanismesSuiteTests : Jeu
 {
-    public MecanismesSuiteTests() { ProjectDreamGeneral.JingleEnCours = false; }
-
     /// <summary>A switch, a platform or a floor as a scene holds it: its fields set, the others wired to blank objects.</summary>
     private static T Objet<T>(string nom, Vector3 position, params (string champ, object valeur)[] champs) where T : Component
     {

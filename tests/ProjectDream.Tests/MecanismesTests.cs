@@ -6,8 +6,6 @@ using Xunit;
 
 public class MecanismesTests : Jeu
 {
-    public MecanismesTests() { ProjectDreamGeneral.JingleEnCours = false; }
-
     private static T Interrupteur<T>(Vector3 position, bool enHauteur = false) where T : ConstructeurInterrupteur
     {
         GameObject go = new GameObject("Interrupteur", typeof(SpriteRenderer), typeof(Animator), typeof(T));

@@ -9,8 +9,6 @@ using Xunit;
 // Characters' quests no other test runs (tutorial, ghost, dive, volcano) and the sweets bag.
 public class PersonnagesTests : Jeu
 {
-    public PersonnagesTests() { ProjectDreamGeneral.JingleEnCours = false; }
-
     private static ProjectDreamDialogues[] Dialogues(int n) { return Enumerable.Range(0, n).Select(i => Dialogue("...")).ToArray(); }
 
     private static AudioClip Jingle { get { return AudioClip.Creer("Jingle", 3f); } }
