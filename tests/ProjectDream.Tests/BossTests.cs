@@ -7,13 +7,6 @@ using Xunit;
 
 public class BossTests : Jeu
 {
-    private static ProjectDreamDialogues[] Dialogues(int n)
-    {
-        ProjectDreamDialogues[] dialogues = new ProjectDreamDialogues[n];
-        for (int i = 0; i < n; i++) dialogues[i] = new ProjectDreamDialogues { table = "dialogues", cle = new string[0], face = new Sprite[0], intitules = new string[0] };
-        return dialogues;
-    }
-
     /// <summary>The Nonoss horde of the manor (one Nonoss in the first wave, none in the second), its zone on
     /// Alex's right, and the reward fairy.</summary>
     private static void ManoirHorde()

@@ -9,13 +9,6 @@ using Xunit;
 /// <summary>The mini-bosses and bosses that BossTests does not run: each from Alex entering its zone.</summary>
 public class CombatsBossTests : Jeu
 {
-    private static ProjectDreamDialogues[] Dialogues(int n)
-    {
-        ProjectDreamDialogues[] dialogues = new ProjectDreamDialogues[n];
-        for (int i = 0; i < n; i++) dialogues[i] = new ProjectDreamDialogues { table = "dialogues", cle = new string[0], face = new Sprite[0], intitules = new string[0] };
-        return dialogues;
-    }
-
     /// <summary>The fight's zone on Alex's right, with the dialogue box and the reward (fairy or key).</summary>
     private static T Zone<T>(string nom) where T : Component
     {

@@ -96,6 +96,14 @@ public abstract class Jeu : IDisposable
         return dialogue;
     }
 
+    /// <summary>Dialogues with no line, where a fight only needs its dialogues to run through.</summary>
+    protected static ProjectDreamDialogues[] Dialogues(int n)
+    {
+        ProjectDreamDialogues[] dialogues = new ProjectDreamDialogues[n];
+        for (int i = 0; i < n; i++) dialogues[i] = new ProjectDreamDialogues { table = "dialogues", cle = new string[0], face = new Sprite[0], intitules = new string[0] };
+        return dialogues;
+    }
+
     /// <summary>A question as the inspector fills one: a line, then the two choices' labels.</summary>
     protected static ProjectDreamDialogues Question()
     {
