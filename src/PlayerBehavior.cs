@@ -4,7 +4,7 @@ using UnityEngine.Tilemaps;
 
 /// <summary>
 /// Contrôleur d'Alex dans les scènes d'aventure : déplacement, saut, frappe, capacités apprises,
-/// dégâts, mort et pause.
+/// dégâts, chutes, mort et pause.
 /// </summary>
 public class PlayerBehavior : MonoBehaviour
 {
@@ -170,6 +170,19 @@ public class PlayerBehavior : MonoBehaviour
         degat = false;
         animator.SetBool("Degat", degat);
     }
+
+    /// <summary>
+    /// Une chute ne coûte aucun point de coeur : Alex revient au point de respawn de la zone.
+    /// </summary>
+    IEnumerator Chute()
+    {
+        blocage = true;
+        bibliotheque.SonChutes(0);
+        bibliotheque.ParticulesChute(0);
+        yield return new WaitForSeconds(0.5f);
+        transform.position = respawnLocal;
+        blocage = false;
+    }
     #endregion
 
     #region Collisions
@@ -286,6 +299,12 @@ public class PlayerBehavior : MonoBehaviour
         if (!blocage && etat == Etat.Normal)
         {
             Mouvement();
+
+            // Au sol, une tuile de la tilemap de fonction sous Alex le fait chuter ; un saut passe au-dessus
+            if (!saut && tilemapFonction != null && tilemapFonction.HasTile(tilemapFonction.WorldToCell(transform.position)))
+            {
+                StartCoroutine(Chute());
+            }
         }
     }
     #endregion

@@ -1,4 +1,4 @@
-// Stand-in for Unity's math types: Vector2, Vector2Int, Vector3, Quaternion, Color, Mathf and Random.
+// Stand-in for Unity's math types: Vector2, Vector2Int, Vector3, Vector3Int, Quaternion, Color, Mathf and Random.
 using System;
 
 namespace UnityEngine
@@ -109,6 +109,13 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Vector3 v && x == v.x && y == v.y && z == v.z; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
         public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z); }
+    }
+
+    public struct Vector3Int
+    {
+        public int x, y, z;
+
+        public Vector3Int(int x, int y, int z) { this.x = x; this.y = y; this.z = z; }
     }
 
     public struct Quaternion

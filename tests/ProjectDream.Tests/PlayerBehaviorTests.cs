@@ -1,4 +1,7 @@
 using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.Tilemaps;
+using UnityEngine.U2D;
 using Xunit;
 
 public class PlayerBehaviorTests : Jeu
@@ -36,5 +39,37 @@ public class PlayerBehaviorTests : Jeu
         Assert.Equal(PlayerBehavior.Etat.Mort, Alex.RetourneEtat);
         Assert.Equal(2, Alex.Donnees.Vies);
         Assert.True(Alex.GetComponent<PlayerMortGestion>().RetourneCinematiqueMort);
+    }
+
+    [Fact]
+    public void UneTuileDeFonctionFaitChuterAlexAuRespawnDeLaZoneSaufEnSaut()
+    {
+        Scene("Test", contenu: () =>
+        {
+            Moteur.Champ(GameObject.Find("GeneralScene").GetComponent<SceneBase>(), "respawnChute", new Vector3(-5f, 0f, 0f));
+            new GameObject("Fonctions", typeof(Tilemap)).GetComponent<Tilemap>().SetTile(new Vector3Int(3, 0, 0), ScriptableObject.CreateInstance<TileBase>());
+            GameObject zone = new GameObject("Zone", typeof(PolygonCollider2D), typeof(SpriteShapeController), typeof(SpriteShapeRenderer), typeof(SceneBaseModificateur));
+            zone.transform.position = new Vector3(-7f, 0f, 0f);
+            Moteur.Champ(zone.GetComponent<SceneBaseModificateur>(), "changePositionRespawn", true);
+            Moteur.Champ(zone.GetComponent<SceneBaseModificateur>(), "nouvellePositionRespawn", new Vector3(1f, 0f, 0f));
+        });
+        Marcher(1f, 0.5f);
+        Assert.True(Alex.Blocage);
+        Moteur.Secondes(0.5f);
+        Assert.Equal(new Vector3(-5f, 0f, 0f), Alex.transform.position);
+        Assert.False(Alex.Blocage);
+
+        Marcher(-1f, 0.3f);
+        Marcher(1f, 1.5f);
+        Moteur.Secondes(0.5f);
+        Assert.Equal(new Vector3(1f, 0f, 0f), Alex.transform.position);
+
+        PlayerInput.Declencher("Saut");
+        Marcher(1f, 0.5f);
+        ProjectDreamGeneral.AnimatorAlex().SendMessage("RetourSol");
+        Moteur.Frames(2);
+        Assert.False(Alex.Blocage);
+        Assert.True(Alex.transform.position.x > 4f);
+        SansErreur();
     }
 }

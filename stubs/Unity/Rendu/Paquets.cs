@@ -1,7 +1,8 @@
 // Stand-in for the rendering, video, tilemap and 2D sprite-shape packages that the scripts name:
-// Light2D and Volume (URP), VideoPlayer and VideoClip, Tilemap and TilemapRenderer,
-// SpriteShapeController and SpriteShapeRenderer. Each holds its values; a VideoPlayer plays its
-// clip's length (in unscaled time), from the start if playOnAwake.
+// Light2D and Volume (URP), VideoPlayer and VideoClip, GridLayout, Tilemap, TileBase and
+// TilemapRenderer, SpriteShapeController and SpriteShapeRenderer. Each holds its values; a
+// VideoPlayer plays its clip's length (in unscaled time), from the start if playOnAwake; a Tilemap
+// holds its tiles by cell, on a grid of cells of size 1 from its own position, in one layer (z 0).
 namespace UnityEngine.Rendering
 {
     public class Volume : Behaviour { }
@@ -53,9 +54,35 @@ namespace UnityEngine.Video
     }
 }
 
+namespace UnityEngine
+{
+    public class GridLayout : Behaviour
+    {
+        public Vector3Int WorldToCell(Vector3 worldPosition)
+        {
+            Vector3 local = worldPosition - transform.position;
+            return new Vector3Int((int)System.Math.Floor(local.x), (int)System.Math.Floor(local.y), 0);
+        }
+    }
+}
+
 namespace UnityEngine.Tilemaps
 {
-    public class Tilemap : Behaviour { }
+    public class TileBase : ScriptableObject { }
+
+    public class Tilemap : GridLayout
+    {
+        private readonly System.Collections.Generic.Dictionary<Vector3Int, TileBase> tuiles = new System.Collections.Generic.Dictionary<Vector3Int, TileBase>();
+
+        public bool HasTile(Vector3Int position) { return tuiles.ContainsKey(position); }
+
+        public void SetTile(Vector3Int position, TileBase tile)
+        {
+            // As in Unity, no tile clears the cell.
+            if (tile == null) tuiles.Remove(position);
+            else tuiles[position] = tile;
+        }
+    }
 
     public class TilemapRenderer : Renderer { }
 }
