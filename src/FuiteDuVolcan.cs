@@ -37,6 +37,7 @@ public class FuiteDuVolcan : ConstructeurPNJ
     {
         // Set first so reloading during the scene does not replay it.
         ProjectDreamGeneral.GameManager().RetourneMondes.ArchipelPacifique().FeeVolcanSauvee = true;
+        ProjectDreamGeneral.GameManager().RetourneMondes.ArchipelPacifique().FuiteVolcanTroshoReussie = true;
         ProcedureBlocage();
         transform.parent.position = positionPlacementFee;
         ProjectDreamGeneral.RegardSprite(transform.position, ProjectDreamGeneral.TransformAlex().position, Animator);

@@ -46,7 +46,8 @@ public class MecanismeJungleSud : ConstructeurInterrupteur
     }
 
     /// <summary>
-    /// Waits 0.2 s for world data, then restores a platform already moving from the save.
+    /// Waits 0.2 s for world data, then restores a platform already moving and its switch pressed
+    /// from the save.
     /// </summary>
     private IEnumerator Start()
     {
@@ -54,6 +55,8 @@ public class MecanismeJungleSud : ConstructeurInterrupteur
         if (ProjectDreamGeneral.GameManager().RetourneMondes.ArchipelPacifique().PlateformeMobileJungleSud)
         {
             mecanisme.SeDeplace = true;
+            Animator.SetTrigger("Enfonce");
+            DejaEnfonce = true;
         }
     }
 }

@@ -30,10 +30,11 @@ public class MecanismesTests : Jeu
     }
 
     [Fact]
-    public void LaChargeSolEnfonceLInterrupteurDeSaHauteurQuiDemarreLaPlateformeEtSauvegarde()
+    public void LaChargeSolEnfonceLInterrupteurDeSaHauteurQuiDemarreLaPlateformeEtSauvegardeEtResteEnfonceAuChargement()
     {
         BasePlateformeMobile auSol = null, enHauteur = null;
-        Scene("JungleSud", monde: SceneBase.Monde.ArchipelPacifique, contenu: () =>
+        MecanismeJungleSud interrupteurAuSol = null;
+        void Contenu()
         {
             auSol = Plateforme(2f, 0f, new Vector3(20f, 0f, 0f), new Vector3(24f, 0f, 0f));
             enHauteur = Plateforme(2f, 0f, new Vector3(20f, 5f, 0f), new Vector3(24f, 5f, 0f));
@@ -41,10 +42,14 @@ public class MecanismesTests : Jeu
             {
                 MecanismeJungleSud interrupteur = Interrupteur<MecanismeJungleSud>(Vector3.zero, haut);
                 Moteur.Champ(interrupteur, "mecanisme", plateforme);
+                Moteur.Champ(interrupteur, "sonEnfoncement", AudioClip.Creer("Enfoncement", 3f));
                 Moteur.Remplir(interrupteur);
                 Moteur.Lire<Transform>(interrupteur, "centrageCamera").position = new Vector3(5f, 3f, 0f);
+                if (!haut) interrupteurAuSol = interrupteur;
             }
-        });
+        }
+        Moteur.EnregistrerScene("JungleSud", () => { Prefabs.Scene("JungleSud", SceneBase.TypeScene.Gameplay, SceneBase.Monde.ArchipelPacifique); Contenu(); });
+        Scene("JungleSud", monde: SceneBase.Monde.ArchipelPacifique, contenu: Contenu);
 
         ChargeSol();
         Assert.True(Alex.Blocage);
@@ -56,6 +61,13 @@ public class MecanismesTests : Jeu
         Assert.False(enHauteur.SeDeplace);
         Assert.Equal(new Vector3(20f, 5f, 0f), enHauteur.transform.position);
         Assert.Contains("\"plateformeMobileJungleSud\": true", Sauvegarde("MondesData0.json"));
+
+        SceneManager.LoadScene("JungleSud");
+        Moteur.Secondes(1.5f);
+        Assert.True(auSol.SeDeplace);
+        Assert.True(interrupteurAuSol.DejaEnfonce);
+        ChargeSol();
+        Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), a => a.clip != null && a.clip.name == "Enfoncement");
         SansErreur();
     }
 

@@ -214,7 +214,7 @@ public class PersonnagesTests : Jeu
     }
 
     [Fact]
-    public void LaFausseFeeLanceLaFuiteDuVolcanEtLaVraieEstSauveeAuChargementSuivant()
+    public void LaFausseFeeLanceLaFuiteDuVolcanEtLaVraieEstSauveeAuChargementSuivantPuisLaFuiteNeRevientPlus()
     {
         GameObject volcan = null, factice = null;
         Ouvrir("Volcan", SceneBase.Monde.ArchipelPacifique, () =>
@@ -241,10 +241,19 @@ public class PersonnagesTests : Jeu
         LireDialogue();
         Moteur.Frames(3);
         Assert.True(JingleJoue);
-        Assert.True(Sauve.ArchipelPacifique().FeeVolcanSauvee);
+        ArchipelPacifique sauve = Sauve.ArchipelPacifique();
+        Assert.True(sauve.FeeVolcanSauvee && sauve.FuiteVolcanTroshoReussie);
         Assert.False(Alex.Blocage);
         Moteur.Secondes(11f);
         Assert.True(fuite == null);
+
+        SceneManager.LoadScene("Volcan");
+        Moteur.Secondes(1f);
+        Assert.True(factice == null);
+        SceneManager.LoadScene("Sommet");
+        Moteur.Frames(3);
+        Assert.True(fuite == null);
+        Assert.Equal(new Vector3(-9.5f, 84f), GameObject.Find("FuiteDuVolcan").transform.position);
         SansErreur();
     }
 }
