@@ -300,8 +300,9 @@ public class PlayerBehavior : MonoBehaviour
         {
             Mouvement();
 
-            // Au sol, une tuile de la tilemap de fonction sous Alex le fait chuter ; un saut passe au-dessus
-            if (!saut && tilemapFonction != null && tilemapFonction.HasTile(tilemapFonction.WorldToCell(transform.position)))
+            // Au sol, une tuile de la tilemap de fonction sous Alex le fait chuter ; un saut ou une plateforme
+            // mobile passe au-dessus
+            if (!saut && !surPlateformeMobile && tilemapFonction != null && tilemapFonction.HasTile(tilemapFonction.WorldToCell(transform.position)))
             {
                 StartCoroutine(Chute());
             }

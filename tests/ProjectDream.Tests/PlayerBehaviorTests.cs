@@ -42,12 +42,18 @@ public class PlayerBehaviorTests : Jeu
     }
 
     [Fact]
-    public void UneTuileDeFonctionFaitChuterAlexAuRespawnDeLaZoneSaufEnSaut()
+    public void UneTuileDeFonctionFaitChuterAlexAuRespawnDeLaZoneSaufEnSautOuSurUnePasserelle()
     {
         Scene("Test", contenu: () =>
         {
             Moteur.Champ(GameObject.Find("GeneralScene").GetComponent<SceneBase>(), "respawnChute", new Vector3(-5f, 0f, 0f));
-            new GameObject("Fonctions", typeof(Tilemap)).GetComponent<Tilemap>().SetTile(new Vector3Int(3, 0, 0), ScriptableObject.CreateInstance<TileBase>());
+            Tilemap fonctions = new GameObject("Fonctions", typeof(Tilemap)).GetComponent<Tilemap>();
+            foreach (int x in new[] { 3, 7, 8, 9 }) fonctions.SetTile(new Vector3Int(x, 0, 0), ScriptableObject.CreateInstance<TileBase>());
+            GameObject passerelle = new GameObject("Passerelle", typeof(BoxCollider2D), typeof(PasserelleIleEst));
+            passerelle.transform.position = new Vector3(8.5f, 0f, 0f);
+            passerelle.GetComponent<BoxCollider2D>().isTrigger = true;
+            passerelle.GetComponent<BoxCollider2D>().size = new Vector2(4f, 1f);
+            Moteur.Remplir(passerelle.GetComponent<PasserelleIleEst>());
             GameObject zone = new GameObject("Zone", typeof(PolygonCollider2D), typeof(SpriteShapeController), typeof(SpriteShapeRenderer), typeof(SceneBaseModificateur));
             zone.transform.position = new Vector3(-7f, 0f, 0f);
             Moteur.Champ(zone.GetComponent<SceneBaseModificateur>(), "changePositionRespawn", true);
@@ -70,6 +76,10 @@ public class PlayerBehaviorTests : Jeu
         Moteur.Frames(2);
         Assert.False(Alex.Blocage);
         Assert.True(Alex.transform.position.x > 4f);
+
+        Marcher(1f, 0.6f);
+        Assert.False(Alex.Blocage);
+        Assert.True(Alex.transform.position.x > 9f);
         SansErreur();
     }
 }
