@@ -29,7 +29,7 @@ public class ChangeurScene : MonoBehaviour
         ProjectDreamGeneral.ChangeFormeFondu(typeFondu);
         if (fonduBGM) StartCoroutine(ProjectDreamGeneral.FermetureBGM(1.5f));
         AudioSource audio = GameObject.Find("Ambiance").GetComponent<AudioSource>();
-        if (fonduBGS && !audio.clip) StartCoroutine(ProjectDreamGeneral.FonduBGS(1.5f));
+        if (fonduBGS && audio.clip) StartCoroutine(ProjectDreamGeneral.FonduBGS(1.5f));
         ProjectDreamGeneral.FonduFermantForme();
         yield return new WaitForSeconds(2);
         ProjectDreamGeneral.TransformAlex().transform.position = target;
