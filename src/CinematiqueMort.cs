@@ -69,7 +69,7 @@ public class CinematiqueMort : MonoBehaviour
         while (dommage.color.a > 0)
         {
             alpha = new Color(1, 1, 1, alpha.a -= Time.deltaTime);
-            dommage.color -= alpha;
+            dommage.color = new Color(dommage.color.r, dommage.color.g, dommage.color.b, alpha.a);
             yield return new WaitForSeconds(Time.deltaTime);
         }
         // The life countdown starts only once the damage text has faded out.
@@ -178,7 +178,7 @@ public class CinematiqueMort : MonoBehaviour
         while (dommage.color.a > 0)
         {
             alpha = new Color(1, 1, 1, alpha.a -= Time.deltaTime);
-            dommage.color -= alpha;
+            dommage.color = new Color(dommage.color.r, dommage.color.g, dommage.color.b, alpha.a);
             yield return new WaitForSeconds(Time.deltaTime);
         }
 
