@@ -236,7 +236,7 @@ public class IntroScene2 : ConstructeurCinematique
         {
             if (audioSourceSecondaire.volume > 0)
             {
-                audioSourceSecondaire.volume += Time.deltaTime;
+                audioSourceSecondaire.volume -= Time.deltaTime;
             }
             yield return new WaitForSeconds(Time.deltaTime);
         }
@@ -520,7 +520,7 @@ public class IntroScene2 : ConstructeurCinematique
         while (Acteur(5).transform.position.x > destinationTempo.x)
         {
             Acteur(5).transform.position = new Vector3(Acteur(5).transform.position.x - 30*Time.deltaTime, 1.5f, 4.5f);
-            Acteur(5).transform.Rotate(0, 0, Acteur(5).transform.rotation.z + 500 * Time.deltaTime);
+            Acteur(5).transform.Rotate(0, 0, 500 * Time.deltaTime);
             yield return new WaitForSeconds(Time.deltaTime);
         }
         groupeActeur[4].SetActive(true);
