@@ -253,6 +253,7 @@ public class MenuPause : MonoBehaviour
         pause.text = LocalizationSettings.StringDatabase.GetLocalizedString("system", "pause");
         bouttonReprendre.text = LocalizationSettings.StringDatabase.GetLocalizedString("system", "reprendre");
         bouttonProgression.text = LocalizationSettings.StringDatabase.GetLocalizedString("system", "progression");
+        bouttonOptions.text = LocalizationSettings.StringDatabase.GetLocalizedString("system", "options");
         bouttonEcranTitre.text = LocalizationSettings.StringDatabase.GetLocalizedString("system", "ecranTitre");
         bouttonQuitter.text = LocalizationSettings.StringDatabase.GetLocalizedString("system", "quitter");
 
