@@ -74,7 +74,9 @@ public class JoueurGameplay2DCC : MonoBehaviour
     {
         print(collision.gameObject.name);
 
-        // Any collision ends the jump early, including touching a wall.
+        // Any collision ends the jump early, including touching a wall, and stops its timer so it
+        // cannot cut a later jump short.
+        StopAllCoroutines();
         saut = false;
     }
     #endregion
