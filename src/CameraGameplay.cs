@@ -63,8 +63,7 @@ public class CameraGameplay : MonoBehaviour
                 vitesse * Time.deltaTime);
         }
 
-        // Free-moving Alex, or any camera tagged Player, uses the fixed timestep instead, a
-        // constant step each frame whatever the frame rate.
+        // Free-moving Alex, or any camera tagged Player, is followed with the frame time too.
         if ((gameObjectCible == ProjectDreamGeneral.TransformAlex() && !ProjectDreamGeneral.Alex().Blocage) ||
             gameObject.tag == "Player")
         {
@@ -72,7 +71,7 @@ public class CameraGameplay : MonoBehaviour
                 new Vector3(gameObjectCible.position.x, 
                 gameObjectCible.position.y + correctionY,
                 gameObjectCible.position.z + distanceZ),
-                vitesse * Time.fixedDeltaTime);
+                vitesse * Time.deltaTime);
         }
     }
 }
