@@ -100,11 +100,11 @@ public class MenuPause : MonoBehaviour
        // Remontée du son des scènes 
         ProjectDreamGeneral.SceneActive.AudioSource().volume = 0;
         ProjectDreamGeneral.SceneActive.AudioSource().mute = false;
-        // Adding 1 from 0 ends the loop after one pass, so the scene music returns in a single
-        // step while the pause music drops by one frame's time.
+        // The scene music rises by deltaTime per frame, over about one second, while the pause
+        // music drops as much.
         while (ProjectDreamGeneral.SceneActive.AudioSource().volume < 1)
         {
-            ProjectDreamGeneral.SceneActive.AudioSource().volume += 1;
+            ProjectDreamGeneral.SceneActive.AudioSource().volume += Time.deltaTime;
             audioMenuPause.volume -= Time.deltaTime;
             yield return new WaitForSeconds(Time.deltaTime);
         }

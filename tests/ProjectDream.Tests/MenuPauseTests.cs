@@ -80,7 +80,7 @@ public class MenuPauseTests : Jeu
         Assert.True(Moteur.Lire<UnityEngine.Rendering.Volume>(Camera.main.GetComponent<CameraGameplay>(), "flouPause").enabled);
 
         Assert.True(Prefabs.Clic("BoutonReprendre"));
-        Moteur.Frames(5);
+        Moteur.Secondes(1.1f);
         Assert.True(menu == null);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Alex.Blocage);
