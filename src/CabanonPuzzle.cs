@@ -25,12 +25,14 @@ public class CabanonPuzzle : MonoBehaviour
 
     private List<CabanonCaisse> ensembleCaisses;
     private CabanonCaisse caisse;
+    private Coroutine validation;
 
     private IEnumerator ValidationPuzzle()
     {
         yield return new WaitForSeconds(1.5f);
 
-        // OnTriggerExit2D clears caisse, so a crate that leaves within 1.5 s cancels the check.
+        // OnTriggerExit2D clears caisse when that crate leaves, so a crate that leaves within 1.5 s
+        // cancels the check.
         if (caisse != null && !puzzleReussi)
         {
             puzzleReussi = true;
@@ -86,14 +88,20 @@ public class CabanonPuzzle : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.gameObject.TryGetComponent<CabanonCaisse>(out caisse) && !puzzleReussi)
+        if (collision.gameObject.TryGetComponent<CabanonCaisse>(out CabanonCaisse entree) && !puzzleReussi)
         {
-            StartCoroutine(ValidationPuzzle());
+            // A crate that enters starts the 1.5 s over.
+            caisse = entree;
+            if (validation != null) StopCoroutine(validation);
+            validation = StartCoroutine(ValidationPuzzle());
         }
     }
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        caisse = null;
+        if (collision.gameObject.GetComponent<CabanonCaisse>() == caisse)
+        {
+            caisse = null;
+        }
     }
 }

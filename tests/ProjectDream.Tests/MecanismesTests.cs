@@ -110,8 +110,8 @@ public class MecanismesTests : Jeu
         SansErreur();
     }
 
-    [Fact]
-    public void UneCaisseFrappeeDansLeButDonneLaFeeUneFois()
+    /// <summary>The shed: a crate under Alex and another aside, the goal zone under the first one, and the fairy.</summary>
+    private static GameObject Cabanon()
     {
         GameObject fee = null;
         Scene("Cabanon", monde: SceneBase.Monde.ManoirDeBlacktruve, contenu: () =>
@@ -136,7 +136,13 @@ public class MecanismesTests : Jeu
             Moteur.Champ(but.GetComponent<CabanonPuzzle>(), "fee", fee);
             Moteur.Champ(but.GetComponent<CabanonPuzzle>(), "feeEffet", Moteur.Prefab("FeeEffet"));
         });
+        return fee;
+    }
 
+    [Fact]
+    public void UneCaisseFrappeeDansLeButDonneLaFeeUneFois()
+    {
+        GameObject fee = Cabanon();
         PlayerInput.Declencher("Frappe");
         Moteur.Secondes(7f);
 
@@ -144,6 +150,22 @@ public class MecanismesTests : Jeu
         Assert.True(Object.FindObjectsOfType<Rigidbody2D>().Where(r => r.name == "Caisse").All(r => r.isKinematic));
         Assert.Equal(new Vector3(-0.5f, 16f, 0f), fee.transform.position);
         Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "FeeEffet(Clone)");
+        Assert.Contains("\"cabanonReussi\": true", Sauvegarde("MondesData0.json"));
+        SansErreur();
+    }
+
+    [Fact]
+    public void AlexQuiTraverseLeButOuReposeLaCaisseNAnnulePasLaFee()
+    {
+        GameObject fee = Cabanon();
+        PlayerInput.Declencher("Frappe");
+        Input.DefinirAxe("Vertical", -1f);
+        Moteur.Secondes(2f);
+        Input.DefinirAxe("Vertical", 0f);
+        Assert.True(Alex.transform.position.y < -11f);
+        Moteur.Secondes(5f);
+
+        Assert.Equal(new Vector3(-0.5f, 16f, 0f), fee.transform.position);
         Assert.Contains("\"cabanonReussi\": true", Sauvegarde("MondesData0.json"));
         SansErreur();
     }
