@@ -4,7 +4,8 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Pushable crate. A layer 11 collider named for a direction pushes it 10 units that way.
+/// Pushable crate. A layer 11 collider named for a direction pushes it that way for 1 s, towards
+/// a point 10 units off.
 /// </summary>
 public class CabanonCaisse : MonoBehaviour
 {   
@@ -29,11 +30,11 @@ public class CabanonCaisse : MonoBehaviour
         // The push ends after 1 s whether or not the destination was reached.
         while (clamp)
         {
-            // Each frame's step is capped at velocite × fixedDeltaTime, e.g. 7.5 × 0.02 = 0.15
-            // units.
+            // Each physics step's move is capped at velocite × fixedDeltaTime, e.g. 7.5 × 0.02 =
+            // 0.15 units, so the crate covers the same distance at any frame rate.
             float velociteCalculs = Mathf.Clamp(velocite, 0, velocite * Time.fixedDeltaTime);
             body.MovePosition(Vector2.MoveTowards(body.position, destinationDeplacement, velociteCalculs));
-            yield return null;
+            yield return new WaitForFixedUpdate();
         }
 
         // Velocity is cleared and the body put to sleep so the crate does not drift. The other
