@@ -133,7 +133,7 @@ public class Dave : ConstructeurPNJ
 
             ProcedureDeblocage();
             Instantiate(gateauP1, positionRecompense, Quaternion.identity);
-            Instantiate(apparitionFee, fee.transform);
+            Instantiate(apparitionFee, positionRecompense, Quaternion.identity);
             ProjectDreamGeneral.EffetSonore(0.3f, apparitionGateauP1);
         }
 

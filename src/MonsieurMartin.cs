@@ -84,7 +84,7 @@ public class MonsieurMartin : ConstructeurPNJ
             ProcedureDeblocage();
 
             Instantiate(gateauP1, positionRecompense, Quaternion.identity);
-            Instantiate(apparitionFee, fee.transform);
+            Instantiate(apparitionFee, positionRecompense, Quaternion.identity);
             ProjectDreamGeneral.EffetSonore(0.3f, apparitionGateauP1);
         }
 

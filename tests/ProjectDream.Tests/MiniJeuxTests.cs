@@ -331,4 +331,30 @@ public class MiniJeuxTests : Jeu
         Assert.False(Alex.Blocage);
         SansErreur();
     }
+
+    [Fact]
+    public void DaveDonneLeGateauEtSonApparitionAuMemeEndroitQuandLaFeeEstDejaSauvee()
+    {
+        ManoirDeBlacktruve manoir = Moteur.Lire<Mondes>(Prefabs.GameManager.GetComponent<GameManager>(), "mondes").ManoirDeBlacktruve();
+        manoir.DaveDanceFloorAccompli = true;
+        manoir.DaveDanceFloor = true;
+        manoir.CompteFee(4);
+        Scene("ManoirDeBlacktruveChapelle", monde: SceneBase.Monde.ManoirDeBlacktruve, contenu: () =>
+        {
+            BoiteDialogue();
+            GameObject fee = new GameObject("Fee", typeof(Animator), typeof(BoxCollider2D), typeof(Fee));
+            Moteur.Enfant(fee, "Eclat", typeof(Light2D));
+            Moteur.Champ(fee.GetComponent<Fee>(), "idFee", 4);
+            Moteur.Champ(fee.GetComponent<Fee>(), "couleurLight", new Color[9]);
+            Moteur.Remplir(fee.GetComponent<Fee>());
+            Personnage<Dave>(new Vector3(4f, 0f, 0f), ("fee", fee), ("finDaveDanceFloorGateau", Dialogue("...")));
+        });
+        LireDialogue();
+        Moteur.Frames(3);
+
+        Assert.Equal(new Vector3(-2f, 22f, 0f), GameObject.Find("gateauP1(Clone)").transform.position);
+        Assert.Equal(new Vector3(-2f, 22f, 0f), GameObject.Find("apparitionFee(Clone)").transform.position);
+        Assert.Contains("\"daveDanceFloor\": false", Sauvegarde("MondesData0.json"));
+        SansErreur();
+    }
 }

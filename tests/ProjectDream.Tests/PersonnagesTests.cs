@@ -214,6 +214,32 @@ public class PersonnagesTests : Jeu
     }
 
     [Fact]
+    public void MonsieurMartinDonneLeGateauEtSonApparitionAuMemeEndroitQuandLaFeeEstDejaSauvee()
+    {
+        ArchipelPacifique archipel = Depart.ArchipelPacifique();
+        archipel.MonsieurMartinMissionReussie = true;
+        archipel.PlongeeSousMarine = true;
+        archipel.TresorsRecuperes = 5;
+        archipel.CompteFee(2);
+        Ouvrir("ArchipelPacifiqueMaisons", SceneBase.Monde.ArchipelPacifique, () =>
+        {
+            GameObject fee = new GameObject("Fee", typeof(Animator), typeof(BoxCollider2D), typeof(Fee));
+            Moteur.Enfant(fee, "Eclat", typeof(Light2D));
+            Moteur.Champ(fee.GetComponent<Fee>(), "idFee", 2);
+            Moteur.Champ(fee.GetComponent<Fee>(), "couleurLight", new Color[9]);
+            Moteur.Remplir(fee.GetComponent<Fee>());
+            Personnage<MonsieurMartin>(new Vector3(4f, 0f), ("fee", fee), ("finMission", Dialogues(7)));
+        });
+        LireDialogue();
+        Moteur.Frames(3);
+
+        Assert.Equal(new Vector3(39.5f, 5f), GameObject.Find("gateauP1(Clone)").transform.position);
+        Assert.Equal(new Vector3(39.5f, 5f), GameObject.Find("apparitionFee(Clone)").transform.position);
+        Assert.False(Sauve.ArchipelPacifique().PlongeeSousMarine);
+        SansErreur();
+    }
+
+    [Fact]
     public void LaFausseFeeLanceLaFuiteDuVolcanEtLaVraieEstSauveeAuChargementSuivantPuisLaFuiteNeRevientPlus()
     {
         GameObject volcan = null, factice = null;
