@@ -53,6 +53,7 @@ public class FuiteDuVolcan : ConstructeurPNJ
         {
             transform.parent.position = positionPlacementFee;
             Destroy(gameObject);
+            return;
         }
 
         Animator = GetComponentInParent<Animator>(true);

@@ -240,6 +240,21 @@ public class PersonnagesTests : Jeu
     }
 
     [Fact]
+    public void UneFuiteReussieSansLaFeeSauveeLaPlaceSansBloquerAlex()
+    {
+        Depart.ArchipelPacifique().FuiteVolcanTrosho = true;
+        Depart.ArchipelPacifique().FuiteVolcanTroshoReussie = true;
+        FuiteDuVolcan fuite = null;
+        Ouvrir("Sommet", SceneBase.Monde.ArchipelPacifique, () => fuite = Personnage<FuiteDuVolcan>(new Vector3(0f, 80f), ("dialogue", Dialogue("...")), ("jingleFee", Jingle)));
+
+        Assert.True(fuite == null);
+        Assert.Equal(new Vector3(-9.5f, 84f), GameObject.Find("FuiteDuVolcan").transform.position);
+        Assert.False(Alex.Blocage);
+        Assert.False(Mondes.ArchipelPacifique().FeeVolcanSauvee);
+        SansErreur();
+    }
+
+    [Fact]
     public void LaFausseFeeLanceLaFuiteDuVolcanEtLaVraieEstSauveeAuChargementSuivantPuisLaFuiteNeRevientPlus()
     {
         GameObject volcan = null, factice = null;
