@@ -20,7 +20,7 @@ public class SolFissureCimetiere : MonoBehaviour
     {
         // The ChangeurScene child must exist even when inactive; it is enabled only once the floor
         // is broken.
-        changeurScene = GetComponentInChildren<ChangeurScene>();
+        changeurScene = GetComponentInChildren<ChangeurScene>(true);
 
         spriteRenderer = GetComponent<SpriteRenderer>();
         effetBrise = GetComponent<ParticleSystem>();

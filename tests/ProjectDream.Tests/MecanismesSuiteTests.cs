@@ -202,6 +202,23 @@ public class MecanismesSuiteTests : Jeu
     }
 
     [Fact]
+    public void LaChargeSolBriseLeSolDuCimetiereDontLaSortieEstCacheeDansLaScene()
+    {
+        Sprite trou = new Sprite { name = "Trou" }; SolFissureCimetiere sol = null;
+        Scene("Cimetiere", monde: SceneBase.Monde.ManoirDeBlacktruve, contenu: () =>
+        {
+            sol = Objet<SolFissureCimetiere>("Sol", Vector3.zero, ("trou", trou));
+            Moteur.Enfant(sol.gameObject, "Sortie", typeof(ChangeurScene)).SetActive(false);
+        });
+
+        ChargeSol();
+        Assert.Equal(trou, sol.GetComponent<SpriteRenderer>().sprite);
+        Assert.NotNull(GameObject.Find("Sortie"));
+        Assert.Contains("\"cimetiereSolFissure\": true", Sauvegarde("MondesData0.json"));
+        SansErreur();
+    }
+
+    [Fact]
     public void LePontFragileTrembleTombeSiAlexResteDessusPuisRevient()
     {
         PontFragile pont = null;
