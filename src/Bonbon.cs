@@ -77,7 +77,7 @@ public class Bonbon : MonoBehaviour
     private void Start()
     {
         // Valid IDs run from 0 to 54; any other value removes the sweet.
-        if (idBonbon > 54 || idBonbon < 0) Destroy(gameObject);
+        if (idBonbon > 54 || idBonbon < 0) { Destroy(gameObject); return; }
         if (enHauteur)
         {
             sprite.sortingOrder = 4;
@@ -125,7 +125,7 @@ public class Bonbon : MonoBehaviour
                 break;
             default:
                 Destroy(gameObject);
-                break;
+                return;
         }
          
         // Sweets already collected, or all sweets when the world total is at its maximum, are

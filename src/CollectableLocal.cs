@@ -114,11 +114,12 @@ public class CollectableLocal : MonoBehaviour
 
     void Start()
     {
-        // Destroy takes effect at the end of the frame, so the rest of Start still runs for an
+        // Destroy takes effect at the end of the frame, so Start returns at once for an
         // out-of-range id.
         if (idCollectableLocal > 3 || idCollectableLocal < 0)
         {
             Destroy(this.gameObject);
+            return;
         }
 
         animator = GetComponentInChildren<Animator>();
@@ -202,11 +203,10 @@ public class CollectableLocal : MonoBehaviour
                 monde = parkisLand;
             break;
 
-            // An unknown world destroys the object, but monde stays null, so the code after the
-            // switch still runs with it unset.
+            // An unknown world destroys the object, and Start returns, since monde stays null.
             default:
                 Destroy(this.gameObject);
-                break;
+                return;
         }
 
         if (monde.QueteCollectablesLocaux == false)

@@ -147,6 +147,7 @@ public class DalleTeleport : MonoBehaviour
         if (dalle > 7 || dalle < 0)
         {
             Destroy(this.gameObject);
+            yield break;
         }
 
         // For example, pad 5 is odd and links to 4, and pad 2 is even and links to 3.
@@ -213,7 +214,7 @@ public class DalleTeleport : MonoBehaviour
 
             default:
                 Destroy(this.gameObject);
-            break;
+            yield break;
         }
 
         // A locked pad is drawn at half alpha and an unlocked one fully opaque.

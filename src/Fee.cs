@@ -155,11 +155,12 @@ public class Fee : MonoBehaviour
 
     void Start()
     {
-        // Destroy takes effect at the end of the frame, so an out-of-range id still reaches
-        // couleurLight[idFee] below.
+        // Destroy takes effect at the end of the frame, so Start returns at once for an
+        // out-of-range id, before couleurLight[idFee] below.
         if (idFee > 8 || idFee < 0)
         {
             Destroy(this.gameObject);
+            return;
         }
 
         trail = GetComponentInChildren<TrailRenderer>(true);
@@ -233,7 +234,7 @@ public class Fee : MonoBehaviour
 
             default:
                 Destroy(this.gameObject);
-                break;
+                return;
         }
 
         // Vérification
