@@ -33,7 +33,7 @@ public class ApprentissageChargeSol : ConstructeurPNJ
         // Desktop and Android show the generic dialogue; console platforms pick the dialogue for
         // their controller. A platform in neither list starts no dialogue, so the wait below ends
         // at once.
-        if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.LinuxPlayer || Application.platform == RuntimePlatform.LinuxEditor || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.Android)
+        if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.LinuxPlayer || Application.platform == RuntimePlatform.LinuxEditor || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.Android)
         {
             StartCoroutine(ExecutionDialogue(dialogue, true));
         }
