@@ -169,6 +169,7 @@ public class NonossDanseur : MonoBehaviour
             yield return null;
         }
         animator.SetFloat("PosesSpeciales", 0f);
+        pasDeDanseFini = false;
 
         // The flag is checked only after a full round trip, so one leg may still run after it
         // turns true.
