@@ -326,7 +326,7 @@ public class DaveDanceFloor : MonoBehaviour
             nonossDanseur1.Configuration(NonossDanseur.TypeComportement.AllerRetour, true, cinquiemeMouvementInstantiation1[i], cinquiemeMouvementDestination1[i], cinquiemeMouvementDestinationFinale1[i]);
             nonossDanseur2.Configuration(NonossDanseur.TypeComportement.AllerRetour, false, cinquiemeMouvementInstantiation2[i], cinquiemeMouvementDestination2[i], cinquiemeMouvementDestinationFinale2[i]);
 
-            while (!ProjectDreamGeneral.DistanceCinematique(nonossDanseur1.transform, cinquiemeMouvementInstantiation1[i], 0.1f) && nonossDanseur2.transform.position != cinquiemeMouvementInstantiation2[i])
+            while (!ProjectDreamGeneral.DistanceCinematique(nonossDanseur1.transform, cinquiemeMouvementInstantiation1[i], 0.1f) || !ProjectDreamGeneral.DistanceCinematique(nonossDanseur2.transform, cinquiemeMouvementInstantiation2[i], 0.1f))
             {
                 yield return null;
             }
