@@ -15,6 +15,7 @@ public class PontFragile : ConstructeurPlateformesMobiles
     // Données de déplacement de l'objet
     Vector3 positionOrigine;
     Vector3 positionChute;
+    bool chuteEnCours;
 
     // Composants
     #region
@@ -32,6 +33,7 @@ public class PontFragile : ConstructeurPlateformesMobiles
     // Comportement de l'objet s'il tremble et tombe
     IEnumerator Chute()
     {
+        chuteEnCours = true;
         ProjectDreamGeneral.EffetSonore(0.3f, sonTremblement);
 
         animator.SetBool("Tremble", true);
@@ -66,6 +68,8 @@ public class PontFragile : ConstructeurPlateformesMobiles
 
             yield return null;
         }
+
+        chuteEnCours = false;
     }
     #endregion
 
@@ -77,9 +81,8 @@ public class PontFragile : ConstructeurPlateformesMobiles
         if (collision.gameObject.name == "Alex")
         {
             LiaisonAlex(collision);
-            // Every new entry starts another Chute, so stepping off and on again can run several
-            // falls at once.
-            StartCoroutine(Chute());
+            // An entry while a Chute runs starts no other one; that Chute checks Alex at its end.
+            if (!chuteEnCours) StartCoroutine(Chute());
         }
     }
 
