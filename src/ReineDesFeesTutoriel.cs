@@ -127,7 +127,7 @@ public class ReineDesFeesTutoriel : ConstructeurPNJ
         // version. Any other platform shows no dialogue and goes straight on to the fade.
         if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor ||
             Application.platform == RuntimePlatform.LinuxPlayer || Application.platform == RuntimePlatform.LinuxEditor ||
-            Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.Android)
+            Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.Android)
         {
             StartCoroutine(ExecutionDialogue(dialogue[4], true));
         }
@@ -166,7 +166,7 @@ public class ReineDesFeesTutoriel : ConstructeurPNJ
     {
         if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor ||
             Application.platform == RuntimePlatform.LinuxPlayer || Application.platform == RuntimePlatform.LinuxEditor ||
-            Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.Android)
+            Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.Android)
         {
             StartCoroutine(ExecutionDialogue(dialogue[5], true));
         }
