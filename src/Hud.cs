@@ -47,6 +47,8 @@ public class Hud : MonoBehaviour
     private PlayerDonnees playerDonnees;
     private SonsSysteme sonsSysteme;
     private ConstructeurMondes monde;
+    private Coroutine ouverture;
+    private Coroutine fermeture;
 
     /// <summary>
     /// Refreshes the heart and lives display about every two frames, only in adventure scenes while
@@ -171,8 +173,8 @@ public class Hud : MonoBehaviour
     {
         ProjectDreamGeneral.Alex().Blocage = true;
 
-        // StopCoroutine receives a new enumerator here, not the running one.
-        StopCoroutine(Ouverture());
+        // Stops the running opening, so it does not free the player or show the place name mid-close.
+        if(ouverture != null) StopCoroutine(ouverture);
         animatorNomLieu.Play("NomLieuStop", 0);
         nomSceneText.text = ""; 
 
@@ -193,7 +195,7 @@ public class Hud : MonoBehaviour
     {
         ProjectDreamGeneral.Alex().Blocage = true;
 
-        StopCoroutine(Fermeture());
+        if(fermeture != null) StopCoroutine(fermeture);
 
         animatorNomLieu.Play("NomLieuStop", 0);
         nomSceneText.text = ""; 
@@ -412,11 +414,11 @@ public class Hud : MonoBehaviour
 
     public void JoueFermeture() // Active la fermeture du fondu 
     {
-        StartCoroutine(Fermeture());
+        fermeture = StartCoroutine(Fermeture());
     }
 
     public void JoueOuverture() // Active l'ouverture du fondu 
     {
-        StartCoroutine(Ouverture());
+        ouverture = StartCoroutine(Ouverture());
     }
 }

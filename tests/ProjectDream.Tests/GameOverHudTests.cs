@@ -80,6 +80,25 @@ public class GameOverHudTests : Jeu
     }
 
     [Fact]
+    public void UneFermetureDemandeePendantLOuvertureGardeAlexBloqueEtLeNomDuLieuCache()
+    {
+        LocalizationSettings.StringDatabase.DefinirEntree("nomLieux", "Foret", "La Forêt");
+        Scene("Foret");
+        TMP_Text nom = Moteur.Lire<TMP_Text>(ProjectDreamGeneral.Hud, "nomSceneText");
+        ProjectDreamGeneral.FonduOuvrantForme();
+        Moteur.Secondes(0.5f);
+        ProjectDreamGeneral.FonduFermantForme();
+        // The opening's wait would have ended here, then its place name shown 0.25 s later.
+        Moteur.Secondes(1f);
+        Assert.True(Alex.Blocage);
+        Assert.Equal("", nom.text);
+        Moteur.Secondes(0.3f);
+        Assert.False(Alex.Blocage);
+        Assert.Equal("", nom.text);
+        SansErreur();
+    }
+
+    [Fact]
     public void StoppeurFondusNomDuLieuEtCompteARebour()
     {
         LocalizationSettings.StringDatabase.DefinirEntree("nomLieux", "Foret", "La Forêt");
