@@ -14,6 +14,7 @@ public class Chronometre : MonoBehaviour
     private int dureeChrono;
 
     private int secondePrecedente;
+    private Coroutine deroulement;
     
     [SerializeField] private GameObject affichageDuree;
     [SerializeField] private Animator depecheToi;
@@ -58,7 +59,7 @@ public class Chronometre : MonoBehaviour
     }
 
     /// <summary>
-    /// Each call starts a new coroutine without stopping the previous one.
+    /// Each call stops the previous countdown before starting a new one.
     /// </summary>
     public void ActiveChronometre(int duree)
     {
@@ -70,7 +71,8 @@ public class Chronometre : MonoBehaviour
         bandeChrono.enabled = true;
         affichageDuree.SetActive(true);
         chronoActif = true;
-        StartCoroutine(ChronometreDeroulement());
+        if(deroulement != null) StopCoroutine(deroulement);
+        deroulement = StartCoroutine(ChronometreDeroulement());
     }
 
     public void DesactiveChronometre()

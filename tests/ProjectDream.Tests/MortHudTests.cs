@@ -93,4 +93,17 @@ public class MortHudTests : Jeu
         Assert.True(piege == null);
         SansErreur();
     }
+
+    [Fact]
+    public void UnChronoRelanceJusteApresSonArretNeDecompteQuUneSecondeParSeconde()
+    {
+        ProjectDreamGeneral.ChronoActive(5);
+        Moteur.Secondes(0.5f);
+        ProjectDreamGeneral.ChronoDesactive();
+        ProjectDreamGeneral.ChronoActive(5);
+        Moteur.Secondes(2.1f);
+        Assert.Equal(3, ProjectDreamGeneral.ChronoRetourneTemps());
+        Assert.True(ProjectDreamGeneral.ChronoRetourneActivation());
+        SansErreur();
+    }
 }
