@@ -91,23 +91,29 @@ public class MenuProgression : MonoBehaviour
 		{
 			// Panels are chosen by fixed indices, so the order of statMondes in the Inspector
 			// decides which world each panel belongs to.
-			statMondes[4].SetActive(true);
+			statMondes[3].SetActive(true);
 		}
 
 		//alpes blanches
 		if (ProjectDreamGeneral.GameManager().RetourneMondes.AlpesBlanches().BossVaincu)
 		{
-			statMondes[5].SetActive(true);
+			statMondes[4].SetActive(true);
 		}
 		
 		//bois pomé
 		if (ProjectDreamGeneral.GameManager().RetourneMondes.BoisPome().BossVaincu)
 		{
-			statMondes[6].SetActive(true);
+			statMondes[5].SetActive(true);
 		}
 
 		//custines toys factor
 		if (ProjectDreamGeneral.GameManager().RetourneMondes.CustinesToysFactor().BossVaincu)
+		{
+			statMondes[6].SetActive(true);
+		}
+
+		//parkis land
+		if (ProjectDreamGeneral.GameManager().RetourneMondes.ParkisLand().BossVaincu)
 		{
 			statMondes[7].SetActive(true);
 		}

@@ -96,6 +96,7 @@ public class MenuPauseTests : Jeu
         Mondes.MontagneVerte().NbFees = 4;
         Mondes.MontagneVerte().TempsMonde = 754;
         Mondes.ArchipelPacifique().BossVaincu = true;
+        Mondes.DesertToupouri().BossVaincu = true;
         MenuPause pause = Pause();
         Assert.True(Prefabs.Clic("BoutonProgression"));
         Moteur.Frames(2);
@@ -107,6 +108,8 @@ public class MenuPauseTests : Jeu
         Assert.Equal(Color.white, Champ<TMP_Text>(menu, "statMV", 1).color);
         Assert.False(Champ<GameObject>(menu, "statMondes", 0).activeSelf);
         Assert.True(Champ<GameObject>(menu, "statMondes", 1).activeSelf);
+        Assert.True(Champ<GameObject>(menu, "statMondes", 3).activeSelf);
+        Assert.False(Champ<GameObject>(menu, "statMondes", 4).activeSelf);
 
         Assert.True(Prefabs.Clic("BoutonRetourProgression"));
         Moteur.Frames(2);
