@@ -77,8 +77,9 @@ public class PlayerMortGestion : MonoBehaviour
         ProjectDreamGeneral.Alex().RetourneEtat = PlayerBehavior.Etat.Mort;
         StartCoroutine(ProjectDreamGeneral.FermetureBGM(1f));
         
-        AudioSource sonAmbiance;
-        GameObject.Find("Ambiance").TryGetComponent<AudioSource>(out sonAmbiance);
+        AudioSource sonAmbiance = null;
+        GameObject ambiance = GameObject.Find("Ambiance");
+        if (ambiance != null) ambiance.TryGetComponent<AudioSource>(out sonAmbiance);
         // The ambient sound fades only when it exists and is enabled.
         if (sonAmbiance != null && sonAmbiance.enabled)
         {

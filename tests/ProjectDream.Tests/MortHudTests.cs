@@ -49,6 +49,20 @@ public class MortHudTests : Jeu
     }
 
     [Fact]
+    public void UneMortDansUneSceneSansAmbianceRechargeAussiLaScene()
+    {
+        UnityEngine.Object.Destroy(GameObject.Find("Ambiance"));
+        Moteur.Frames(1);
+        SceneBase scene = ProjectDreamGeneral.SceneActive;
+        Alex.Donnees.PointsCoeur = 0;
+        Moteur.Secondes(15f);
+        Assert.NotEqual(scene, ProjectDreamGeneral.SceneActive);
+        Assert.Equal(2, Alex.Donnees.Vies);
+        Assert.Equal(PlayerBehavior.Etat.Normal, Alex.RetourneEtat);
+        SansErreur();
+    }
+
+    [Fact]
     public void LeHudSuitLesPointsDeCoeurLesViesEtLesBonbonsDuMonde()
     {
         Hud hud = ProjectDreamGeneral.Hud;
