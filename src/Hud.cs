@@ -107,13 +107,13 @@ public class Hud : MonoBehaviour
     }
     /// <summary>
     /// Shows candy, local collectible and fairy counts for the current world; world numbers start
-    /// at 1.
+    /// at 1. Silop, like the hub, has no world record, so the panel stays hidden there.
     /// </summary>
     IEnumerator EtatMonde() // Affichage des valeurs associées au Monde en cours
     {
         while(true) 
         {
-            if(ProjectDreamGeneral.SceneActive.TypeDeScene() == SceneBase.TypeScene.Gameplay && ProjectDreamGeneral.Alex().RetourneEtat == PlayerBehavior.Etat.Normal && ProjectDreamGeneral.SceneActive.RetourneAppartenanceMonde() > 0) 
+            if(ProjectDreamGeneral.SceneActive.TypeDeScene() == SceneBase.TypeScene.Gameplay && ProjectDreamGeneral.Alex().RetourneEtat == PlayerBehavior.Etat.Normal && ProjectDreamGeneral.SceneActive.RetourneAppartenanceMonde() > 0 && ProjectDreamGeneral.SceneActive.RetourneMonde != SceneBase.Monde.Silop) 
             {
                 etatMonde.SetActive(true);
 

@@ -91,11 +91,11 @@ public class SceneBase : MonoBehaviour
     //Timer qui calcule depuis combien de temps le joueur est dans la scène
     IEnumerator Temps()
     {
-        // Only Gameplay and MiniJeu scenes count time, one unit per second. Hub time goes to
-        // TempsHub and every other world adds to its own total.
+        // Only Gameplay and MiniJeu scenes count time, one unit per second. A world with a record
+        // adds to its own total; Hub and Silop, which have none, go to TempsHub.
         if (type == TypeScene.Gameplay || type == TypeScene.MiniJeu)
         {
-            if (appartenanceMondeInt != 0)
+            if (mondeRattachement != null)
             {
                 while (true)
                 {
@@ -253,8 +253,8 @@ public class SceneBase : MonoBehaviour
 
         #region Enregistrement comme vu et prévu
         #region Trouve la bonne liste à modifier
-        // Chooses the world record that matches this scene. Hub (0) has none and counts its time
-        // separately.
+        // Chooses the world record that matches this scene. Hub (0) and Silop (9) have none and
+        // count their time separately.
         if (appartenanceMondeInt == 1)
         {
             mondeRattachement = ProjectDreamGeneral.GameManager().RetourneMondes.MontagneVerte();
@@ -290,7 +290,7 @@ public class SceneBase : MonoBehaviour
         #endregion
         #region Changement de la valeur si c'est la première fois
         // A visit is recorded only the first time, so repeat visits do not record it again.
-        if (appartenanceMondeInt != 0)
+        if (mondeRattachement != null)
         {
             if (!mondeRattachement.VerifSceneVisite(numeroScene))
             {

@@ -51,6 +51,17 @@ public class ScenesTests : Jeu
     }
 
     [Fact]
+    public void UneSceneDeSilopSansFicheDeMondeOuvreSonFonduEtCompteSonTempsAuHub()
+    {
+        Enregistrer("Silop", monde: SceneBase.Monde.Silop);
+        Charger("Silop");
+        Assert.Equal("FonduFormeOuvrant", Moteur.Lire<string>(Moteur.Lire<Animator>(ProjectDreamGeneral.Hud, "animatorFondu"), "etat"));
+        Moteur.Secondes(2f);
+        Assert.Equal(3, Mondes.TempsHub);
+        SansErreur();
+    }
+
+    [Fact]
     public void UneSortieChargeSaSceneAvecAlexALaPositionDeSortie()
     {
         Enregistrer("Foret", contenu: () =>
