@@ -384,9 +384,9 @@ public class ProjectDreamGeneral
         {
             Vector3 lerpABC = CourbeBezier(pointA, pointB, tangente);
             tempsEcoule += Time.fixedDeltaTime;
-            // Progress wraps every 1/vitesse seconds of accumulated time, so if the 0.1 arrival
-            // window is missed the object loops back to pointA and restarts instead of stopping.
-            float pourcentageProgression = tempsEcoule * vitesse % 1f;
+            // Progress stops at 1 after 1/vitesse seconds of accumulated time, where the curve
+            // lands on pointB, so the loop ends even when a step skips the 0.1 arrival window.
+            float pourcentageProgression = Mathf.Clamp01(tempsEcoule * vitesse);
 
             gameObject.position = CourbeBezier(pointA, pointB, pourcentageProgression);
             // A look-ahead point a delta further along the curve gives the heading; past 1 it lies
@@ -421,7 +421,7 @@ public class ProjectDreamGeneral
         {
             Vector3 lerpABC = CourbeBezier(pointA, pointB, tangente);
             tempsEcoule += Time.fixedDeltaTime;
-            float pourcentageProgression = tempsEcoule * vitesse % 1f;
+            float pourcentageProgression = Mathf.Clamp01(tempsEcoule * vitesse);
 
             gameObject.position = CourbeBezier(pointA, pointB, pourcentageProgression);
             Vector3 futurPointCourbe = CourbeBezier(pointA, pointB, pourcentageProgression + delta);

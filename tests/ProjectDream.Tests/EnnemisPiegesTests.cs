@@ -115,6 +115,22 @@ public class EnnemisPiegesTests : Jeu
     }
 
     [Fact]
+    public void LeMissileSuitSaCourbeJusquAAlexSansRevenirASonDepart()
+    {
+        Scene("Test");
+        GameObject missile = Object.Instantiate(Piege<MissileKernel>("Piege1"), new Vector3(-5f, 3f, 0f), Quaternion.identity);
+        SpriteRenderer sprite = missile.GetComponent<SpriteRenderer>();
+        float x = missile.transform.position.x;
+        for (Moteur.Frames(1); sprite.enabled; Moteur.Frames(1))
+        {
+            Assert.True(missile.transform.position.x >= x, "revenu vers son départ");
+            x = missile.transform.position.x;
+        }
+        Assert.True(ProjectDreamGeneral.Distance(missile.transform, Alex.transform, 0.1f));
+        SansErreur();
+    }
+
+    [Fact]
     public void LaPlanteCarnivoreMordAlexQuandIlEntreEtSaGueuleSeRendortALaFinDeLAnimation()
     {
         PlanteCarnivore plante = null;
