@@ -502,13 +502,12 @@ public class ProjectDreamGeneral
     /// <param name="duree">Temps du fondu en secondes)</param>
     public static IEnumerator FermetureBGM(float duree)
     {
-        // duree acts as a rate, not a time: volume falls by duree per second, so duree 2 takes
-        // about 0.5 s from full volume.
+        // Volume falls by 1/duree per second, so duree 2 takes about 2 s from full volume.
         while (0f < sceneBase.AudioSource().volume)
         {
             // AudioSource clamps volume to [0, 1], so a step below zero lands on 0 and ends the
             // loop.
-            sceneBase.AudioSource().volume = sceneBase.AudioSource().volume - (Time.deltaTime * duree);
+            sceneBase.AudioSource().volume = sceneBase.AudioSource().volume - (Time.deltaTime / duree);
             yield return new WaitForSeconds(Time.deltaTime);
         }
         // Playback is not stopped; the clip keeps running at zero volume.
@@ -559,7 +558,7 @@ public class ProjectDreamGeneral
     {
         while (0f < sceneBase.AudioSource().volume)
         {
-            sceneBase.AudioSource().volume = sceneBase.AudioSource().volume - (Time.deltaTime * duree);
+            sceneBase.AudioSource().volume = sceneBase.AudioSource().volume - (Time.deltaTime / duree);
             yield return new WaitForSeconds(Time.deltaTime);
         }
         // The clip is cleared after the fade, then volume reset to 1 so the next clip assigned
