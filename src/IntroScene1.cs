@@ -220,9 +220,9 @@ public class IntroScene1 : ConstructeurCinematique
         bool trou = false;
         while(ProjectDreamGeneral.DistanceCinematique(Acteur(13).transform, destinationTempo, 0.1f) == false)
         {
-            // The hole triggers when actor 13 is no longer within 1 unit of the hole sprite, which
-            // means after it has passed the sprite, not as it approaches.
-            if(ProjectDreamGeneral.DistanceCinematique(Acteur(13).transform, spriteTrou.transform, 1) == false
+            // The hole triggers when actor 13 comes within 1 unit of the hole sprite, as it passes
+            // through the roof.
+            if(ProjectDreamGeneral.DistanceCinematique(Acteur(13).transform, spriteTrou.transform, 1) == true
             && trou == false)
             {
                 spriteTrou.sprite = trouApparence;

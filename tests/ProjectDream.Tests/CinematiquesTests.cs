@@ -74,4 +74,41 @@ public class CinematiquesTests : Jeu
         Assert.Equal(new Vector3(42.5f, 79.5f, 0f), Alex.transform.position);
         SansErreur();
     }
+
+    [Fact]
+    public void DansLIntroLeTrouDuToitNApparaitQuAuPassageDuLutinQuiSEnvole()
+    {
+        IntroScene1 intro = null;
+        GameObject[] acteurs = new GameObject[15];
+        Scene("IntroScene1", SceneBase.TypeScene.Cinematique, contenu: () =>
+        {
+            new GameObject("CameraCinematique", typeof(Camera)).tag = "MainCamera";
+            BoiteDialogue();
+            intro = new GameObject("IntroScene1", typeof(IntroScene1)).GetComponent<IntroScene1>();
+            for (int i = 0; i < acteurs.Length; i++) acteurs[i] = new GameObject("Acteur" + i, typeof(Animator));
+            // Each actor stands where the cutscene first sends it (actor 9 then walks on); actor 13 flies off from
+            // the origin towards (0, 120, 120), through the hole in the roof.
+            acteurs[8].transform.position = new Vector3(-0.5f, 0.55f, 0.2f);
+            acteurs[9].transform.position = new Vector3(34.5f, 0.88f, 2.8f);
+            acteurs[10].transform.position = new Vector3(-0.5f, 0.88f, -0.75f);
+            acteurs[12].transform.position = new Vector3(68f, 1.25f, 1.75f);
+            GameObject trou = new GameObject("Trou", typeof(SpriteRenderer));
+            trou.transform.position = new Vector3(0f, 10f, 10f);
+            Moteur.Champ(intro, "acteurs", acteurs);
+            Moteur.Champ(intro, "dialogues", Dialogues(13));
+            Moteur.Champ(intro, "trou", trou);
+            Moteur.Champ(intro, "destinationCamera", new Vector3[] { new Vector3(0f, -2.6f, -70f), Vector3.zero, Vector3.zero, Vector3.zero, Vector3.zero, Vector3.zero });
+            Moteur.Champ(intro, "rotationCamera", new Vector3[4]);
+            Moteur.Remplir(intro, 3);
+        });
+        SpriteRenderer trou = Moteur.Lire<GameObject>(intro, "trou").GetComponent<SpriteRenderer>();
+        Sprite apparence = Moteur.Lire<Sprite>(intro, "trouApparence");
+
+        Attendre(() => acteurs[13].transform.position != Vector3.zero);
+        Assert.NotSame(apparence, trou.sprite);
+        Assert.False(Moteur.Lire<ParticleSystem>(intro, "cassureToit").isPlaying);
+        Attendre(() => acteurs[13].transform.position.y > 10f);
+        Assert.Same(apparence, trou.sprite);
+        SansErreur();
+    }
 }
