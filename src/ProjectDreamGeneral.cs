@@ -556,15 +556,16 @@ public class ProjectDreamGeneral
     /// <param name="duree">Temps du fondu en secondes)</param>
     public static IEnumerator FonduBGS(float duree)
     {
-        while (0f < sceneBase.AudioSource().volume)
+        AudioSource ambiance = GameObject.Find("Ambiance").GetComponent<AudioSource>();
+        while (0f < ambiance.volume)
         {
-            sceneBase.AudioSource().volume = sceneBase.AudioSource().volume - (Time.deltaTime / duree);
+            ambiance.volume = ambiance.volume - (Time.deltaTime / duree);
             yield return new WaitForSeconds(Time.deltaTime);
         }
         // The clip is cleared after the fade, then volume reset to 1 so the next clip assigned
         // starts audible.
-        sceneBase.AudioSource().clip = null;
-        sceneBase.AudioSource().volume = 1f;
+        ambiance.clip = null;
+        ambiance.volume = 1f;
     }
 
     /// <summary>

@@ -203,15 +203,17 @@ public class CinematiquesSonsTests : Jeu
     }
 
     [Fact]
-    public void EntrerDansUnMondeFondEtVideLaMusiquePuisRepriseAvecLeThemeDuMonde()
+    public void EntrerDansUnMondeFondLaMusiqueEtVideLAmbiancePuisRepriseAvecLeThemeDuMonde()
     {
         AudioClip theme = AudioClip.Creer("ThemeMonde", 120f);
-        AudioSource musique = null;
+        AudioSource musique = null, ambiance = null;
         Moteur.EnregistrerScene("MontagneVerte", () => Prefabs.Scene("MontagneVerte", SceneBase.TypeScene.Gameplay));
         Scene("Hub", monde: SceneBase.Monde.Hub, contenu: () =>
         {
             musique = GameObject.Find("GeneralScene").GetComponent<AudioSource>();
             musique.clip = AudioClip.Creer("ThemeHub", 120f);
+            ambiance = GameObject.Find("Ambiance").GetComponent<AudioSource>();
+            ambiance.clip = AudioClip.Creer("Vent", 120f);
             GameObject artwork = Moteur.Prefab("Artwork", typeof(RectTransform), typeof(AffichageArtwork));
             Moteur.Enfant(artwork, "MV", typeof(RectTransform), typeof(Image));
             Moteur.Enfant(artwork, "Nom", typeof(RectTransform), typeof(TextMeshProUGUI));
@@ -224,12 +226,13 @@ public class CinematiquesSonsTests : Jeu
         });
         Marcher(1f, 0.3f);
         Attendre(() => musique.volume == 0f);
-        Attendre(() => musique.clip == null);
-        Assert.Equal(1f, musique.volume);
+        Attendre(() => ambiance.clip == null);
+        Assert.Equal(1f, ambiance.volume);
         Attendre(() => GameObject.Find("AffichageArtwork"));
         Moteur.Frames(1);
         Assert.Same(theme, musique.clip);
-        Assert.True(musique.isPlaying && musique.volume == 1f);
+        Assert.True(musique.isPlaying && musique.volume < 1f);
+        Attendre(() => musique.volume == 1f);
         Attendre(() => SceneManager.GetActiveScene().name == "MontagneVerte");
         SansErreur();
     }
