@@ -207,9 +207,9 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
 
         yield return new WaitForSeconds(Time.deltaTime);
 
-        // Only the last minion is waited on; all jumps start in the same frame with the same
-        // duration, so the others are expected to have landed by then.
-        while (!ProjectDreamGeneral.Distance(nonoss.Last().transform, rassemblementNonossVague.Last(), 0.1f))
+        // Only the last minion is waited on, at its own rally point; all jumps start in the same
+        // frame with the same duration, so the others are expected to have landed by then.
+        while (!ProjectDreamGeneral.Distance(nonoss.Last().transform, rassemblementNonossVague[nonoss.Length - 1], 0.1f))
             yield return null;
 
         for (int i = 0; i < ombre.Length; i++)

@@ -171,39 +171,44 @@ public class CombatsBossTests : Jeu
         SansErreur();
     }
 
+    /// <summary>The baron's dance floor: the baron and Kaiser von Disko (behaviours off), the crowd and the key; the
+    /// Nonoss waves and the switches empty.</summary>
+    private static BaronVonBlacktruveGeneral Baron(out GameObject baron, out GameObject kaiser, out GameObject cle)
+    {
+        BaronVonBlacktruveGeneral general = Zone<BaronVonBlacktruveGeneral>("BaronVonBlacktruveGeneral");
+        baron = Moteur.Enfant(general.gameObject, "Baron", typeof(BoxCollider2D), typeof(Animator), typeof(BaronVonBlacktruve));
+        baron.transform.position = new Vector3(37.5f, 70f, 0f);
+        Moteur.Remplir(baron.GetComponent<BaronVonBlacktruve>());
+        baron.GetComponent<BaronVonBlacktruve>().enabled = false;
+        kaiser = Ennemi(general, "Kaiser", new Vector3(37.5f, 76.5f, 0f), typeof(BoxCollider2D), typeof(Animator), typeof(AudioSource), typeof(KaiserVonDisko));
+        KaiserVonDisko k = kaiser.GetComponent<KaiserVonDisko>();
+        SpriteRenderer sprite = Moteur.Enfant(kaiser, "Sprite", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        Moteur.Champ(Moteur.Enfant(kaiser, "Priorite", typeof(BoxCollider2D), typeof(ChangementPriorite)).GetComponent<ChangementPriorite>(), "sprite", sprite);
+        Moteur.Champ(k, "spritePrincipal", sprite.transform);
+        Moteur.Champ(k, "placementProjectile", Moteur.Enfant(kaiser, "Tir", typeof(ParticleSystem)).transform);
+        Moteur.Champ(k, "effetFrappe", Moteur.Prefab("EffetFrappe", typeof(EnnemiParticuleAutoDestroy)));
+        Moteur.Remplir(k);
+        k.enabled = false;
+        GameObject foule = new GameObject("Public");
+        Moteur.Enfant(foule, "Spectateur", typeof(Animator));
+        Moteur.Champ(general, "publicDisco", foule);
+        Moteur.Champ(general, "baronVonBlacktruve", baron);
+        Moteur.Champ(general, "kaiserVonDisko", kaiser);
+        cle = Cle(general, "BaronVonBlacktruve", "Baron von Blacktruve");
+        Moteur.Champ(general, "coupsNecessaires", 9);
+        Moteur.Champ(general, "positionCleSecondPlacement", new Vector3(37.5f, 60f, 0f));
+        Moteur.Champ(general, "dialogues", Dialogues(7));
+        Moteur.Remplir(general);
+        foreach (string vague in new[] { "nonossVague1", "nonossVague2", "nonossVague3", "nonossVague1Ombre", "nonossVague2Ombre", "nonossVague3Ombre", "interrupteurs" })
+            Moteur.Champ(general, vague, new GameObject[0]);
+        return general;
+    }
+
     [Fact]
     public void BaronVonBlacktruveMontreSonNomEtKaiserVonDiskoVaincuPoseLaCle()
     {
         BaronVonBlacktruveGeneral general = null; GameObject baron = null, kaiser = null, cle = null;
-        Scene("Manoir", monde: SceneBase.Monde.ManoirDeBlacktruve, contenu: () =>
-        {
-            general = Zone<BaronVonBlacktruveGeneral>("BaronVonBlacktruveGeneral");
-            baron = Moteur.Enfant(general.gameObject, "Baron", typeof(BoxCollider2D), typeof(Animator), typeof(BaronVonBlacktruve));
-            baron.transform.position = new Vector3(37.5f, 70f, 0f);
-            Moteur.Remplir(baron.GetComponent<BaronVonBlacktruve>());
-            baron.GetComponent<BaronVonBlacktruve>().enabled = false;
-            kaiser = Ennemi(general, "Kaiser", new Vector3(37.5f, 76.5f, 0f), typeof(BoxCollider2D), typeof(Animator), typeof(AudioSource), typeof(KaiserVonDisko));
-            KaiserVonDisko k = kaiser.GetComponent<KaiserVonDisko>();
-            SpriteRenderer sprite = Moteur.Enfant(kaiser, "Sprite", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
-            Moteur.Champ(Moteur.Enfant(kaiser, "Priorite", typeof(BoxCollider2D), typeof(ChangementPriorite)).GetComponent<ChangementPriorite>(), "sprite", sprite);
-            Moteur.Champ(k, "spritePrincipal", sprite.transform);
-            Moteur.Champ(k, "placementProjectile", Moteur.Enfant(kaiser, "Tir", typeof(ParticleSystem)).transform);
-            Moteur.Champ(k, "effetFrappe", Moteur.Prefab("EffetFrappe", typeof(EnnemiParticuleAutoDestroy)));
-            Moteur.Remplir(k);
-            k.enabled = false;
-            GameObject foule = new GameObject("Public");
-            Moteur.Enfant(foule, "Spectateur", typeof(Animator));
-            Moteur.Champ(general, "publicDisco", foule);
-            Moteur.Champ(general, "baronVonBlacktruve", baron);
-            Moteur.Champ(general, "kaiserVonDisko", kaiser);
-            cle = Cle(general, "BaronVonBlacktruve", "Baron von Blacktruve");
-            Moteur.Champ(general, "coupsNecessaires", 9);
-            Moteur.Champ(general, "positionCleSecondPlacement", new Vector3(37.5f, 60f, 0f));
-            Moteur.Champ(general, "dialogues", Dialogues(7));
-            Moteur.Remplir(general);
-            foreach (string vague in new[] { "nonossVague1", "nonossVague2", "nonossVague3", "nonossVague1Ombre", "nonossVague2Ombre", "nonossVague3Ombre", "interrupteurs" })
-                Moteur.Champ(general, vague, new GameObject[0]);
-        });
+        Scene("Manoir", monde: SceneBase.Monde.ManoirDeBlacktruve, contenu: () => general = Baron(out baron, out kaiser, out cle));
         Assert.Equal("Baron von Blacktruve", Rencontre(() => general.CombatEngage));
 
         // The Nonoss waves and the baron's spins run for minutes on hits, switches and animation events; the test
@@ -218,6 +223,30 @@ public class CombatsBossTests : Jeu
         Frapper(kaiser.GetComponent<KaiserVonDisko>(), true);
         Attendre(() => Mondes.ManoirDeBlacktruve().BossVaincu);
         Assert.True(Vector3.Distance(new Vector3(37.5f, 60f, 0f), cle.transform.position) < 0.1f);
+        SansErreur();
+    }
+
+    [Fact]
+    public void UneVagueDeMoinsDeQuatreNonossAtterritEtDevientActive()
+    {
+        BaronVonBlacktruveGeneral general = null; GameObject nonoss = null, ombre = null;
+        Scene("Manoir", monde: SceneBase.Monde.ManoirDeBlacktruve, contenu: () =>
+        {
+            general = Baron(out _, out _, out _);
+            nonoss = Ennemi(general, "Nonoss", new Vector3(29f, 66f, 0f), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Animator), typeof(Nonoss), typeof(NonossBoss));
+            Moteur.Remplir(nonoss.GetComponent<NonossBoss>());
+            ombre = new GameObject("Ombre");
+            Moteur.Champ(general, "nonossVague1", new[] { nonoss });
+            Moteur.Champ(general, "nonossVague1Ombre", new[] { ombre });
+        });
+        Rencontre(() => general.CombatEngage);
+
+        // The wave of one jumps to the first rally point; once there, its shadow goes and the Nonoss ends its dance.
+        Moteur.Secondes(2f);
+        Assert.True(ombre == null);
+        nonoss.SendMessage("ActiveDanseFinie");
+        Moteur.Secondes(0.1f);
+        Assert.True(nonoss.GetComponent<Nonoss>().enabled);
         SansErreur();
     }
 }
