@@ -7,6 +7,7 @@ using UnityEngine;
 public class LasticotSPC : ConstructeurEnnemi
 {
     private string tagEnnemi = "EnemyStrong1";
+    private bool valdingueLance;
 
     [SerializeField]
     private float valdingueVelocite;
@@ -78,10 +79,10 @@ public class LasticotSPC : ConstructeurEnnemi
             ProjectDreamGeneral.RegardSprite(transform.position, Destination, Animator);
             Destination = ProjectDreamGeneral.TransformAlex().position;
         }
-        else
+        else if (!valdingueLance)
         {
-            // Runs every frame while defeated, starting a new EstVaincu coroutine each time until
-            // the object is destroyed.
+            // Starts EstVaincu once; it destroys the object at its end.
+            valdingueLance = true;
             StartCoroutine(EstVaincu());
         }
         // Stops updating whenever the player leaves the DEFAULT state; nothing shown re-enables

@@ -49,6 +49,25 @@ public class EnnemisTests : Jeu
     }
 
     [Fact]
+    public void UnLasticotFrappeSEnvoleUneDemiSecondeASaVitesseDeValdingueEtDisparait()
+    {
+        LasticotSPC lasticot = null;
+        Scene("Test", contenu: () =>
+        {
+            lasticot = Ennemi<LasticotSPC>(Prefabs.Alex.transform.position, 3f);
+            Moteur.Champ(lasticot, "valdingueVelocite", 5f);
+        });
+        PlayerInput.Declencher("Frappe");
+        Attendre(() => lasticot.Vaincu);
+        Vector3 frappe = lasticot.transform.position;
+        Moteur.Secondes(0.3f);
+        Assert.InRange(Vector3.Distance(frappe, lasticot.transform.position), 0.5f, 1.6f);
+        Moteur.Secondes(0.5f);
+        Assert.True(lasticot == null);
+        SansErreur();
+    }
+
+    [Fact]
     public void UnMoussTiqueSurvitAuPremierCoupEtTombeAuSecond()
     {
         MoussTique moussTique = null;
