@@ -62,7 +62,7 @@ public class MoussTiqueSPC : ConstructeurEnnemi
             if (transform.position != Destination)
             {
                 Animator.SetBool("IsMove", true);
-                if (priseDegat)
+                if (!priseDegat)
                 {
                     transform.position = Vector3.MoveTowards(transform.position, Destination, Velocite * Time.fixedDeltaTime);
                 }

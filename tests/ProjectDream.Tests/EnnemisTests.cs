@@ -94,6 +94,28 @@ public class EnnemisTests : Jeu
     }
 
     [Fact]
+    public void UnMoussTiqueDeVagueChasseASaVitesseEtFuitFrappeASaVitesseDeDegat()
+    {
+        MoussTiqueSPC moussTique = null;
+        Scene("Test", contenu: () =>
+        {
+            moussTique = Ennemi<MoussTiqueSPC>(Prefabs.Alex.transform.position + new Vector3(20f, 0f, 0f), 2f);
+            Moteur.Champ(moussTique, "velociteDegat", 6f);
+        });
+        Vector3 depart = moussTique.transform.position;
+        Moteur.Secondes(0.5f);
+        Assert.InRange(Vector3.Distance(depart, moussTique.transform.position), 0.8f, 1.2f);
+
+        Attendre(() => Vector3.Distance(moussTique.transform.position, Alex.transform.position) < 0.3f);
+        PlayerInput.Declencher("Frappe");
+        Attendre(() => moussTique.GetComponent<Animator>().GetBool("PriseDegat"));
+        depart = moussTique.transform.position;
+        Moteur.Secondes(0.2f);
+        Assert.InRange(Vector3.Distance(depart, moussTique.transform.position), 1f, 1.4f);
+        SansErreur();
+    }
+
+    [Fact]
     public void LesCanonsNOntJamaisPlusDeMaximumObusEnVol()
     {
         Scene("Test", contenu: () =>
