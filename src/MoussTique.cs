@@ -90,8 +90,8 @@ public class MoussTique : ConstructeurEnnemi
             if (transform.position != Destination)
             {
                 Animator.SetBool("IsMove", true);
-                // Uses Velocite while reeling from a hit and velociteDegat otherwise.
-                if (priseDegat)
+                // Uses Velocite for normal movement and velociteDegat while reeling from a hit.
+                if (!priseDegat)
                 {
                     transform.position = Vector3.MoveTowards(transform.position, Destination, Velocite * Time.fixedDeltaTime);
                 }
