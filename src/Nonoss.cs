@@ -107,8 +107,9 @@ public class Nonoss : ConstructeurEnnemi
         if (collision.gameObject.tag == "PlayerBlow" || collision.gameObject.name == "ChargeSolTrigger")
         {
             // InstanceFrappe being null keeps a hit from being registered twice while a hit effect
-            // is already running.
-            if (InstanceFrappe == null)
+            // is already running; enabled keeps a dancing or hidden Nonoss, whose AI is still off,
+            // from being hit.
+            if (InstanceFrappe == null && enabled)
             {
                 // Effet global de frappe
                 EffetFrappe();

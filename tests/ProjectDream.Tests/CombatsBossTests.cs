@@ -226,27 +226,41 @@ public class CombatsBossTests : Jeu
         SansErreur();
     }
 
+    /// <summary>A wave of one Nonoss, hidden and dancing at the start, and its shadow.</summary>
+    private static GameObject NonossDuBaron(BaronVonBlacktruveGeneral general)
+    {
+        GameObject nonoss = Ennemi(general, "Nonoss", new Vector3(29f, 66f, 0f), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Animator), typeof(Nonoss), typeof(NonossBoss));
+        Moteur.Remplir(nonoss.GetComponent<NonossBoss>());
+        Moteur.Champ(general, "nonossVague1", new[] { nonoss });
+        Moteur.Champ(general, "nonossVague1Ombre", new[] { new GameObject("Ombre") });
+        return nonoss;
+    }
+
     [Fact]
     public void UneVagueDeMoinsDeQuatreNonossAtterritEtDevientActive()
     {
-        BaronVonBlacktruveGeneral general = null; GameObject nonoss = null, ombre = null;
-        Scene("Manoir", monde: SceneBase.Monde.ManoirDeBlacktruve, contenu: () =>
-        {
-            general = Baron(out _, out _, out _);
-            nonoss = Ennemi(general, "Nonoss", new Vector3(29f, 66f, 0f), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Animator), typeof(Nonoss), typeof(NonossBoss));
-            Moteur.Remplir(nonoss.GetComponent<NonossBoss>());
-            ombre = new GameObject("Ombre");
-            Moteur.Champ(general, "nonossVague1", new[] { nonoss });
-            Moteur.Champ(general, "nonossVague1Ombre", new[] { ombre });
-        });
+        BaronVonBlacktruveGeneral general = null; GameObject nonoss = null;
+        Scene("Manoir", monde: SceneBase.Monde.ManoirDeBlacktruve, contenu: () => nonoss = NonossDuBaron(general = Baron(out _, out _, out _)));
         Rencontre(() => general.CombatEngage);
 
         // The wave of one jumps to the first rally point; once there, its shadow goes and the Nonoss ends its dance.
         Moteur.Secondes(2f);
-        Assert.True(ombre == null);
+        Assert.Null(GameObject.Find("Ombre"));
         nonoss.SendMessage("ActiveDanseFinie");
         Moteur.Secondes(0.1f);
         Assert.True(nonoss.GetComponent<Nonoss>().enabled);
+        SansErreur();
+    }
+
+    [Fact]
+    public void UnNonossDuBaronEncoreCacheNeTombePasSousUnCoup()
+    {
+        GameObject nonoss = null;
+        Scene("Manoir", monde: SceneBase.Monde.ManoirDeBlacktruve, contenu: () => nonoss = NonossDuBaron(Baron(out _, out _, out _)));
+        Alex.transform.position = nonoss.transform.position;
+        PlayerInput.Declencher("Frappe");
+        Moteur.Secondes(0.5f);
+        Assert.False(nonoss.GetComponent<Nonoss>().Vaincu);
         SansErreur();
     }
 }
