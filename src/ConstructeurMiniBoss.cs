@@ -139,10 +139,10 @@ public abstract class ConstructeurMiniBoss : MonoBehaviour
                     monde = ProjectDreamGeneral.GameManager().RetourneMondes.ParkisLand();
                     break;
                 // Any world number outside 1 to 8 destroys the boss; monde stays null, so the
-                // check below then depends on it not being reached.
+                // check below is not reached.
                 default:
                     Destroy(gameObject);
-                    break;
+                    return;
             }
 
             // Only the flag matching this boss's slot counts: Premier checks MiniBoss1Vaincu and
