@@ -16,6 +16,7 @@ public class EntreeBoss : MonoBehaviour
 
     // GESTION
     private int mondeRattachement;
+    private bool ouvertureLancee;
 
     [SerializeField] GameObject versLeBoss;
     [SerializeField] GameObject groupeEffet;
@@ -178,7 +179,7 @@ public class EntreeBoss : MonoBehaviour
 
             default:
                 Destroy(this.gameObject);
-                break;
+                return;
         }
 
         // A beaten boss freezes the animator and swaps the door head texture.
@@ -200,10 +201,12 @@ public class EntreeBoss : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D collision)
     {
-        // Any collider entering starts the sequence. Setting BossPorteOuverte only at the end of
-        // the coroutine means a second contact during it starts it again.
-        if (!monde.BossPorteOuverte && monde.MondeTermine == true)
+        // Any collider entering starts the sequence, once: BossPorteOuverte is only set at the end
+        // of the coroutine, so ouvertureLancee keeps a second contact during it from starting it
+        // again.
+        if (!monde.BossPorteOuverte && monde.MondeTermine == true && !ouvertureLancee)
         {
+            ouvertureLancee = true;
             StartCoroutine(OuverturePorte());
         }
     }
