@@ -39,10 +39,15 @@ public class PlanteCarnivore : MonoBehaviour
         // giving a zigzag.
         Vector3[] postionFinale = new Vector3[2] { new Vector3(-0.1f, 0, 0), new Vector3(0.1f, 0, 0) };
 
-        // morsure stops the loop once it is checked, which ends the coroutine. ActiveMorsure does
-        // not restart it, so the stem stays still after the first bite.
-        while (morsure == false)
+        // morsure pauses the loop once it is checked, at the end of a sway; DesactiveMorsure clears
+        // it at the end of the bite and the stem sways again.
+        while (true)
         {
+            while (morsure)
+            {
+                yield return null;
+            }
+
             // Déformation de la tige dans un sens 
             float temps = 0;
             while (temps < 0.25f)
