@@ -10,6 +10,7 @@ public abstract class ConstructeurEnnemi : MonoBehaviour
 {
     [SerializeField]
     private bool vaincu;
+    private bool vaincuLance;
     private bool poursuite;
     [SerializeField]
     private float velocite;
@@ -133,10 +134,10 @@ public abstract class ConstructeurEnnemi : MonoBehaviour
                 destination = positionParDefaut;
             }
         }
-        else
+        else if (!vaincuLance)
         {
-            // Freezes the destination on the enemy itself; EstVaincu is started again every frame
-            // while vaincu stays true.
+            // Freezes the destination on the enemy itself and starts EstVaincu once.
+            vaincuLance = true;
             destination = transform.position;
             StartCoroutine(EstVaincu());
         }

@@ -43,6 +43,10 @@ public class EnnemisTests : Jeu
         Assert.True(ennemi != null);
 
         PlayerInput.Declencher("Frappe");
+        Attendre(() => ennemi.Vaincu);
+        Vector3 frappe = ennemi.transform.position;
+        Moteur.Secondes(0.2f);
+        Assert.InRange(Vector3.Distance(frappe, ennemi.transform.position), 1.5f, 2.5f);
         Moteur.Secondes(1f);
         Assert.True(ennemi == null);
         SansErreur();
