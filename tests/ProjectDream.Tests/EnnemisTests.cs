@@ -42,14 +42,20 @@ public class EnnemisTests : Jeu
         Assert.Equal(coeurs - 1, Alex.Donnees.PointsCoeur);
         Assert.True(ennemi != null);
 
+        FrappeEtEnvol(ennemi, 0.2f, 1.5f, 2.5f);
+        SansErreur();
+    }
+
+    /// <summary>Alex hits the enemy, which flies away at its knock-away speed (that far in that time), then goes.</summary>
+    private static void FrappeEtEnvol(ConstructeurEnnemi ennemi, float secondes, float min, float max)
+    {
         PlayerInput.Declencher("Frappe");
         Attendre(() => ennemi.Vaincu);
         Vector3 frappe = ennemi.transform.position;
-        Moteur.Secondes(0.2f);
-        Assert.InRange(Vector3.Distance(frappe, ennemi.transform.position), 1.5f, 2.5f);
+        Moteur.Secondes(secondes);
+        Assert.InRange(Vector3.Distance(frappe, ennemi.transform.position), min, max);
         Moteur.Secondes(1f);
         Assert.True(ennemi == null);
-        SansErreur();
     }
 
     [Fact]
@@ -61,13 +67,7 @@ public class EnnemisTests : Jeu
             lasticot = Ennemi<LasticotSPC>(Prefabs.Alex.transform.position, 3f);
             Moteur.Champ(lasticot, "valdingueVelocite", 5f);
         });
-        PlayerInput.Declencher("Frappe");
-        Attendre(() => lasticot.Vaincu);
-        Vector3 frappe = lasticot.transform.position;
-        Moteur.Secondes(0.3f);
-        Assert.InRange(Vector3.Distance(frappe, lasticot.transform.position), 0.5f, 1.6f);
-        Moteur.Secondes(0.5f);
-        Assert.True(lasticot == null);
+        FrappeEtEnvol(lasticot, 0.3f, 0.5f, 1.6f);
         SansErreur();
     }
 
