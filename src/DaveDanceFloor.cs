@@ -276,8 +276,13 @@ public class DaveDanceFloor : MonoBehaviour
             nonossDanseur1.Configuration(NonossDanseur.TypeComportement.PointAVersPointB, true, troisiemeMouvementDestination1[i], placementNonossDanceFloor[i + nonossTroisiemeMouvement]);
             nonossDanseur2.Configuration(NonossDanseur.TypeComportement.PointAVersPointB, false, troisiemeMouvementDestination2[i], deuxiemePlacementNonossDanceFloor[i]);
 
-            while (!ProjectDreamGeneral.DistanceCinematique(nonossDanseur1.transform, troisiemeMouvementDestination1[i], 0.1f) && !ProjectDreamGeneral.DistanceCinematique(nonossDanseur2.transform, troisiemeMouvementDestination2[i], 0.1f))
+            // Each arrival is kept, since a skeleton leaves its destination at once for its final
+            // jump; the wait ends once both have arrived.
+            bool arrivee1 = false, arrivee2 = false;
+            while (!arrivee1 || !arrivee2)
             {
+                arrivee1 |= ProjectDreamGeneral.DistanceCinematique(nonossDanseur1.transform, troisiemeMouvementDestination1[i], 0.1f);
+                arrivee2 |= ProjectDreamGeneral.DistanceCinematique(nonossDanseur2.transform, troisiemeMouvementDestination2[i], 0.1f);
                 yield return null;
             }
 
