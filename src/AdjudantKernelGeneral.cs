@@ -75,7 +75,7 @@ public class AdjudantKernelGeneral : ConstructeurBoss
     public override IEnumerator Rencontre()
     {
         // Turns the player sprite with facing code 8 before the camera pans away to the caporal.
-        ProjectDreamGeneral.RegardSpriteIdependant(8, ProjectDreamGeneral.AnimatorAlex());
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, ProjectDreamGeneral.AnimatorAlex());
         ProjectDreamGeneral.CameraChangerCible(ProjectDreamGeneral.CameraMemoireVitesse(), caporalCorposticot.transform);
         // Waits until the camera is within 0.1 of the caporal before restoring the camera speed
         // and fading the music.
@@ -86,7 +86,7 @@ public class AdjudantKernelGeneral : ConstructeurBoss
         ProjectDreamGeneral.CameraVitesseInitiale();
         StartCoroutine(ProjectDreamGeneral.FermetureBGM(1));
         yield return new WaitForSeconds(2);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, caporalCorposticotAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, caporalCorposticotAnimator);
         StartCoroutine(GestionDialogues.instance.Ouverture());
         // The 0.37 s wait lets the dialogue box open before text starts; every dialogue below
         // repeats this pattern.
@@ -97,7 +97,7 @@ public class AdjudantKernelGeneral : ConstructeurBoss
             yield return null;
         }
 
-        ProjectDreamGeneral.RegardSpriteIdependant(8, caporalCorposticotAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, caporalCorposticotAnimator);
         StartCoroutine(ProjectDreamGeneral.Saut(30, new Vector3(-0.5f, 50, 0), adjudantKernel));
         // The dialogue continues only once the jump has reached its target within 0.1, so the
         // landing effect spawns where the boss actually lands.

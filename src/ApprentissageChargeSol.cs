@@ -22,8 +22,8 @@ public class ApprentissageChargeSol : ConstructeurPNJ
     {
         ProcedureBlocage();
 
-        ProjectDreamGeneral.RegardSpriteIdependant(2, Animator);
-        ProjectDreamGeneral.RegardSpriteIdependant(8, ProjectDreamGeneral.AnimatorAlex());
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, Animator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, ProjectDreamGeneral.AnimatorAlex());
 
         Instantiate(effetRdF, parent.transform);
         StartCoroutine(AfficherEnFondu());

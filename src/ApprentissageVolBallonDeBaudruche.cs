@@ -19,8 +19,8 @@ public class ApprentissageVolBallonDeBaudruche : ConstructeurPNJ
     IEnumerator Etape()
     {
         ProcedureBlocage();
-        ProjectDreamGeneral.RegardSpriteIdependant(2, Animator);
-        ProjectDreamGeneral.RegardSpriteIdependant(8, ProjectDreamGeneral.AnimatorAlex());
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, Animator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, ProjectDreamGeneral.AnimatorAlex());
         Instantiate(effetRdF, parent.transform);
         StartCoroutine(AfficherEnFondu());
         while (ClampFondu)

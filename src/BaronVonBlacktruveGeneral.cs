@@ -35,7 +35,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
 
     public override IEnumerator Rencontre()
     {
-        ProjectDreamGeneral.RegardSpriteIdependant(8, ProjectDreamGeneral.AnimatorAlex());
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, ProjectDreamGeneral.AnimatorAlex());
 
         StartCoroutine(ProjectDreamGeneral.FermetureBGM(1f));
 
@@ -53,7 +53,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;
 
-        ProjectDreamGeneral.RegardSpriteIdependant(2, baronAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, baronAnimator);
 
         GestionDialogues.instance.DemarreDialogue(dialogues[1]);
         while (GestionDialogues.instance.RetourneLecture())
@@ -410,8 +410,8 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
         kaiserComportement = GetComponentInChildren<KaiserVonDisko>(true);
         kaiserAnimator = kaiserVonDisko.GetComponent<Animator>();
 
-        ProjectDreamGeneral.RegardSpriteIdependant(8, baronAnimator);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, kaiserAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, baronAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, kaiserAnimator);
 
         // The second boss is hidden only after its components are cached, since both lookups above
         // need the object to exist in the hierarchy.

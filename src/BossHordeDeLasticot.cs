@@ -91,7 +91,7 @@ public class HordeLasticotsGeneral : ConstructeurMiniBoss // Script principale d
         // On anime les lasticots quand la rencontre commence
         for (int i = 0; i < lasticotsVague1.Length; i++)
         {
-            ProjectDreamGeneral.RegardSpriteIdependant(2, lasticotsVague1[i].GetComponent<Animator>());
+            ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, lasticotsVague1[i].GetComponent<Animator>());
             lasticotsVague1[i].GetComponent<HordeLasticots>().Actif = true;
         }
 
@@ -179,8 +179,8 @@ public class HordeLasticotsGeneral : ConstructeurMiniBoss // Script principale d
         // One frame is waited so the facing set from RegardSprite takes effect before it is
         // overridden by pose 8.
         yield return new WaitForSeconds(Time.deltaTime);
-        ProjectDreamGeneral.RegardSpriteIdependant(8, beezbiLibere.GetComponent<Animator>());
-        ProjectDreamGeneral.RegardSpriteIdependant(2, ProjectDreamGeneral.AnimatorAlex());
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, beezbiLibere.GetComponent<Animator>());
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, ProjectDreamGeneral.AnimatorAlex());
 
 
         // On affiche le dialogue de fin ️
@@ -192,7 +192,7 @@ public class HordeLasticotsGeneral : ConstructeurMiniBoss // Script principale d
         {
             yield return null;
         }
-        ProjectDreamGeneral.RegardSpriteIdependant(8, ProjectDreamGeneral.AnimatorAlex());
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, ProjectDreamGeneral.AnimatorAlex());
        
         // On enlève la grille du dessus pour permettre à Alex d'accèder à la fée
         ProjectDreamGeneral.CameraChangerCible(ProjectDreamGeneral.CameraMemoireVitesse(), FeeGagnee.transform);
@@ -312,7 +312,7 @@ public class HordeLasticotsGeneral : ConstructeurMiniBoss // Script principale d
 
         for (int i = 0; i < lasticotsVague1.Length; i++)
         {
-            ProjectDreamGeneral.RegardSpriteIdependant(8, lasticotsVague1[i].GetComponent<Animator>());
+            ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, lasticotsVague1[i].GetComponent<Animator>());
         }
     }
 

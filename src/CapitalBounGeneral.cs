@@ -45,7 +45,7 @@ public class CapitalBounGeneral : ConstructeurBoss
     public override IEnumerator Rencontre()
     {
         soleil = GameObject.Find("Soleil(Clone)");
-        ProjectDreamGeneral.RegardSpriteIdependant(8, ProjectDreamGeneral.AnimatorAlex());
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, ProjectDreamGeneral.AnimatorAlex());
         ProjectDreamGeneral.CameraChangerCible(ProjectDreamGeneral.CameraMemoireVitesse(), capitalBoun.transform);
         // Waits until the camera has caught up with the boss before the scene goes on.
         while (!ProjectDreamGeneral.Distance(Camera.main.transform, capitalBoun.transform, 0.1f))
@@ -64,7 +64,7 @@ public class CapitalBounGeneral : ConstructeurBoss
         {
             yield return null;
         }
-        ProjectDreamGeneral.RegardSpriteIdependant(2, capitalBounAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, capitalBounAnimator);
         // Soleil is found by name only at the encounter; FinCombat turns it back on, so Rencontre
         // must run first.
         soleil.SetActive(false);
@@ -219,7 +219,7 @@ public class CapitalBounGeneral : ConstructeurBoss
     {
         yield return new WaitForSeconds(0.2f);
         capitalBounComportement = GetComponentInChildren<CapitalBoun>(true);
-        ProjectDreamGeneral.RegardSpriteIdependant(8, capitalBounAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, capitalBounAnimator);
         // Integer division: e.g. CoupsNecessaires 7 gives 3 hits to reach phase 2. Done after a
         // 0.2 s delay so the other components have finished their own setup.
         coupsPourPhase2 = CoupsNecessaires / 2;

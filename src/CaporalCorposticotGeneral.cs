@@ -63,7 +63,7 @@ public class CaporalCorposticotGeneral : ConstructeurMiniBoss // Script principa
             yield return new WaitForSeconds(Time.deltaTime);
         }
         yield return new WaitForSeconds(1f);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, caporalCorposticotAnimator); // On change l'animation du caporal corposticot pour l'avant
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, caporalCorposticotAnimator); // On change l'animation du caporal corposticot pour l'avant
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);
         GestionDialogues.instance.DemarreDialogue(dialogues[0]); //️ On démarre le premier dialogue
@@ -89,12 +89,12 @@ public class CaporalCorposticotGeneral : ConstructeurMiniBoss // Script principa
             // Actif alone does not start the lasticot; LasticotCorposticot also waits for
             // CombatEngage and a matching wave number.
             lasticotsVague1[i].GetComponent<LasticotCorposticot>().Actif = true; // on active les lasticots
-            ProjectDreamGeneral.RegardSpriteIdependant(2, lasticotsVague1[i].GetComponent<Animator>());
+            ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, lasticotsVague1[i].GetComponent<Animator>());
 
         }
 
         // Le caporal corposticot donne un ordre aux lasticots
-        ProjectDreamGeneral.RegardSpriteIdependant(8, caporalCorposticotAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, caporalCorposticotAnimator);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);
@@ -107,7 +107,7 @@ public class CaporalCorposticotGeneral : ConstructeurMiniBoss // Script principa
         ProjectDreamGeneral.CameraChangerCible(ProjectDreamGeneral.CameraMemoireVitesse(), ProjectDreamGeneral.TransformAlex()); // On recentre le cible de la caméra sur Alex
 
         // Le combat pour la première vague de lasticot commence
-        ProjectDreamGeneral.RegardSpriteIdependant(2, caporalCorposticotAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, caporalCorposticotAnimator);
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);
         GestionDialogues.instance.DemarreDialogue(dialogues[2]); //️ On démarre le troisième dialogue
@@ -126,7 +126,7 @@ public class CaporalCorposticotGeneral : ConstructeurMiniBoss // Script principa
         // second-wave check in Update.
         vague++;
         yield return new WaitForSeconds(1);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, caporalCorposticotAnimator); // On change l'animation du caporal corposticot pour l'avant
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, caporalCorposticotAnimator); // On change l'animation du caporal corposticot pour l'avant
 
     }
     public override IEnumerator FinCombat()

@@ -18,20 +18,20 @@ public class CaporalCorposticotRegiment : ConstructeurPNJ
     /// </summary>
     IEnumerator ExecutionDialogue()
     {
-        ProjectDreamGeneral.RegardSpriteIdependant(8, ProjectDreamGeneral.AnimatorAlex());
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, ProjectDreamGeneral.AnimatorAlex());
         ProjectDreamGeneral.CameraChangerCible(30f, parent.transform);
         while (ProjectDreamGeneral.Distance(Camera.main.transform, parent.transform, 0.1f) == false)
             yield return null;
         StartCoroutine(ExecutionDialogue(dialogue[0], false));
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;
-        ProjectDreamGeneral.RegardSpriteIdependant(8, Animator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, Animator);
         ProjectDreamGeneral.EffetSonore(0.35f, vinyle);
         StartCoroutine(ProjectDreamGeneral.CameraEnerveGameplay());
         StartCoroutine(ExecutionDialogue(dialogue[1], false));
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;
-        ProjectDreamGeneral.RegardSpriteIdependant(2, Animator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, Animator);
         canons.SetActive(true);
         ProjectDreamGeneral.CameraChangerCible(30f, ProjectDreamGeneral.TransformAlex());
         while (ProjectDreamGeneral.Distance(Camera.main.transform, ProjectDreamGeneral.TransformAlex(), 0.1f) == false)

@@ -295,7 +295,7 @@ public class CinematiqueMort : MonoBehaviour
         bool clamp = false;
         yield return new WaitForSeconds(2.5f);
         wamobileAnimator.SetBool("IsMove", true);
-        ProjectDreamGeneral.RegardSpriteIdependant(4, wamobileAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, wamobileAnimator);
         // At 30 units per second toward x -26.4. The loop ends when the target is reached.
         while (wamobile.transform.localPosition.x > -26.4f)
         {

@@ -38,6 +38,6 @@ public class CinematiqueTest : MonoBehaviour
         ProjectDreamGeneral.FonduFermantForme();
         yield return new WaitForSeconds(2f);
 
-        ProjectDreamGeneral.ChangementDeScene("EcranTitre", animator, 2);
+        ProjectDreamGeneral.ChangementDeScene("EcranTitre", animator, (int)Orientations.Devant);
     }
 }

@@ -27,7 +27,7 @@ public class Cle : MonoBehaviour
         ProjectDreamGeneral.Alex().Blocage = true;
         Instantiate(cleObtenue);
         audioSource.Stop();
-        ProjectDreamGeneral.RegardSpriteIdependant(2, ProjectDreamGeneral.AnimatorAlex());
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, ProjectDreamGeneral.AnimatorAlex());
         ProjectDreamGeneral.AnimatorAlex().SetBool("IsMove", false);
 
         yield return new WaitForSeconds(3.5f);

@@ -32,7 +32,7 @@ public abstract class ConstructeurCinematique : MonoBehaviour
         ProjectDreamGeneral.Alex().transform.position = positionAlex;
         ProjectDreamGeneral.FonduFermantForme();
         yield return new WaitForSeconds(2);
-        ProjectDreamGeneral.ChangementDeScene(prochaineScene, animatorPrincipal, 2);
+        ProjectDreamGeneral.ChangementDeScene(prochaineScene, animatorPrincipal, (int)Orientations.Devant);
     }
 
     /// <summary>

@@ -62,7 +62,7 @@ public class DalleTeleport : MonoBehaviour
 
         ProjectDreamGeneral.TransformAlex().position = target;
 
-        ProjectDreamGeneral.ChangementDeScene(scene, ProjectDreamGeneral.AnimatorAlex(), 2);
+        ProjectDreamGeneral.ChangementDeScene(scene, ProjectDreamGeneral.AnimatorAlex(), (int)Orientations.Devant);
 
         yield return new WaitForSeconds(1.25f);
     }

@@ -169,7 +169,7 @@ public class Dave : ConstructeurPNJ
         // Alex is moved to (0, -40) while the screen is faded.
         ProjectDreamGeneral.TransformAlex().position = targetAlex;
         
-        ProjectDreamGeneral.ChangementDeScene(sceneDaveDanceFloor, ProjectDreamGeneral.AnimatorAlex(), 2);
+        ProjectDreamGeneral.ChangementDeScene(sceneDaveDanceFloor, ProjectDreamGeneral.AnimatorAlex(), (int)Orientations.Devant);
     }
 
     private IEnumerator RetenterMission()

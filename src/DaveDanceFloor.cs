@@ -565,7 +565,7 @@ public class DaveDanceFloor : MonoBehaviour
 
         ProjectDreamGeneral.TransformAlex().position = targetAlex;
 
-        ProjectDreamGeneral.ChangementDeScene(chapelle, ProjectDreamGeneral.AnimatorAlex(), 8);
+        ProjectDreamGeneral.ChangementDeScene(chapelle, ProjectDreamGeneral.AnimatorAlex(), (int)Orientations.Derriere);
     }
     /// <summary>Retourne confirmation que les Nonoss sautent.</summary>    
     public bool NonossRestantSautent { get { return nonossRestantSautent; } }
@@ -625,7 +625,7 @@ public class DaveDanceFloor : MonoBehaviour
 
         animatorDave.SetFloat("PosesSpeciales", 0.3f);
 
-        ProjectDreamGeneral.RegardSpriteIdependant(6, alex2D.Animator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, alex2D.Animator);
 
         crossFade.gameObject.SetActive(true);
 

@@ -77,7 +77,7 @@ public class DavyGeneral : ConstructeurMiniBoss
         }
 
         yield return new WaitForSeconds(1);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, davyAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, davyAnimator);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
         // Gives the dialogue box's opening animation time to play before text starts.
@@ -89,7 +89,7 @@ public class DavyGeneral : ConstructeurMiniBoss
             yield return null;
         }
 
-        ProjectDreamGeneral.RegardSpriteIdependant(8, davyAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, davyAnimator);
 
         GestionDialogues.instance.DemarreDialogue(dialogues[1]);
         while (GestionDialogues.instance.RetourneLecture())
@@ -111,7 +111,7 @@ public class DavyGeneral : ConstructeurMiniBoss
         // vague goes from 0 to 1 here, which is what lets the wave-1 insects start.
         vague++;
         yield return new WaitForSeconds(1);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, davyAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, davyAnimator);
     }
     public override IEnumerator FinCombat()
     {

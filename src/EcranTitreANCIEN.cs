@@ -91,7 +91,7 @@ public class EcranTitreANCIEN : MonoBehaviour
 
         yield return new WaitForSeconds(2);
 
-        ProjectDreamGeneral.ChangementDeScene("SelectionFichier", alexAnimator, 2);
+        ProjectDreamGeneral.ChangementDeScene("SelectionFichier", alexAnimator, (int)Orientations.Devant);
     }
 
     private void Awake()

@@ -21,7 +21,7 @@ public class FeeFactice : ConstructeurPNJ
 
         // Waits one frame between the two dialogues so the player facing change takes effect.
         yield return new WaitForSeconds(Time.deltaTime);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, ProjectDreamGeneral.AnimatorAlex());
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, ProjectDreamGeneral.AnimatorAlex());
 
         // The parent moves 15 units straight down, e.g. from y 20 to y 5, while the second line
         // plays.

@@ -49,14 +49,14 @@ public class FinDemo : ConstructeurCinematique
             yield return null;
 
         AnimatorPrincipal.SetFloat("PosesSpeciales", 0);
-        ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorPrincipal);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorPrincipal);
         GestionDialogues.instance.DemarreDialogue(dialogues[2]);
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;
 
         yield return new WaitForSeconds(0.37f);
         AnimatorPrincipal.SetFloat("PosesSpeciales", 0.5f);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorPrincipal);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorPrincipal);
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;

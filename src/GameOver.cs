@@ -22,7 +22,7 @@ public class GameOver : ConstructeurCinematique
     {
         AlignementGardeTrydoms();
 
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorPrincipal);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorPrincipal);
 
         // The title text starts transparent so it can fade in at the end.
         texte.color = new Color(0, 0, 0, 0);
@@ -196,6 +196,6 @@ public class GameOver : ConstructeurCinematique
         }
 
         yield return new WaitForSeconds(.5f);
-        ProjectDreamGeneral.ChangementDeScene("EcranTitre", AnimatorPrincipal, 2);
+        ProjectDreamGeneral.ChangementDeScene("EcranTitre", AnimatorPrincipal, (int)Orientations.Devant);
     }
 }

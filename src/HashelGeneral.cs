@@ -23,7 +23,7 @@ public class HashelGeneral : ConstructeurMiniBoss
     public override IEnumerator Rencontre()
     {
         //Alex se retourne vers Hàshel.
-        ProjectDreamGeneral.RegardSpriteIdependant(6, ProjectDreamGeneral.AnimatorAlex());
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, ProjectDreamGeneral.AnimatorAlex());
         //Caméra se déplace vers le centre de la zone.
         ProjectDreamGeneral.CameraChangerCible(ProjectDreamGeneral.CameraMemoireVitesse(), centrageHashel);
         // Each dialogue step waits for the camera to reach its target, so the lines always start
@@ -69,14 +69,14 @@ public class HashelGeneral : ConstructeurMiniBoss
             yield return null;
         }
         //Hàshel se retourne vers Alex.
-        ProjectDreamGeneral.RegardSpriteIdependant(2, hashelAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, hashelAnimator);
         GestionDialogues.instance.DemarreDialogue(dialoguesRencontre[2]);
         while (GestionDialogues.instance.RetourneLecture())
         {
             yield return null;
         }
         //Hàshel se retourne vers sa destination.
-        ProjectDreamGeneral.RegardSpriteIdependant(4, hashelAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, hashelAnimator);
         GestionDialogues.instance.DemarreDialogue(dialoguesRencontre[3]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -85,7 +85,7 @@ public class HashelGeneral : ConstructeurMiniBoss
         // Hàshel's behaviour starts only after the last line, so it cannot move during the
         // cutscene.
         hashelComportement.enabled = true;
-        ProjectDreamGeneral.RegardSpriteIdependant(2, ProjectDreamGeneral.AnimatorAlex());
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, ProjectDreamGeneral.AnimatorAlex());
         EngagementCombat();
     }
     public override IEnumerator FinCombat()
@@ -147,7 +147,7 @@ public class HashelGeneral : ConstructeurMiniBoss
 
         hashelComportement = GetComponentInChildren<Hashel>();
         hashelAnimator = hashel.GetComponent<Animator>();
-        ProjectDreamGeneral.RegardSpriteIdependant(8, hashelAnimator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, hashelAnimator);
         Preconfiguration();
     }
     void Update()

@@ -90,7 +90,7 @@ public class Henke : ConstructeurPNJ
     {
         remetLeCouvert = true;
         ProjectDreamGeneral.Alex().CorrectionDirection();
-        ProjectDreamGeneral.Alex().InterversionAnimator(1);
+        ProjectDreamGeneral.Alex().InterversionAnimator((int)SceneAlex.Cle);
         blocageBisous = false;
 
         // Both colliders are off so the player can be placed next to the NPC without being pushed
@@ -104,19 +104,19 @@ public class Henke : ConstructeurPNJ
         switch (ProjectDreamGeneral.Alex().RetourneDirection)
         {
             case 2:
-                ProjectDreamGeneral.RegardSpriteIdependant(2, ProjectDreamGeneral.AnimatorAlex());
+                ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, ProjectDreamGeneral.AnimatorAlex());
                 ProjectDreamGeneral.TransformAlex().position = positionBisou[0];
                 break;
             case 4:
-                ProjectDreamGeneral.RegardSpriteIdependant(4, ProjectDreamGeneral.AnimatorAlex());
+                ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, ProjectDreamGeneral.AnimatorAlex());
                 ProjectDreamGeneral.TransformAlex().position = positionBisou[1];
                 break;
             case 6:
-                ProjectDreamGeneral.RegardSpriteIdependant(6, ProjectDreamGeneral.AnimatorAlex());
+                ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, ProjectDreamGeneral.AnimatorAlex());
                 ProjectDreamGeneral.TransformAlex().position = positionBisou[2];
                 break;
             case 8:
-                ProjectDreamGeneral.RegardSpriteIdependant(8, ProjectDreamGeneral.AnimatorAlex());
+                ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, ProjectDreamGeneral.AnimatorAlex());
                 ProjectDreamGeneral.TransformAlex().position = positionBisou[3];
                 break;
         }
@@ -139,7 +139,7 @@ public class Henke : ConstructeurPNJ
         forcageCollider.enabled = true;
         Animator.SetFloat("PosesSpeciales", 0);
         ProjectDreamGeneral.AnimatorAlex().SetFloat("PosesSpeciales", 0);
-        ProjectDreamGeneral.Alex().InterversionAnimator(0);
+        ProjectDreamGeneral.Alex().InterversionAnimator((int)SceneAlex.defaut);
         interlude.SetActive(false);
         ProjectDreamGeneral.HudVisible(true);
 

@@ -32,7 +32,7 @@ public class Intervale12Scene1 : ConstructeurCinematique
         CameraPrincipale.transform.position = destinationsCamera[0];
 
         AlignementGardeTrydoms();
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(8));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(8));
         AnimatorActeur(8).SetFloat("PosesSpeciales", 0.7f);
         AnimatorActeur(9).SetBool("Blesse", true);
     }
@@ -73,7 +73,7 @@ public class Intervale12Scene1 : ConstructeurCinematique
 
         // One frame passes so the move ends before the facing is changed.
         yield return new WaitForSeconds(Time.deltaTime);
-        ProjectDreamGeneral.RegardSpriteIdependant(6, AnimatorActeur(4));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, AnimatorActeur(4));
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);
         GestionDialogues.instance.DemarreDialogue(dialogues[1]);
@@ -106,7 +106,7 @@ public class Intervale12Scene1 : ConstructeurCinematique
             yield return null;
 
         yield return new WaitForSeconds(0.5f);
-        ProjectDreamGeneral.RegardSpriteIdependant(4, AnimatorActeur(4));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(4));
         // Actor 4 is placed back in the first room before the camera returns there.
         Acteur(4).transform.position = new Vector3(2f, .85f, 0f);
         CameraPrincipale.transform.position = destinationsCamera[0];
@@ -116,7 +116,7 @@ public class Intervale12Scene1 : ConstructeurCinematique
         while (!ProjectDreamGeneral.DistanceCinematique(Acteur(9).transform, destinationTempo, 0.1f))
             yield return null;
 
-        ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(9));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(9));
         AnimatorActeur(8).SetFloat("PosesSpeciales", 0.8f);
 
         ProjectDreamGeneral.Jingle(trydomsEnerve, false);
@@ -187,8 +187,8 @@ public class Intervale12Scene1 : ConstructeurCinematique
         decors[0].SetActive(true);
 
         AnimatorActeur(8).SetFloat("PosesSpeciales", 0);
-        ProjectDreamGeneral.RegardSpriteIdependant(6, AnimatorActeur(8));
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(9));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, AnimatorActeur(8));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(9));
 
         Acteur(8).transform.position = new Vector3(-0.5f, 0.85f, 0f);
         Acteur(9).transform.position = new Vector3(-2.5f, 0.56f, 3.5f);
@@ -202,7 +202,7 @@ public class Intervale12Scene1 : ConstructeurCinematique
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;
 
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(8));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(8));
         GestionDialogues.instance.DemarreDialogue(dialogues[6]);
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;

@@ -213,11 +213,11 @@ public class Intervale12Scene2 : ConstructeurCinematique
         AnimatorActeur(1).SetFloat("PosesSpeciales", 0);
         // Actors 2 to 17 are the extras and are set to face direction 8; actor 1 faces direction
         // 2.
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(1));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(1));
 
         for (int i = 2; i < 18; i++)
         {
-            ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(i));
+            ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(i));
         }
         
         texteTransition.text = LocalizationSettings.StringDatabase.GetLocalizedString("cinematiqueIntervale12", "transition");

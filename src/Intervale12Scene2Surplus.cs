@@ -37,7 +37,7 @@ public class Intervale12Scene2Surplus : MonoBehaviour
         }
 
         yield return new WaitForSeconds(Time.deltaTime);
-        ProjectDreamGeneral.RegardSpriteIdependant(8, animator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, animator);
     }
 
     /// <summary>
@@ -75,7 +75,7 @@ public class Intervale12Scene2Surplus : MonoBehaviour
             }
             else
             {
-                ProjectDreamGeneral.RegardSpriteIdependant(8, animator);
+                ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, animator);
             }
         }
     }

@@ -173,7 +173,7 @@ public class Intervale23Scene1 : ConstructeurCinematique
         }
 
         // Etape 4
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(4));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(4));
         // Actors 8 and 9 are hidden before the camera cuts to the third viewpoint.
         Acteur(8).SetActive(false);
         Acteur(9).SetActive(false);

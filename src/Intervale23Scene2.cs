@@ -58,7 +58,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         //On fixe les personnages du Duo vers la caméra
         for (int a = ConstantesProject.ZERO; a < 2; a++)
         {
-            ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(a));
+            ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(a));
         }
         //On prépare des vecteurs de destination en fonction de les positions de base
         Vector3 destiRainwoy = new Vector3(Acteur(0).transform.position.x, Acteur(0).transform.position.y, -15f);
@@ -74,7 +74,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         //On remets tout ce beau monde à l'avant
         for (int a = ConstantesProject.ZERO; a < 2; a++)
         {
-            ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(a));
+            ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(a));
         }
         //Ca discute du vinyle. 
         StartCoroutine(GestionDialogues.instance.Ouverture());
@@ -106,9 +106,9 @@ public class Intervale23Scene2 : ConstructeurCinematique
         //Michel s'assoit à son siège
         yield return new WaitForSeconds(Time.deltaTime);
         //Michel fixe Rainwoy
-        ProjectDreamGeneral.RegardSpriteIdependant(4, AnimatorActeur(0));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(0));
         //Rainwoy fixe Michel
-        ProjectDreamGeneral.RegardSpriteIdependant(6, AnimatorActeur(1));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, AnimatorActeur(1));
         //On discute de "Que faire alors?"
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);
@@ -120,7 +120,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         yield return new WaitForSeconds(1f); 
         for (int x = 0; x < 2; x++)
         {
-            ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(x));
+            ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(x));
         }
 
         //La porte du fond d'ouvre
@@ -178,7 +178,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         // the next line.
         Acteur(2).SetActive(true);
         //Gus comprend qu'il est responsable des lumières et lève la main
-        ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(2));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(2));
         ProjectDreamGeneral.FonduOuvrant();
         ProjectDreamGeneral.EffetSonore(0.3f, interrupteurLumiere);
         projecteur.SetActive(true);
@@ -190,7 +190,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
         //Gus comprend qu'il doit éteindre toutes les lumières
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(2));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(2));
 
         // No Ouverture call here, because the dialogue box stays open from the previous exchange.
         GestionDialogues.instance.DemarreDialogue(dialogues[4]);
@@ -245,7 +245,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
             yield return null;
         }
 
-        ProjectDreamGeneral.RegardSpriteIdependant(4, AnimatorActeur(15));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(15));
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);
@@ -291,7 +291,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
             yield return null;
         }
 
-        ProjectDreamGeneral.RegardSpriteIdependant(4, AnimatorActeur(15));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(15));
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);

@@ -42,8 +42,8 @@ public class Intervale23Scene3 : ConstructeurCinematique
         while (!ProjectDreamGeneral.DistanceCinematique(Acteur(0).transform, destiRainwoy, 0.1f) && !ProjectDreamGeneral.DistanceCinematique(Acteur(1).transform, destiMichel, 0.1f))
             { yield return null; }
         yield return null;
-        ProjectDreamGeneral.RegardSpriteIdependant(4, AnimatorActeur(0));
-        ProjectDreamGeneral.RegardSpriteIdependant(6, AnimatorActeur(1));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(0));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, AnimatorActeur(1));
         // Premier dialogue
         StartCoroutine(GestionDialogues.instance.Ouverture());
         // Each dialogue waits 0.37 s after Ouverture starts before DemarreDialogue, so the box has
@@ -82,7 +82,7 @@ public class Intervale23Scene3 : ConstructeurCinematique
             { yield return null; }
         CameraPrincipale.transform.parent = null;
         yield return null;
-        ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(1));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(1));
         // Deuxième dialogue et Michel s'enfuit
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);
@@ -123,7 +123,7 @@ public class Intervale23Scene3 : ConstructeurCinematique
         while (!ProjectDreamGeneral.DistanceCinematique(Acteur(0).transform, destiRainwoy, 0.1f) && !ProjectDreamGeneral.DistanceCinematique(Acteur(1).transform, destiMichel, 0.1f))
             { yield return null; }
         for (int i = 0; i < 2; i++)
-            ProjectDreamGeneral.RegardSpriteIdependant(4, AnimatorActeur(i));
+            ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(i));
         for (int i = 2; i < 8; i++)
         {
             AnimatorActeur(i).SetFloat("PosesSpeciales", 0);
@@ -385,8 +385,8 @@ public class Intervale23Scene3 : ConstructeurCinematique
         yield return null;
         AnimatorActeur(0).SetFloat("PosesSpeciales", 0);
         AnimatorActeur(1).SetFloat("PosesSpeciales", 0);
-        ProjectDreamGeneral.RegardSpriteIdependant(6, AnimatorActeur(0));
-        ProjectDreamGeneral.RegardSpriteIdependant(4, AnimatorActeur(1));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, AnimatorActeur(0));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(1));
         // Michel Dialogue
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);

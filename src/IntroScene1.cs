@@ -75,7 +75,7 @@ public class IntroScene1 : ConstructeurCinematique
             yield return new WaitForSeconds(Time.deltaTime);
         }
         yield return new WaitForSeconds(Time.deltaTime);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(8));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(8));
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);
         // The 0.37 s wait gives the dialogue box time to open before text starts. Every later
@@ -111,7 +111,7 @@ public class IntroScene1 : ConstructeurCinematique
         AnimatorActeur(9).SetFloat("PosesSpeciales", 0.2f);
         confettis.Play();
         ProjectDreamGeneral.EffetSonore(0.35f, effetSonore[2]);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(9));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(9));
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);
         GestionDialogues.instance.DemarreDialogue(dialogues[1]);
@@ -139,7 +139,7 @@ public class IntroScene1 : ConstructeurCinematique
             yield return new WaitForSeconds(Time.deltaTime);
         }
         yield return new WaitForSeconds(Time.deltaTime);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(10));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(10));
         AnimatorActeur(10).SetFloat("PosesSpeciales", 0.3f);
         groupeActeur[1].SetActive(true);
         StartCoroutine(GestionDialogues.instance.Ouverture());
@@ -243,7 +243,7 @@ public class IntroScene1 : ConstructeurCinematique
         // by the alignment.
         Acteur(4).transform.position = new Vector3(2, -3, 0);
         AnimatorActeur(10).SetFloat("PosesSpeciales", 0f);
-        ProjectDreamGeneral.RegardSpriteIdependant(6, AnimatorActeur(10));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, AnimatorActeur(10));
         groupeActeur[1].SetActive(false);
         decors[0].SetActive(false);
         decors[1].SetActive(true);
@@ -284,7 +284,7 @@ public class IntroScene1 : ConstructeurCinematique
         #endregion 7/ Marciano enerve et donne une douche d'eau froide
 
         AnimatorActeur(10).SetFloat("PosesSpeciales", 0);
-        ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(10));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(10));
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);
         GestionDialogues.instance.DemarreDialogue(dialogues[8]);
@@ -304,7 +304,7 @@ public class IntroScene1 : ConstructeurCinematique
             yield return null;
         }
         AnimatorActeur(10).SetFloat("PosesSpeciales", 0);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(10));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(10));
         pleurs.SetActive(false);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
@@ -317,7 +317,7 @@ public class IntroScene1 : ConstructeurCinematique
 
         #endregion 8/ Lutins pleurent
 
-        ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(10));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(10));
         pleurs.SetActive(false);
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);

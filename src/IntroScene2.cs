@@ -60,7 +60,7 @@ public class IntroScene2 : ConstructeurCinematique
             yield return new WaitForSeconds(Time.deltaTime);
         }
         yield return new WaitForSeconds(Time.deltaTime);
-        ProjectDreamGeneral.RegardSpriteIdependant(4, AnimatorActeur(0));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(0));
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
@@ -254,8 +254,8 @@ public class IntroScene2 : ConstructeurCinematique
         }
 
         yield return new WaitForSeconds(Time.deltaTime);
-        ProjectDreamGeneral.RegardSpriteIdependant(4, AnimatorActeur(4));
-        ProjectDreamGeneral.RegardSpriteIdependant(6, AnimatorActeur(5));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(4));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, AnimatorActeur(5));
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);
         GestionDialogues.instance.DemarreDialogue(dialoguesDeuxiemeEtape[0]);
@@ -278,8 +278,8 @@ public class IntroScene2 : ConstructeurCinematique
             yield return new WaitForSeconds(Time.deltaTime);
         }
         yield return new WaitForSeconds(Time.deltaTime);
-        ProjectDreamGeneral.RegardSpriteIdependant(4, AnimatorActeur(4));
-        ProjectDreamGeneral.RegardSpriteIdependant(4, AnimatorActeur(5));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(4));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(5));
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);
@@ -295,7 +295,7 @@ public class IntroScene2 : ConstructeurCinematique
 
         yield return new WaitForSeconds(0.2f);
 
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(7));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(7));
 
         Acteur(4).transform.position = new Vector3(-11, 0.85f, 3);
         Acteur(5).transform.position = new Vector3(-12.5f, 0.5f, 3f);
@@ -314,7 +314,7 @@ public class IntroScene2 : ConstructeurCinematique
             yield return null;
         }
 
-        ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(7));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(7));
         CameraPrincipale.transform.position = destinationCamera[11];
         RotationCamera(rotationCamera[2]);
 
@@ -330,7 +330,7 @@ public class IntroScene2 : ConstructeurCinematique
         }
 
         AnimatorActeur(7).SetFloat("PosesSpeciales", 0);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(7));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(7));
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);
@@ -348,10 +348,10 @@ public class IntroScene2 : ConstructeurCinematique
         Acteur(7).transform.position = new Vector3(4.5f, -0.05f, -2f);
         SpriteRenderer hopdropSprite = Acteur(7).GetComponent<SpriteRenderer>();
         hopdropSprite.color = new Color(0.5f, 0.5f, 0.5f);
-        ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(7));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(7));
 
         Acteur(4).transform.position = new Vector3(4.5f, 0.85f, -1.2f);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(4));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(4));
 
         CameraPrincipale.transform.position = destinationCamera[12];
         RotationCamera(rotationCamera[3]);
@@ -411,8 +411,8 @@ public class IntroScene2 : ConstructeurCinematique
         Acteur(4).transform.position = new Vector3(4.5f, 0.85f, 0.9f);
         AnimatorActeur(4).SetFloat("PosesSpeciales", 0f);
         Acteur(5).transform.position = new Vector3(3f, 0.55f, 2f);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(4));
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(5));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(4));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(5));
         CameraPrincipale.transform.position = destinationCamera[13];
         RotationCamera(rotationCamera[4]);
 
@@ -569,7 +569,7 @@ public class IntroScene2 : ConstructeurCinematique
         destinationTempo = new Vector3(-14.5f, 0.55f, 0.8f);
         while (!ProjectDreamGeneral.DistanceCinematique(Acteur(9).transform, destinationTempo, 0.1f))
         {
-            ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(9));
+            ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(9));
             Acteur(9).transform.position = new Vector3(-14.5f, 0.55f, Acteur(9).transform.position.z+4*Time.deltaTime);
             yield return null;
         }
@@ -595,20 +595,20 @@ public class IntroScene2 : ConstructeurCinematique
         destinationTempo = new Vector3(4.5f, 0.55f, 3);
         while (!ProjectDreamGeneral.DistanceCinematique(Acteur(9).transform, destinationTempo, 0.1f))
         {
-            ProjectDreamGeneral.RegardSpriteIdependant(6, AnimatorActeur(9));
+            ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, AnimatorActeur(9));
             Acteur(9).transform.position = new Vector3(Acteur(9).transform.position.x+4 * Time.deltaTime, 0.55f, 3);
             yield return null;
         }
         destinationTempo = new Vector3(4.5f, 0.55f, 0);
         while (!ProjectDreamGeneral.DistanceCinematique(Acteur(9).transform, destinationTempo, 0.1f))
         {
-            ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorActeur(9));
+            ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(9));
             Acteur(9).transform.position = new Vector3(4.5f, 0.55f, Acteur(9).transform.position.z -  8 * Time.deltaTime);
             yield return null;
         }
 
         yield return new WaitForSeconds(Time.deltaTime);
-        ProjectDreamGeneral.RegardSpriteIdependant(4, AnimatorActeur(9));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(9));
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);
         GestionDialogues.instance.DemarreDialogue(dialoguesTroisiemeEtape[10]);
@@ -633,14 +633,14 @@ public class IntroScene2 : ConstructeurCinematique
         destinationTempo = new Vector3(24.5f, 0.55f, 43);
         while (!ProjectDreamGeneral.DistanceCinematique(Acteur(9).transform, destinationTempo, 0.1f))
         {
-            ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(9));
+            ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(9));
             Acteur(9).transform.position = new Vector3(24.5f, 0.55f, Acteur(9).transform.position.z+8*Time.deltaTime);
             yield return null;
         }
         destinationTempo = new Vector3(21.5f, 0.55f, 43);
         while (!ProjectDreamGeneral.DistanceCinematique(Acteur(9).transform, destinationTempo, 0.1f))
         {
-            ProjectDreamGeneral.RegardSpriteIdependant(4, AnimatorActeur(9));
+            ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(9));
             Acteur(9).transform.position = new Vector3(Acteur(9).transform.position.x - 8 * Time.deltaTime, 0.55f, 43);
             yield return null;
         }
@@ -691,7 +691,7 @@ public class IntroScene2 : ConstructeurCinematique
             yield return null;
         }
         yield return new WaitForSeconds(Time.deltaTime);
-        ProjectDreamGeneral.RegardSpriteIdependant(2, AnimatorPrincipal);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorPrincipal);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
         yield return new WaitForSeconds(0.37f);

@@ -73,13 +73,13 @@ public class IntroScene2Surplus : MonoBehaviour
             yield return new WaitForSeconds(Time.deltaTime); 
         }
 
-        ProjectDreamGeneral.RegardSpriteIdependant(6, introScene.AnimatorActeur(1));
-        ProjectDreamGeneral.RegardSpriteIdependant(4, introScene.AnimatorActeur(2));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, introScene.AnimatorActeur(1));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, introScene.AnimatorActeur(2));
     }
 
     public IEnumerator DeplacementHopDrop2(GameObject hopdrop)
     {
-        ProjectDreamGeneral.RegardSpriteIdependant(2, introScene.AnimatorActeur(2));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, introScene.AnimatorActeur(2));
         introScene.AnimatorActeur(1).SetFloat("PosesSpeciales", 0.1f);
 
         Vector3 destinationTempo = new Vector3(-14.5f, 0.55f, -6f);
@@ -107,8 +107,8 @@ public class IntroScene2Surplus : MonoBehaviour
 
         yield return new WaitForSeconds(Time.deltaTime);
 
-        ProjectDreamGeneral.RegardSpriteIdependant(2, introScene.AnimatorActeur(4));
-        ProjectDreamGeneral.RegardSpriteIdependant(2, introScene.AnimatorActeur(5));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, introScene.AnimatorActeur(4));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, introScene.AnimatorActeur(5));
 
         fini = true;
         yield return new WaitForSeconds(1f);
@@ -144,7 +144,7 @@ public class IntroScene2Surplus : MonoBehaviour
 
         while (!ProjectDreamGeneral.DistanceCinematique(introScene.Acteur(9).transform, destinationTempo, 0.1f))
         {
-            ProjectDreamGeneral.RegardSpriteIdependant(6, introScene.AnimatorActeur(9));
+            ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, introScene.AnimatorActeur(9));
             // Moves right at 4 units per second with y and z pinned. The loop only ends once
             // DistanceCinematique sees the destination, so a spawn point to the right of x = -4.5
             // would never finish.

@@ -37,7 +37,7 @@ public class IntroScene3 : ConstructeurCinematique
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(3f, destinationTempo, Acteur(9).transform));
         while (!ProjectDreamGeneral.DistanceCinematique(Acteur(9).transform, destinationTempo, 0.1f)) { yield return new WaitForSeconds(Time.deltaTime); }
 
-        ProjectDreamGeneral.RegardSpriteIdependant(8, AnimatorActeur(9));
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(9));
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
         // The 0.37 s pause before each dialogue leaves time for the dialogue box to open.

@@ -129,7 +129,7 @@ public class JoueurMineCart : MonoBehaviour {
         ProjectDreamGeneral.FonduFermantForme();
         yield return new WaitForSeconds(1.0f);
 
-        ProjectDreamGeneral.ChangementDeScene("MontagneVerteCaverne", ProjectDreamGeneral.AnimatorAlex(), 2);
+        ProjectDreamGeneral.ChangementDeScene("MontagneVerteCaverne", ProjectDreamGeneral.AnimatorAlex(), (int)Orientations.Devant);
         yield return new WaitForSeconds(1.0f);
 
         // Movement stops only after the two one-second waits.

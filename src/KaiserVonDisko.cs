@@ -81,7 +81,7 @@ public class KaiserVonDisko : MonoBehaviour
     public IEnumerator SequencePrincipale()
     {
         //Le boss est de dos.
-        ProjectDreamGeneral.RegardSpriteIdependant(2, animator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, animator);
         //Il active sa pose 1.
         animator.SetFloat("PosesSpeciales", 0.1f);
         // Each loop adds two balls per hit: 6 balls at first, 8 after one hit, 10 after two.

@@ -133,7 +133,7 @@ public class MenuPause : MonoBehaviour
         yield return new WaitForSeconds(0.2f);
          // Looks up the player object by the name "Alex"; the call depends on that object existing
          // in the scene.
-         ProjectDreamGeneral.ChangementDeScene("EcranTitre", GameObject.Find("Alex").GetComponentInChildren<Animator>(), 2);
+         ProjectDreamGeneral.ChangementDeScene("EcranTitre", GameObject.Find("Alex").GetComponentInChildren<Animator>(), (int)Orientations.Devant);
     }
     IEnumerator CoroutineQuitter()
     {

@@ -126,7 +126,7 @@ public class MonsieurMartin : ConstructeurPNJ
         ProjectDreamGeneral.FonduFermantForme();
         yield return new WaitForSeconds(2);
         ProjectDreamGeneral.TransformAlex().position = targetAlex;
-        ProjectDreamGeneral.ChangementDeScene(sceneFondsMarins, ProjectDreamGeneral.AnimatorAlex(), 2);
+        ProjectDreamGeneral.ChangementDeScene(sceneFondsMarins, ProjectDreamGeneral.AnimatorAlex(), (int)Orientations.Devant);
     }
     public override void Execution()
     {

@@ -56,7 +56,7 @@ public class NonossBoss : MonoBehaviour
         //Active sa pose 2.
         animator.SetFloat("PosesSpeciales", 0.2f);
         //Le sprite regarde le joueur.
-        ProjectDreamGeneral.RegardSpriteIdependant(8, animator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, animator);
         //Le sprite devient visible.
         sprite.color = new Color(1f, 1f, 1f, 1f);
     }

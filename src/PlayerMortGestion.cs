@@ -60,7 +60,7 @@ public class PlayerMortGestion : MonoBehaviour
             // Set back to 0 before RetourVie so the game over starts from a valid count, not -1.
             ProjectDreamGeneral.Alex().Donnees.Vies = 0;
             ProjectDreamGeneral.Alex().RetourVie();
-            ProjectDreamGeneral.ChangementDeScene("GameOver", ProjectDreamGeneral.AnimatorAlex(), 2);
+            ProjectDreamGeneral.ChangementDeScene("GameOver", ProjectDreamGeneral.AnimatorAlex(), (int)Orientations.Devant);
         }
     }
     #endregion

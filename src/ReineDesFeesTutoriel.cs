@@ -45,8 +45,8 @@ public class ReineDesFeesTutoriel : ConstructeurPNJ
     {
         bool acceptePremierCoup = false;
         bool accepte;
-        ProjectDreamGeneral.RegardSpriteIdependant(2, Animator);
-        ProjectDreamGeneral.RegardSpriteIdependant(8, ProjectDreamGeneral.AnimatorAlex());
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, Animator);
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, ProjectDreamGeneral.AnimatorAlex());
         yield return new WaitForSeconds(1.25f);
         Vector3 destination = new Vector3(ProjectDreamGeneral.TransformAlex().position.x, -4.9f, 0f);
         StartCoroutine(ProjectDreamGeneral.DeplacementDestination(3f, destination, ProjectDreamGeneral.TransformAlex()));
@@ -58,7 +58,7 @@ public class ReineDesFeesTutoriel : ConstructeurPNJ
             yield return new WaitForSeconds(Time.deltaTime);
         }
         ProjectDreamGeneral.AnimatorAlex().SetBool("IsMove", false);
-        ProjectDreamGeneral.RegardSpriteIdependant(8, ProjectDreamGeneral.AnimatorAlex());
+        ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, ProjectDreamGeneral.AnimatorAlex());
         StartCoroutine(ExecutionDialogue(dialogue[0], true));
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;

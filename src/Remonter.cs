@@ -45,7 +45,7 @@ public class Remonter : ConstructeurPNJ
             ProjectDreamGeneral.FonduFermantForme();
             yield return new WaitForSeconds(2f);
             ProjectDreamGeneral.TransformAlex().position = targetAlex;
-            ProjectDreamGeneral.ChangementDeScene(this.sceneFondsMarins, ProjectDreamGeneral.AnimatorAlex(), 8);
+            ProjectDreamGeneral.ChangementDeScene(this.sceneFondsMarins, ProjectDreamGeneral.AnimatorAlex(), (int)Orientations.Derriere);
         }
 
     }

@@ -18,6 +18,6 @@ public class SceneGroupe : ScriptableObject
         // The player is moved first, so they appear at this position once the return scene has
         // loaded.
         ProjectDreamGeneral.TransformAlex().position = position;
-        ProjectDreamGeneral.ChangementDeScene(sceneDeRetour, ProjectDreamGeneral.AnimatorAlex(), 2);
+        ProjectDreamGeneral.ChangementDeScene(sceneDeRetour, ProjectDreamGeneral.AnimatorAlex(), (int)Orientations.Devant);
     }
 }

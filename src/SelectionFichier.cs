@@ -95,11 +95,11 @@ public class SelectionFichier : MonoBehaviour
         // in the hub scene at a higher spawn point.
         if (!ProjectDreamGeneral.GameManager().RetourneMondes.TutoFini) {
             ProjectDreamGeneral.TransformAlex().position = new Vector3(1.5f, -8f, 0);
-            ProjectDreamGeneral.ChangementDeScene("IntroScene1", ProjectDreamGeneral.AnimatorAlex(), 2);
+            ProjectDreamGeneral.ChangementDeScene("IntroScene1", ProjectDreamGeneral.AnimatorAlex(), (int)Orientations.Devant);
         }
         else {
             ProjectDreamGeneral.TransformAlex().position = new Vector3(1.5f, 5f, 0);
-            ProjectDreamGeneral.ChangementDeScene("Sanctuaire", ProjectDreamGeneral.AnimatorAlex(), 2);
+            ProjectDreamGeneral.ChangementDeScene("Sanctuaire", ProjectDreamGeneral.AnimatorAlex(), (int)Orientations.Devant);
         }
     }
     #endregion

@@ -52,7 +52,7 @@ public class TestPNJ : ConstructeurPNJ
         else
         {
             StartCoroutine(ExecutionDialogue(dialogueReponse2, true));
-            ProjectDreamGeneral.RegardSpriteIdependant(2, Animator);
+            ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, Animator);
         }
 
         while (GestionDialogues.instance.RetourneLecture())
