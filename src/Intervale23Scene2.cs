@@ -52,11 +52,11 @@ public class Intervale23Scene2 : ConstructeurCinematique
         //On joue l'autre autre animation
         manoirAnimation.Play("ManoirDeBlacktruve_Imposant"); 
         
-        yield return new WaitForSeconds(ConstantesProject.ONE);
+        yield return new WaitForSeconds(1);
         //On active le premier groupe d'acteurs
-        groupesActeurs[ConstantesProject.ZERO].SetActive(true);
+        groupesActeurs[0].SetActive(true);
         //On fixe les personnages du Duo vers la caméra
-        for (int a = ConstantesProject.ZERO; a < 2; a++)
+        for (int a = 0; a < 2; a++)
         {
             ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(a));
         }
@@ -72,7 +72,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         while (!ProjectDreamGeneral.DistanceCinematique(Acteur(0).transform,  destiRainwoy, 0.1f)
             || !ProjectDreamGeneral.DistanceCinematique(Acteur(1).transform, destiMichel, 0.1f)) {yield return null; }
         //On remets tout ce beau monde à l'avant
-        for (int a = ConstantesProject.ZERO; a < 2; a++)
+        for (int a = 0; a < 2; a++)
         {
             ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(a));
         }
@@ -86,7 +86,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
         //Michel se lève de son siège
         Vector3 destinationTempo = Acteur(1).transform.position;
-        destiMichel = new Vector3(ConstantesProject.M_TWO, 2.34f, -11f);
+        destiMichel = new Vector3(-2, 2.34f, -11f);
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(7, destiMichel, Acteur(1).transform));
         while (!ProjectDreamGeneral.DistanceCinematique(Acteur(1).transform, destiMichel, 0.1f)) { yield return null; }
         //Michel tape dans la table. 
@@ -220,7 +220,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         disco.SetActive(true);
         ProjectDreamGeneral.FonduOuvrant();
         ProjectDreamGeneral.EffetSonore(0.3f, interrupteurLumiere);
-        ProjectDreamGeneral.NouvelleMusique(musiqueBaron, ConstantesProject.ONE);
+        ProjectDreamGeneral.NouvelleMusique(musiqueBaron, 1);
         yield return new WaitForSeconds(2f);
         //On informe que la fête comment!
         StartCoroutine(GestionDialogues.instance.Ouverture());
@@ -279,7 +279,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
             AnimatorActeur(a).SetFloat("PosesSpeciales", 0.1f);
         }
         ProjectDreamGeneral.SceneActive.AudioSource().Play();
-        yield return new WaitForSeconds(ConstantesProject.ONE); //Transition jusqu'à la suite
+        yield return new WaitForSeconds(1); //Transition jusqu'à la suite
      
         // Actor 15 walks back to the same destinationTempo used before, the spot at the turntable.
         StartCoroutine(
