@@ -45,7 +45,7 @@ public class GestionDialogues : MonoBehaviour
         // Active l'animation de la boite de dialogue
         lecture = true;
         animator.Play("BoiteDialogueOuverture", 0);
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
     }
     /// <summary>
     /// Resets the line index and the remaining count so the next dialogue starts at the first line.

@@ -73,7 +73,7 @@ public class MondeBienvenue : MonoBehaviour
             // Opening animation runs in parallel; the 0.37 s wait gives it time before the text
             // starts.
             StartCoroutine(GestionDialogues.instance.Ouverture());
-            yield return new WaitForSeconds(0.37f);
+            yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
             GestionDialogues.instance.DemarreDialogue(bienvenue);
             yield return null; // Pour éviter une surcharge de gameObject sur la frame d'après
             // Marked only after the dialogue has started, so a visit cut off earlier shows the
