@@ -86,10 +86,10 @@ public class GestionDialogues : MonoBehaviour
         for(int i = 0; i < phrase.Length; i+=affichageLettres)
         {
             // Définition de la borne maximal pour acquérir toutes les lettres 
-            int a = Mathf.Min(i+affichageLettres, phrase.Length);
+            int borne = Mathf.Min(i+affichageLettres, phrase.Length);
             
             // Découpage de la phrase pour déterminer les caractères à afficher
-            string fragment = phrase.Substring(i, a - i);
+            string fragment = phrase.Substring(i, borne - i);
 
             // Affichage du fragment sélectionné
             contenu.text += fragment;
