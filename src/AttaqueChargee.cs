@@ -42,21 +42,21 @@ public class AttaqueChargee : MonoBehaviour
         {
             case 0:
                 break;
-            case 2:
+            case (int)Orientations.Devant:
                 trail.sortingOrder = 0;
                 trailTransform.transform.localPosition = new Vector3(0, 1f, 0);
                 break;
-            case 4:
+            case (int)Orientations.Gauche:
                 trail.sortingOrder = 0;
                 trail.widthCurve = curveCote;
                 trailTransform.transform.localPosition = new Vector3(0, 0.5f, 0);
                 break;
-            case 6:
+            case (int)Orientations.Droite:
                 trail.sortingOrder = 0;
                 trail.widthCurve = curveCote;
                 trailTransform.transform.localPosition = new Vector3(0, 0.5f, 0);
                 break;
-            case 8:
+            case (int)Orientations.Derriere:
                 trail.sortingOrder = 1;
                 trailTransform.transform.localPosition = new Vector3(0, 0, 0);
                 break;

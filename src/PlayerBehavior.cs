@@ -29,7 +29,7 @@ public class PlayerBehavior : MonoBehaviour
 
     private bool blocage;
     // Numérotation du pavé numérique : 2 bas, 4 gauche, 6 droite, 8 haut
-    private int direction = 2;
+    private int direction = (int)Orientations.Devant;
     private bool saut, superSaut, superSautLance;
     private bool frappe, degat;
     private bool surPlateformeMobile;
@@ -93,8 +93,8 @@ public class PlayerBehavior : MonoBehaviour
     {
         float x = animator.GetFloat("X");
         float y = animator.GetFloat("Y");
-        if (x * x > y * y) { direction = x > 0 ? 6 : 4; }
-        else { direction = y > 0 ? 8 : 2; }
+        if (x * x > y * y) { direction = x > 0 ? (int)Orientations.Droite : (int)Orientations.Gauche; }
+        else { direction = y > 0 ? (int)Orientations.Derriere : (int)Orientations.Devant; }
     }
 
     /// <summary>
@@ -126,8 +126,8 @@ public class PlayerBehavior : MonoBehaviour
             animator.SetFloat("Y", vertical);
             animator.SetBool("IsMove", true);
             // La direction ne change que sur un axe pur, une diagonale garde la dernière
-            if (vertical == 0) { direction = horizontal > 0 ? 6 : 4; }
-            else if (horizontal == 0) { direction = vertical > 0 ? 8 : 2; }
+            if (vertical == 0) { direction = horizontal > 0 ? (int)Orientations.Droite : (int)Orientations.Gauche; }
+            else if (horizontal == 0) { direction = vertical > 0 ? (int)Orientations.Derriere : (int)Orientations.Devant; }
         }
         else
         {

@@ -26,16 +26,16 @@ public class PlayerBibliotheque : MonoBehaviour
     {
         switch (ProjectDreamGeneral.Alex().RetourneDirection)
         {
-            case 2:
+            case (int)Orientations.Devant:
                 particulesFrappe.transform.localPosition = new Vector3(0.27f, -0.1f, 0);
                 break;
-            case 4:
+            case (int)Orientations.Gauche:
                 particulesFrappe.transform.localPosition = new Vector3(-0.6f, -0.1f, 0);
                 break;
-            case 6:
+            case (int)Orientations.Droite:
                 particulesFrappe.transform.localPosition = new Vector3(0.6f, -0.1f, 0);
                 break;
-            case 8:
+            case (int)Orientations.Derriere:
                 particulesFrappe.transform.localPosition = new Vector3(-0.27f, -0.1f, 0);
                 break;
         }

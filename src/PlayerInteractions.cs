@@ -32,25 +32,25 @@ public class PlayerInteractions : MonoBehaviour
         {
             switch (ProjectDreamGeneral.Alex().RetourneDirection)
             {
-                case 8:
+                case (int)Orientations.Derriere:
                     frappeHaut.SetActive(true);
                     frappeBas.SetActive(false);
                     frappeGauche.SetActive(false);
                     frappeDroite.SetActive(false);
                     break;
-                case 2:
+                case (int)Orientations.Devant:
                     frappeHaut.SetActive(false);
                     frappeBas.SetActive(true);
                     frappeGauche.SetActive(false);
                     frappeDroite.SetActive(false);
                     break;
-                case 4:
+                case (int)Orientations.Gauche:
                     frappeHaut.SetActive(false);
                     frappeBas.SetActive(false);
                     frappeGauche.SetActive(true);
                     frappeDroite.SetActive(false);
                     break;
-                case 6:
+                case (int)Orientations.Droite:
                     frappeHaut.SetActive(false);
                     frappeBas.SetActive(false);
                     frappeGauche.SetActive(false);
@@ -78,25 +78,25 @@ public class PlayerInteractions : MonoBehaviour
     {
         switch (ProjectDreamGeneral.Alex().RetourneDirection)
         {
-            case 8:
+            case (int)Orientations.Derriere:
                 interactionGauche.SetActive(false);
                 interactionDroite.SetActive(false);
                 interactionHaut.SetActive(true);
                 interactionBas.SetActive(false);
                 break;
-            case 2:
+            case (int)Orientations.Devant:
                 interactionGauche.SetActive(false);
                 interactionDroite.SetActive(false);
                 interactionHaut.SetActive(false);
                 interactionBas.SetActive(true);
                 break;
-            case 4:
+            case (int)Orientations.Gauche:
                 interactionGauche.SetActive(true);
                 interactionDroite.SetActive(false);
                 interactionHaut.SetActive(false);
                 interactionBas.SetActive(false);
                 break;
-            case 6:
+            case (int)Orientations.Droite:
                 interactionGauche.SetActive(false);
                 interactionDroite.SetActive(true);
                 interactionHaut.SetActive(false);

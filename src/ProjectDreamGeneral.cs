@@ -129,19 +129,19 @@ public class ProjectDreamGeneral
         // parameters.
         switch (dir)
         {
-            case 2: // Regarder le sol
+            case (int)Orientations.Devant: // Regarder le sol
                 anim.SetFloat("X", 0f);
                 anim.SetFloat("Y", -1f);
                 break;
-            case 4: // Regarder la gauche
+            case (int)Orientations.Gauche: // Regarder la gauche
                 anim.SetFloat("X", -1f);
                 anim.SetFloat("Y", 0f);
                 break;
-            case 6: // Regarder la droite
+            case (int)Orientations.Droite: // Regarder la droite
                 anim.SetFloat("X", 1f);
                 anim.SetFloat("Y", 0f);
                 break;
-            case 8: // Regarder le ciel
+            case (int)Orientations.Derriere: // Regarder le ciel
                 anim.SetFloat("X", 0f);
                 anim.SetFloat("Y", 1f);
                 break;

@@ -14,7 +14,7 @@ public class PlayerBehaviorTests : Jeu
         Input.DefinirAxe("Horizontal", -1f);
         Moteur.Frames(10);
         Assert.True(Alex.transform.position.x < depart.x - 1f);
-        Assert.Equal(4, Alex.RetourneDirection);
+        Assert.Equal((int)Orientations.Gauche, Alex.RetourneDirection);
 
         Alex.Blocage = true;
         Vector3 bloque = Alex.transform.position;
