@@ -185,7 +185,7 @@ public class JoueurGameplay2D : MonoBehaviour
         {
             animator.SetBool("Saut", true);
 
-            ProjectDreamGeneral.EffetSonore(0.3f, sonSaut);
+            ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, sonSaut);
 
             // Application d'une force vers le haut sur le rigidbody du joueur au moment du saut
             rb.AddForce(transform.up * forceSaut * vitesse);

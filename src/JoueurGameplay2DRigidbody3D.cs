@@ -125,7 +125,7 @@ public class JoueurGameplay2DRigidbody3D : MonoBehaviour
         if (jouable == true && toucheSol == true)
         {
             animator.SetBool("Saut", true);
-            ProjectDreamGeneral.EffetSonore(.3f, sonSaut);
+            ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, sonSaut);
             // A single push of forceSaut on the first grounded press; toucheSol stays true until
             // the contact exits.
             rb.AddForce(transform.up * forceSaut);
