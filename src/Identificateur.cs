@@ -17,8 +17,7 @@ public class Identificateur : MonoBehaviour
     void Update()
     {
         // The tag picks the prefix; any other tag leaves the name as it is.
-        string tag = gameObject.tag;
-        switch (tag)
+        switch (gameObject.tag)
         {
             case "Bonbon":
                 if (bonbon == null)
