@@ -13,7 +13,6 @@ namespace UnityEngine
         internal bool actif = true;
         internal bool estPrefab;
         internal bool conserve;
-        internal readonly long ordre;
         private readonly Transform tr;
 
         public string tag = "Untagged";
@@ -24,7 +23,7 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            ordre = Moteur.Enregistrer(this);
+            Moteur.Enregistrer(this);
             bool rect = Array.IndexOf(components, typeof(RectTransform)) >= 0;
             tr = (Transform)AjouterComposant(rect ? typeof(RectTransform) : typeof(Transform), false);
             foreach (Type t in components) if (t != typeof(RectTransform)) AddComponent(t);

@@ -22,7 +22,6 @@ namespace UnityEngine
         private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         private static readonly List<string> ordreScenes = new List<string>();
         private static readonly Dictionary<(Type, string), MethodInfo> methodes = new Dictionary<(Type, string), MethodInfo>();
-        private static long compteur;
         private static int construction;
         private static double accumulateurFixe;
         internal static string sceneDemandee;
@@ -189,11 +188,10 @@ namespace UnityEngine
         #endregion
 
         #region Registre
-        internal static long Enregistrer(GameObject go)
+        internal static void Enregistrer(GameObject go)
         {
             objets.Add(go);
             if (construction > 0) enAttente.Add(go);
-            return compteur++;
         }
 
         internal static IEnumerable<GameObject> ObjetsEnScene()
