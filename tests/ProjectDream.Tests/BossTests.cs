@@ -40,7 +40,7 @@ public class BossTests : Jeu
         Moteur.Champ(general, "nonossVague1", new[] { nonoss });
         Moteur.Champ(general, "nonossVague2", new GameObject[0]);
         Moteur.Champ(general, "nonossVague2Ombre", new GameObject[0]);
-        Moteur.Champ(general, "dialogues", Dialogues(2));
+        Moteur.Champ(general, "dialogues", DialoguesVides(2));
     }
 
     [Fact]
@@ -105,8 +105,8 @@ public class BossTests : Jeu
             Moteur.Champ(general, "coupsNecessaires", 7);
             Moteur.Champ(general, "positionCleSecondPlacement", new Vector3(6f, 2f, 0f));
             Moteur.Remplir(general);
-            Moteur.Champ(general, "dialogues", Dialogues(4));
-            Moteur.Champ(general, "dialoguesFinCombat", Dialogues(1));
+            Moteur.Champ(general, "dialogues", DialoguesVides(4));
+            Moteur.Champ(general, "dialoguesFinCombat", DialoguesVides(1));
         });
 
         Marcher(1f, 0.5f);

@@ -95,7 +95,7 @@ public class CinematiquesTests : Jeu
             GameObject trou = new GameObject("Trou", typeof(SpriteRenderer));
             trou.transform.position = new Vector3(0f, 10f, 10f);
             Moteur.Champ(intro, "acteurs", acteurs);
-            Moteur.Champ(intro, "dialogues", Dialogues(13));
+            Moteur.Champ(intro, "dialogues", DialoguesVides(13));
             Moteur.Champ(intro, "trou", trou);
             Moteur.Champ(intro, "destinationCamera", new Vector3[] { new Vector3(0f, -2.6f, -70f), Vector3.zero, Vector3.zero, Vector3.zero, Vector3.zero, Vector3.zero });
             Moteur.Champ(intro, "rotationCamera", new Vector3[4]);

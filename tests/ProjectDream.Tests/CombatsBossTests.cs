@@ -98,7 +98,7 @@ public class CombatsBossTests : Jeu
             Moteur.Champ(lasticot.GetComponent<LasticotCorposticot>(), "vague", 1);
             Moteur.Champ(general, "caporalCorposticot", caporal);
             Moteur.Champ(general, "caporalCorposticotAnimator", caporal.GetComponent<Animator>());
-            Moteur.Champ(general, "dialogues", Dialogues(5));
+            Moteur.Champ(general, "dialogues", DialoguesVides(5));
             Moteur.Champ(general, "lasticotsVague1", new[] { lasticot });
             Moteur.Champ(general, "lasticotRassemblement1", new[] { new Vector3(86f, 29f, 0f) });
             fee = Fee(general);
@@ -136,7 +136,7 @@ public class CombatsBossTests : Jeu
                 allies[i] = Ennemi(general, i == 0 ? "SergentBibi" : "SoldatBeezbi", new Vector3(-3f, 45f, 0f), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Animator));
                 SimplePNJ pnj = Moteur.Enfant(allies[i], "Pnj", typeof(BoxCollider2D), typeof(SimplePNJ)).GetComponent<SimplePNJ>();
                 Moteur.Enfant(pnj.gameObject, "DialoguePossible", typeof(SpriteRenderer), typeof(Animation));
-                Moteur.Champ(pnj, "dialogue", Dialogues(1)[0]);
+                Moteur.Champ(pnj, "dialogue", DialoguesVides(1)[0]);
                 Moteur.Remplir(pnj);
                 pnj.enabled = false;
             }
@@ -150,8 +150,8 @@ public class CombatsBossTests : Jeu
             Moteur.Champ(general, "caporalCorposticotAnimator", allies[2].GetComponent<Animator>());
             Moteur.Champ(general, "coupsNecessaires", 2);
             Moteur.Champ(general, "positionCleSecondPlacement", new Vector3(0f, 38f, 0f));
-            Moteur.Champ(general, "dialogues", Dialogues(6));
-            Moteur.Champ(general, "dialoguesFinCombat", Dialogues(4));
+            Moteur.Champ(general, "dialogues", DialoguesVides(6));
+            Moteur.Champ(general, "dialoguesFinCombat", DialoguesVides(4));
             Moteur.Remplir(general);
         });
         Assert.Equal("Adjudant Kernel", Rencontre(() => general.CombatEngage));
@@ -197,7 +197,7 @@ public class CombatsBossTests : Jeu
         cle = Cle(general, "BaronVonBlacktruve", "Baron von Blacktruve");
         Moteur.Champ(general, "coupsNecessaires", 9);
         Moteur.Champ(general, "positionCleSecondPlacement", new Vector3(37.5f, 60f, 0f));
-        Moteur.Champ(general, "dialogues", Dialogues(7));
+        Moteur.Champ(general, "dialogues", DialoguesVides(7));
         Moteur.Remplir(general);
         foreach (string vague in new[] { "nonossVague1", "nonossVague2", "nonossVague3", "nonossVague1Ombre", "nonossVague2Ombre", "nonossVague3Ombre", "interrupteurs" })
             Moteur.Champ(general, vague, new GameObject[0]);

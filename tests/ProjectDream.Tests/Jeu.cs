@@ -97,7 +97,7 @@ public abstract class Jeu : IDisposable
     }
 
     /// <summary>Dialogues with no line, where a fight only needs its dialogues to run through.</summary>
-    protected static ProjectDreamDialogues[] Dialogues(int n)
+    protected static ProjectDreamDialogues[] DialoguesVides(int n)
     {
         ProjectDreamDialogues[] dialogues = new ProjectDreamDialogues[n];
         for (int i = 0; i < n; i++) dialogues[i] = new ProjectDreamDialogues { table = "dialogues", cle = new string[0], face = new Sprite[0], intitules = new string[0] };
