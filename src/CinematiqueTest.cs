@@ -31,7 +31,7 @@ public class CinematiqueTest : MonoBehaviour
         }
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesTest);
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
 

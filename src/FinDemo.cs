@@ -37,7 +37,7 @@ public class FinDemo : ConstructeurCinematique
         // Ouverture runs alongside; the 0.37 s wait gives the box time to open before the first
         // line.
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
 
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
         while (GestionDialogues.instance.RetourneLecture())
@@ -54,14 +54,14 @@ public class FinDemo : ConstructeurCinematique
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;
 
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         AnimatorPrincipal.SetFloat("PosesSpeciales", 0.5f);
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorPrincipal);
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;
 
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         AnimatorPrincipal.SetFloat("PosesSpeciales", 0);
         GestionDialogues.instance.DemarreDialogue(dialogues[4]);
         while (GestionDialogues.instance.RetourneLecture())

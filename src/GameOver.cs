@@ -38,7 +38,7 @@ public class GameOver : ConstructeurCinematique
     {
         yield return new WaitForSeconds(1);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
 
         // Each dialogue must finish before the next step runs.
@@ -152,7 +152,7 @@ public class GameOver : ConstructeurCinematique
         }
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[2]);
 
         while (GestionDialogues.instance.RetourneLecture())

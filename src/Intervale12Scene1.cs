@@ -50,7 +50,7 @@ public class Intervale12Scene1 : ConstructeurCinematique
             yield return null;
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;
@@ -75,7 +75,7 @@ public class Intervale12Scene1 : ConstructeurCinematique
         yield return new WaitForSeconds(Time.deltaTime);
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, AnimatorActeur(4));
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[1]);
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;
@@ -95,7 +95,7 @@ public class Intervale12Scene1 : ConstructeurCinematique
             yield return null;
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[2]);
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;
@@ -123,7 +123,7 @@ public class Intervale12Scene1 : ConstructeurCinematique
         // The angry jingle and camera effect start together with the dialogue, not before it.
         StartCoroutine(ProjectDreamGeneral.CameraEnerveCinematique());
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;
@@ -141,7 +141,7 @@ public class Intervale12Scene1 : ConstructeurCinematique
         }
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[4]);
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;
@@ -197,7 +197,7 @@ public class Intervale12Scene1 : ConstructeurCinematique
         yield return new WaitForSeconds(1f);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[5]);
         while (GestionDialogues.instance.RetourneLecture())
             yield return null;

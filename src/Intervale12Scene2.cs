@@ -57,7 +57,7 @@ public class Intervale12Scene2 : ConstructeurCinematique
         AnimatorActeur(2).SetFloat("PosesSpeciales", 0.2f);
         StartCoroutine(GestionDialogues.instance.Ouverture());
 
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
 
         while (GestionDialogues.instance.RetourneLecture())
@@ -120,7 +120,7 @@ public class Intervale12Scene2 : ConstructeurCinematique
         AnimatorActeur(0).SetFloat("PosesSpeciales", 0.2f);
         StartCoroutine(GestionDialogues.instance.Ouverture());
 
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[1]);
 
         while (GestionDialogues.instance.RetourneLecture())
@@ -185,7 +185,7 @@ public class Intervale12Scene2 : ConstructeurCinematique
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
 
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[6]);
 
         while (GestionDialogues.instance.RetourneLecture())
@@ -232,7 +232,7 @@ public class Intervale12Scene2 : ConstructeurCinematique
         yield return new WaitForSeconds(1);
         StartCoroutine(GestionDialogues.instance.Ouverture());
 
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesDeuxiemeEtape[0]);
 
         while (GestionDialogues.instance.RetourneLecture())
@@ -269,7 +269,7 @@ public class Intervale12Scene2 : ConstructeurCinematique
             {
                 StartCoroutine(GestionDialogues.instance.Ouverture());
 
-                yield return new WaitForSeconds(0.37f);
+                yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
                 GestionDialogues.instance.DemarreDialogue(dialoguesDeuxiemeEtape[i]);
 
                 while (GestionDialogues.instance.RetourneLecture())
@@ -291,7 +291,7 @@ public class Intervale12Scene2 : ConstructeurCinematique
             StartCoroutine(intervale12Scene2Surplus[y].ReplacementOrigine());
         }
 
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         // No Ouverture: the box is still open from dialoguesDeuxiemeEtape[2].
         GestionDialogues.instance.DemarreDialogue(dialoguesDeuxiemeEtape[3]);
 
@@ -328,7 +328,7 @@ public class Intervale12Scene2 : ConstructeurCinematique
         for (int x = 0; x < intervale12Scene2Surplus.Length; x++)       
             intervale12Scene2Surplus[x].Panique = true;               
         
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesDeuxiemeEtape[4]);
 
         while (GestionDialogues.instance.RetourneLecture())

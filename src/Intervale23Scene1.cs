@@ -69,7 +69,7 @@ public class Intervale23Scene1 : ConstructeurCinematique
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
 
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
 
         while (GestionDialogues.instance.RetourneLecture())
@@ -99,7 +99,7 @@ public class Intervale23Scene1 : ConstructeurCinematique
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
 
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[1]);
 
         while (GestionDialogues.instance.RetourneLecture())
@@ -119,7 +119,7 @@ public class Intervale23Scene1 : ConstructeurCinematique
         // Etape 2
         StartCoroutine(GestionDialogues.instance.Ouverture());
 
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[2]);
 
         while (GestionDialogues.instance.RetourneLecture())
@@ -155,7 +155,7 @@ public class Intervale23Scene1 : ConstructeurCinematique
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
 
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[4]);
 
         while (GestionDialogues.instance.RetourneLecture())
@@ -192,7 +192,7 @@ public class Intervale23Scene1 : ConstructeurCinematique
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
 
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[6]);
 
         while (GestionDialogues.instance.RetourneLecture())

@@ -80,7 +80,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         StartCoroutine(GestionDialogues.instance.Ouverture());
         // Every dialogue opening waits 0.37 s after starting Ouverture before the text begins, in
         // step with that opening.
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
         //Rainwoy soliloque
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
@@ -111,7 +111,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, AnimatorActeur(1));
         //On discute de "Que faire alors?"
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[1]);
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
         //Rainwoy pose sa main sur la table
@@ -130,7 +130,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         while (porteAnimation.isPlaying) { yield return null; } //On attend
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[2]);
         //Michel et Rainwoy discutent de voguer vers le Manoir de Paysage. 
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
@@ -186,7 +186,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         //Gus baisse la main
         Acteur(2).SetActive(true);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
         //Gus comprend qu'il doit éteindre toutes les lumières
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
@@ -224,7 +224,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         yield return new WaitForSeconds(2f);
         //On informe que la fête comment!
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[5]);
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
         //Hashel va mettre le vinyle. Il faudra qu'on poussse la destination un peu plus loin.
@@ -248,7 +248,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(15));
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[6]);
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
         ProjectDreamGeneral.EffetSonore(0.3f, vinyle);
@@ -270,7 +270,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
             yield return null;
         }
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[8]);
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
         //On lance la déflagration
@@ -294,7 +294,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(15));
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[9]);
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
         // ProchaineScene starts only after the last dialogue has finished reading.

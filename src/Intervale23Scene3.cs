@@ -48,7 +48,7 @@ public class Intervale23Scene3 : ConstructeurCinematique
         StartCoroutine(GestionDialogues.instance.Ouverture());
         // Each dialogue waits 0.37 s after Ouverture starts before DemarreDialogue, so the box has
         // time to open; keep this gap if the opening changes.
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
         while (GestionDialogues.instance.RetourneLecture())
             { yield return null; }
@@ -85,7 +85,7 @@ public class Intervale23Scene3 : ConstructeurCinematique
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(1));
         // Deuxième dialogue et Michel s'enfuit
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[1]);
         while (GestionDialogues.instance.RetourneLecture())
             { yield return null; }
@@ -97,7 +97,7 @@ public class Intervale23Scene3 : ConstructeurCinematique
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(20f, destiMichel, Acteur(1).transform));
         // Troisième dialogue et Michel saisit pas Rainwoy
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[2]);
         while (GestionDialogues.instance.RetourneLecture())
             { yield return null; }
@@ -135,7 +135,7 @@ public class Intervale23Scene3 : ConstructeurCinematique
         AnimatorActeur(0).SetFloat("PosesSpeciales", 0.3f);
         AnimatorActeur(1).SetFloat("PosesSpeciales", 0.6f);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
         while (GestionDialogues.instance.RetourneLecture())
             { yield return null; }
@@ -314,7 +314,7 @@ public class Intervale23Scene3 : ConstructeurCinematique
         // Début dialogue, toute la scène se concentre bien sur les bloups
         AnimatorActeur(15).Play("YeuxCinematique_Droite", 0);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[5]);
         while (GestionDialogues.instance.RetourneLecture())
             { yield return null; }
@@ -389,7 +389,7 @@ public class Intervale23Scene3 : ConstructeurCinematique
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(1));
         // Michel Dialogue
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[8]);
         while (GestionDialogues.instance.RetourneLecture())
             { yield return null; }
@@ -401,7 +401,7 @@ public class Intervale23Scene3 : ConstructeurCinematique
             { yield return null; }
         // Joseph Dialogue
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[9]);
         while (GestionDialogues.instance.RetourneLecture())
             { yield return null; }
@@ -440,7 +440,7 @@ public class Intervale23Scene3 : ConstructeurCinematique
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(17.5f, destiRainwoy, Acteur(0).transform));
         // Dialogue de Rainwoy va demander ce qu'il passe
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[10]);
         while (GestionDialogues.instance.RetourneLecture())
             { yield return null; }
@@ -451,7 +451,7 @@ public class Intervale23Scene3 : ConstructeurCinematique
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(17.5f, destiMichel, Acteur(1).transform));
         // Dialogue de Michel dirigé vers son frère
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[11]);
         while (GestionDialogues.instance.RetourneLecture())
             { yield return null; }
@@ -465,7 +465,7 @@ public class Intervale23Scene3 : ConstructeurCinematique
             { yield return null; }
         // Dialogue de Joseph
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[12]);
         while (GestionDialogues.instance.RetourneLecture())
             { yield return null; }

@@ -77,7 +77,7 @@ public class IntroScene1 : ConstructeurCinematique
         yield return new WaitForSeconds(Time.deltaTime);
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(8));
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         // The 0.37 s wait gives the dialogue box time to open before text starts. Every later
         // dialogue uses the same open-wait-start-poll pattern.
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
@@ -113,7 +113,7 @@ public class IntroScene1 : ConstructeurCinematique
         ProjectDreamGeneral.EffetSonore(0.35f, effetSonore[2]);
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(9));
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[1]);
         while(GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -143,7 +143,7 @@ public class IntroScene1 : ConstructeurCinematique
         AnimatorActeur(10).SetFloat("PosesSpeciales", 0.3f);
         groupeActeur[1].SetActive(true);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[2]);
         while(GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -154,7 +154,7 @@ public class IntroScene1 : ConstructeurCinematique
         ProjectDreamGeneral.Jingle(jinglesTrydoms[1], false);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
         while(GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -188,7 +188,7 @@ public class IntroScene1 : ConstructeurCinematique
         }
         
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[4]);
         while(GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -251,7 +251,7 @@ public class IntroScene1 : ConstructeurCinematique
         yield return new WaitForSeconds(0.5f);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[5]);
         while(GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -263,7 +263,7 @@ public class IntroScene1 : ConstructeurCinematique
 
         #region 7/ Marciano enerve et donne une douche d'eau froide
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[6]);
         while(GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -274,7 +274,7 @@ public class IntroScene1 : ConstructeurCinematique
         ProjectDreamGeneral.Jingle(jinglesTrydoms[1], false);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[7]);
         while(GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -286,7 +286,7 @@ public class IntroScene1 : ConstructeurCinematique
         AnimatorActeur(10).SetFloat("PosesSpeciales", 0);
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(10));
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[8]);
         while(GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -297,7 +297,7 @@ public class IntroScene1 : ConstructeurCinematique
         AnimatorActeur(10).SetFloat("PosesSpeciales", 0.5f);
         pleurs.SetActive(true);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[9]);
         while(GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -308,7 +308,7 @@ public class IntroScene1 : ConstructeurCinematique
         pleurs.SetActive(false);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[10]);
         while(GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -320,7 +320,7 @@ public class IntroScene1 : ConstructeurCinematique
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, AnimatorActeur(10));
         pleurs.SetActive(false);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[11]);
         while(GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -374,7 +374,7 @@ public class IntroScene1 : ConstructeurCinematique
     private IEnumerator FinCinematique()
     {
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[12]);
         while(GestionDialogues.instance.RetourneLecture() == true)
         {

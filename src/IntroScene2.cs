@@ -62,7 +62,7 @@ public class IntroScene2 : ConstructeurCinematique
         yield return new WaitForSeconds(Time.deltaTime);
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(0));
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -98,7 +98,7 @@ public class IntroScene2 : ConstructeurCinematique
 
         Acteur(1).transform.position = new Vector3(10.5f, 0.55f, -4);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[2]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -109,7 +109,7 @@ public class IntroScene2 : ConstructeurCinematique
         Acteur(1).transform.position = new Vector3(0.5f, 0.55f, 34);
         AnimatorActeur(1).SetFloat("PosesSpeciales", 0.2f);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -120,7 +120,7 @@ public class IntroScene2 : ConstructeurCinematique
         AnimatorActeur(1).SetFloat("PosesSpeciales", 0.3f);
         Acteur(1).transform.position = new Vector3(-17.3f, 0.55f, -4.5f);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[4]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -131,7 +131,7 @@ public class IntroScene2 : ConstructeurCinematique
         CameraPrincipale.transform.position = destinationCamera[5];
         Acteur(1).transform.position = new Vector3(19.15f, 0.55f, 40.5f);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[5]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -146,7 +146,7 @@ public class IntroScene2 : ConstructeurCinematique
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
         StartCoroutine(surplus.DezoomCamera(CameraPrincipale));
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[6]);
         while (!surplus.Fini)
         {
@@ -171,7 +171,7 @@ public class IntroScene2 : ConstructeurCinematique
         yield return new WaitForSeconds(0.5f);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[7]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -180,7 +180,7 @@ public class IntroScene2 : ConstructeurCinematique
 
         StartCoroutine(surplus.DeplacementReineDesFees(Acteur(2), Acteur(1)));
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[8]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -190,7 +190,7 @@ public class IntroScene2 : ConstructeurCinematique
         StartCoroutine(surplus.DeplacementHopDrop2(Acteur(1)));
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[9]);
         while (!surplus.Fini)
         {
@@ -257,7 +257,7 @@ public class IntroScene2 : ConstructeurCinematique
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(4));
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, AnimatorActeur(5));
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesDeuxiemeEtape[0]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -282,7 +282,7 @@ public class IntroScene2 : ConstructeurCinematique
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(5));
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesDeuxiemeEtape[1]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -302,7 +302,7 @@ public class IntroScene2 : ConstructeurCinematique
         StartCoroutine(surplus.DeplacementTrydomsRainwoy());
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesDeuxiemeEtape[2]);
         while (!surplus.Fini)
         {
@@ -333,7 +333,7 @@ public class IntroScene2 : ConstructeurCinematique
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(7));
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesDeuxiemeEtape[3]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -358,7 +358,7 @@ public class IntroScene2 : ConstructeurCinematique
         Coroutine travelingCamera = StartCoroutine(surplus.TravelingCamera());
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesDeuxiemeEtape[4]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -370,7 +370,7 @@ public class IntroScene2 : ConstructeurCinematique
         AnimatorActeur(4).SetFloat("PosesSpeciales", 0.4f);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesDeuxiemeEtape[5]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -419,7 +419,7 @@ public class IntroScene2 : ConstructeurCinematique
         yield return new WaitForSeconds(0.5f);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesTroisiemeEtape[0]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -445,7 +445,7 @@ public class IntroScene2 : ConstructeurCinematique
         yield return new WaitForSeconds(0.5f);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesTroisiemeEtape[1]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -457,7 +457,7 @@ public class IntroScene2 : ConstructeurCinematique
         AnimatorActeur(4).SetFloat("PosesSpeciales", 0.4f);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesTroisiemeEtape[2]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -470,7 +470,7 @@ public class IntroScene2 : ConstructeurCinematique
         RotationCamera(rotationCamera[1]);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesTroisiemeEtape[3]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -487,7 +487,7 @@ public class IntroScene2 : ConstructeurCinematique
         }
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesTroisiemeEtape[4]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -507,7 +507,7 @@ public class IntroScene2 : ConstructeurCinematique
         yield return new WaitForSeconds(2);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesTroisiemeEtape[5]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -527,7 +527,7 @@ public class IntroScene2 : ConstructeurCinematique
         StartCoroutine(surplus.MecQuiSortDeLaDouche(groupeActeur[5]));
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesTroisiemeEtape[6]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -552,7 +552,7 @@ public class IntroScene2 : ConstructeurCinematique
         yield return new WaitForSeconds(Time.deltaTime);
         StartCoroutine(surplus.TrydomsPart());
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesTroisiemeEtape[7]);
         while (!surplus.Fini)
         {
@@ -575,7 +575,7 @@ public class IntroScene2 : ConstructeurCinematique
         }
         StartCoroutine(surplus.RetourReineDesFees());
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesTroisiemeEtape[8]);
         while (!surplus.Fini)
         {
@@ -610,7 +610,7 @@ public class IntroScene2 : ConstructeurCinematique
         yield return new WaitForSeconds(Time.deltaTime);
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, AnimatorActeur(9));
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesTroisiemeEtape[10]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -623,7 +623,7 @@ public class IntroScene2 : ConstructeurCinematique
         Acteur(9).transform.position = new Vector3(24.5f, 0.55f, 37);
         yield return new WaitForSeconds(1f);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesTroisiemeEtape[11]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -646,7 +646,7 @@ public class IntroScene2 : ConstructeurCinematique
         }
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesTroisiemeEtape[12]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -656,7 +656,7 @@ public class IntroScene2 : ConstructeurCinematique
         CameraPrincipale.transform.position = destinationCamera[13];
         RotationCamera(rotationCamera[5]);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesTroisiemeEtape[13]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -694,7 +694,7 @@ public class IntroScene2 : ConstructeurCinematique
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorPrincipal);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(Dialogues(10));
         while (GestionDialogues.instance.RetourneLecture())
         {

@@ -41,13 +41,13 @@ public class IntroScene3 : ConstructeurCinematique
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
         // The 0.37 s pause before each dialogue leaves time for the dialogue box to open.
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
 
         AnimatorActeur(8).SetFloat("PosesSpeciales", 0.9f);
 
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[1]);
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
 
@@ -56,7 +56,7 @@ public class IntroScene3 : ConstructeurCinematique
 
         AnimatorActeur(8).SetFloat("PosesSpeciales", 0.8f);
 
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[2]);
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
 
@@ -66,7 +66,7 @@ public class IntroScene3 : ConstructeurCinematique
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(3f, destinationTempo, Acteur(9).transform));
         AnimatorActeur(8).SetFloat("PosesSpeciales", 0.7f);
 
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
 
@@ -83,7 +83,7 @@ public class IntroScene3 : ConstructeurCinematique
         telephoneKernel.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[4]);
         while (GestionDialogues.instance.RetourneLecture()) { yield return null; }
 
