@@ -77,7 +77,7 @@ public class Intervale23Scene1 : ConstructeurCinematique
             yield return null;
         }
         
-        ProjectDreamGeneral.EffetSonore(0.3f, frappeSon);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, frappeSon);
         AnimatorActeur(8).SetFloat("PosesSpeciales", 1.4f);
 
         // One frame after the punch pose, the impact is spawned and actor 9 is thrown toward X
@@ -95,7 +95,7 @@ public class Intervale23Scene1 : ConstructeurCinematique
 
         // Debris and the crash sound play only once actor 9 lands.
         fracas.Play();
-        ProjectDreamGeneral.EffetSonore(0.3f, fracasSon);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, fracasSon);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
 

@@ -354,7 +354,7 @@ public class Intervale23Scene3 : ConstructeurCinematique
         while (!ProjectDreamGeneral.DistanceCinematique(Acteur(16).transform, destinationDerniere, 0.1f))
             { yield return null; }
         StartCoroutine(ProjectDreamGeneral.CameraEnerveCinematique());
-        ProjectDreamGeneral.EffetSonore(0.3f, armoireFracas);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, armoireFracas);
         yield return new WaitForSeconds(1f);
         // Fondu et actualisation
         ProjectDreamGeneral.FonduFermant();
