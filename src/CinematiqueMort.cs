@@ -292,7 +292,7 @@ public class CinematiqueMort : MonoBehaviour
     {
         // Keeps the hit on Alex to a single trigger, since x stays at or below 3.5 for the rest of
         // the loop.
-        bool clamp = false;
+        bool alexTouche = false;
         yield return new WaitForSeconds(2.5f);
         wamobileAnimator.SetBool("IsMove", true);
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, wamobileAnimator);
@@ -304,9 +304,9 @@ public class CinematiqueMort : MonoBehaviour
                 new Vector3(-26.4f, 1.65f, 0),
                 30 * Time.deltaTime
             );
-            if (wamobile.transform.localPosition.x <= 3.5f && !clamp)
+            if (wamobile.transform.localPosition.x <= 3.5f && !alexTouche)
             {
-                clamp = true;
+                alexTouche = true;
                 alexAudioSource.Stop();
                 alexAudioSource.clip = effetsSonores[1];
                 alexAudioSource.Play();
@@ -452,8 +452,7 @@ public class CinematiqueMort : MonoBehaviour
                 ProjectDreamGeneral.FonduOuvrant();
                 alexAudioSource.Play();
                 // The integer upper bound is exclusive, so the result is 0, 1 or 2.
-                int random = Random.Range(0, 3);
-                switch (random)
+                switch (Random.Range(0, 3))
                 {
                    case 0:
                     StartCoroutine(MegaProut());
