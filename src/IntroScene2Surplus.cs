@@ -157,20 +157,20 @@ public class IntroScene2Surplus : MonoBehaviour
         fini = false;
     }
 
-    public IEnumerator MecQuiSortDeLaDouche(GameObject gameObject)
+    public IEnumerator MecQuiSortDeLaDouche(GameObject mec)
     {
         yield return new WaitForSeconds(1f);
 
-        gameObject.SetActive(true);
+        mec.SetActive(true);
 
         // Runs at 15 units per second until x reaches -4, then the object is hidden again.
-        while (gameObject.transform.position.x < -4f)
+        while (mec.transform.position.x < -4f)
         {
-            gameObject.transform.position = new Vector3(gameObject.transform.position.x + (15f * Time.deltaTime), 0.8f, 2.5f);
+            mec.transform.position = new Vector3(mec.transform.position.x + (15f * Time.deltaTime), 0.8f, 2.5f);
             yield return null;
         }
 
-        gameObject.SetActive(false);
+        mec.SetActive(false);
     }
 
     public IEnumerator FeesEffetCamera()
