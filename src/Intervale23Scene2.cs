@@ -44,7 +44,7 @@ public class Intervale23Scene2 : ConstructeurCinematique
 
         yield return new WaitForSeconds(1f); 
         //On Déactive l'animation Unity
-        ((Behaviour)apparitionManoir).enabled = false; 
+        apparitionManoir.enabled = false; 
         //Changement d'angle de caméra  
         RotationCamera(rotationCamera[1]);
         //On bouge la caméra un peu
