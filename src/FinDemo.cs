@@ -22,7 +22,7 @@ public class FinDemo : ConstructeurCinematique
         AnimatorPrincipal.SetFloat("Y", -1f);
         AnimatorPrincipal.SetFloat("PosesSpeciales", 1.1f);
         // Credits text is looked up in the "credits" table by key, in the current locale.
-        creditText.text = UnityEngine.Localization.Settings.LocalizationSettings.StringDatabase.GetLocalizedString("credits", "creditDemo");;
+        creditText.text = UnityEngine.Localization.Settings.LocalizationSettings.StringDatabase.GetLocalizedString("credits", "creditDemo");
     }
 
     /// <summary>
