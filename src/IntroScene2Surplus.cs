@@ -182,7 +182,6 @@ public class IntroScene2Surplus : MonoBehaviour
             // The flag is checked again after the pause, because it may have been cleared while
             // waiting.
             if (introScene.FeeEffetCamera) { StartCoroutine(ProjectDreamGeneral.CameraEnerveCinematique()); }
-            continue;
         }
     }
 
