@@ -90,7 +90,7 @@ public class AdjudantKernelGeneral : ConstructeurBoss
         StartCoroutine(GestionDialogues.instance.Ouverture());
         // The 0.37 s wait lets the dialogue box open before text starts; every dialogue below
         // repeats this pattern.
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
         while (GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -127,7 +127,7 @@ public class AdjudantKernelGeneral : ConstructeurBoss
 
         ProjectDreamGeneral.CameraChangerCible(ProjectDreamGeneral.CameraMemoireVitesse(), recentreCamera);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[1]);
         while (GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -163,7 +163,7 @@ public class AdjudantKernelGeneral : ConstructeurBoss
 
         ProjectDreamGeneral.CameraChangerCible(ProjectDreamGeneral.CameraMemoireVitesse(), adjudantKernel.transform);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
         while (GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -179,7 +179,7 @@ public class AdjudantKernelGeneral : ConstructeurBoss
         }
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[4]);
         while (GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -228,7 +228,7 @@ public class AdjudantKernelGeneral : ConstructeurBoss
         recentreCamera.position = new Vector3(adjudantKernel.transform.position.x, adjudantKernel.transform.position.y + 1, 0);
         ProjectDreamGeneral.CameraChangerCible(ProjectDreamGeneral.CameraMemoireVitesse(), recentreCamera);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[5]);
         while (GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -269,7 +269,7 @@ public class AdjudantKernelGeneral : ConstructeurBoss
         ProjectDreamGeneral.CameraChangerCible(ProjectDreamGeneral.CameraMemoireVitesse(), groupeSpriteFin);
         yield return new WaitForSeconds(0.5f);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesFinCombat[0]);
         while (GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -307,7 +307,7 @@ public class AdjudantKernelGeneral : ConstructeurBoss
         ProjectDreamGeneral.RegardSprite(sergentBibi.transform.position, soldatBeezbi.transform.position, sergentBibi.GetComponent<Animator>());
         ProjectDreamGeneral.RegardSprite(soldatBeezbi.transform.position, sergentBibi.transform.position, soldatBeezbi.GetComponent<Animator>());
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesFinCombat[1]);
         while (GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -324,7 +324,7 @@ public class AdjudantKernelGeneral : ConstructeurBoss
         }
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesFinCombat[2]);
         while (GestionDialogues.instance.RetourneLecture() == true)
         {

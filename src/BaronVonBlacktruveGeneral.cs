@@ -47,7 +47,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
         yield return new WaitForSeconds(1.5f);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
 
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
         while (GestionDialogues.instance.RetourneLecture())
@@ -83,7 +83,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
         yield return new WaitForSeconds(1);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
 
         GestionDialogues.instance.DemarreDialogue(dialogues[2]);
         while (GestionDialogues.instance.RetourneLecture())
@@ -125,7 +125,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
         yield return new WaitForSeconds(2);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
 
         GestionDialogues.instance.DemarreDialogue(dialogues[5]);
         while (GestionDialogues.instance.RetourneLecture())
@@ -160,7 +160,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
         yield return new WaitForSeconds(2);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
 
         GestionDialogues.instance.DemarreDialogue(dialogues[6]);
         while (GestionDialogues.instance.RetourneLecture())
@@ -248,7 +248,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
         yield return new WaitForSeconds(1);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
 
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
         while (GestionDialogues.instance.RetourneLecture())
@@ -308,7 +308,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
         yield return new WaitForSeconds(1);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
 
         GestionDialogues.instance.DemarreDialogue(dialogues[4]);
         while (GestionDialogues.instance.RetourneLecture())

@@ -80,7 +80,7 @@ public class HordeLasticotsGeneral : ConstructeurMiniBoss // Script principale d
 
         // On affiche le dialogue du debut 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
 
         while (GestionDialogues.instance.RetourneLecture()) // ️ On attend tant que le dialogue n'est pas terminé
@@ -97,7 +97,7 @@ public class HordeLasticotsGeneral : ConstructeurMiniBoss // Script principale d
 
         // On affiche le dialogue de début de combat
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[1]);
 
         while (GestionDialogues.instance.RetourneLecture()) // ️ On attend tant que le dialogue n'est pas terminé
@@ -120,7 +120,7 @@ public class HordeLasticotsGeneral : ConstructeurMiniBoss // Script principale d
 
         // On affiche le dialogue de fin ️
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[2]);
 
         while (GestionDialogues.instance.RetourneLecture()) // ️ On attend tant que le dialogue n'est pas terminé
@@ -152,7 +152,7 @@ public class HordeLasticotsGeneral : ConstructeurMiniBoss // Script principale d
 
         // On affiche le dialogue de fin ️
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
 
 
@@ -185,7 +185,7 @@ public class HordeLasticotsGeneral : ConstructeurMiniBoss // Script principale d
 
         // On affiche le dialogue de fin ️
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[4]);
 
         while (GestionDialogues.instance.RetourneLecture()) // ️ On attend tant que le dialogue n'est pas terminé

@@ -58,7 +58,7 @@ public class CapitalBounGeneral : ConstructeurBoss
         StartCoroutine(GestionDialogues.instance.Ouverture());
         // Gives the dialogue box 0.37 s to open before text starts; the same delay is used before
         // every dialogue.
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -74,7 +74,7 @@ public class CapitalBounGeneral : ConstructeurBoss
             yield return null;
         }
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[1]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -110,7 +110,7 @@ public class CapitalBounGeneral : ConstructeurBoss
         }
         yield return new WaitForSeconds(1f);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[2]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -131,7 +131,7 @@ public class CapitalBounGeneral : ConstructeurBoss
         ProjectDreamGeneral.RegardSprite(ProjectDreamGeneral.TransformAlex().position, capitalBoun.transform.position, ProjectDreamGeneral.AnimatorAlex());
         yield return new WaitForSeconds(0.5f);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -193,7 +193,7 @@ public class CapitalBounGeneral : ConstructeurBoss
         soleil.SetActive(true);
         changementAmbiance.Play("PluieOrageFinie");
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesFinCombat[0]);
         while (GestionDialogues.instance.RetourneLecture())
         {

@@ -65,7 +65,7 @@ public class CaporalCorposticotGeneral : ConstructeurMiniBoss // Script principa
         yield return new WaitForSeconds(1f);
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, caporalCorposticotAnimator); // On change l'animation du caporal corposticot pour l'avant
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[0]); //️ On démarre le premier dialogue
 
         while (GestionDialogues.instance.RetourneLecture()) // ️ On attend tant que le dialogue n'est pas terminé
@@ -97,7 +97,7 @@ public class CaporalCorposticotGeneral : ConstructeurMiniBoss // Script principa
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, caporalCorposticotAnimator);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[1]); //️ On démarre le deuxième dialogue
 
         while (GestionDialogues.instance.RetourneLecture()) // ️ On attend tant que le dialogue n'est pas terminé
@@ -109,7 +109,7 @@ public class CaporalCorposticotGeneral : ConstructeurMiniBoss // Script principa
         // Le combat pour la première vague de lasticot commence
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, caporalCorposticotAnimator);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[2]); //️ On démarre le troisième dialogue
 
         while (GestionDialogues.instance.RetourneLecture()) // ️ On attend tant que le dialogue n'est pas terminé
@@ -143,7 +143,7 @@ public class CaporalCorposticotGeneral : ConstructeurMiniBoss // Script principa
 
        // On affiche le dialogue de fin ️
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[4]);
 
         while (GestionDialogues.instance.RetourneLecture()) // ️ On attend tant que le dialogue n'est pas terminé
@@ -200,7 +200,7 @@ public class CaporalCorposticotGeneral : ConstructeurMiniBoss // Script principa
         StartCoroutine(BlocageIndetermine());
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[3]); //️ On démarre le quatrième dialogue
 
         while (GestionDialogues.instance.RetourneLecture()) // ️ On attend tant que le dialogue n'est pas terminé

@@ -81,7 +81,7 @@ public class DavyGeneral : ConstructeurMiniBoss
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
         // Gives the dialogue box's opening animation time to play before text starts.
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
         while (GestionDialogues.instance.RetourneLecture())
@@ -125,7 +125,7 @@ public class DavyGeneral : ConstructeurMiniBoss
         ProjectDreamGeneral.RegardSprite(ProjectDreamGeneral.TransformAlex().position, davy.transform.position, ProjectDreamGeneral.AnimatorAlex());
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
 
         GestionDialogues.instance.DemarreDialogue(dialogues[3]);
         while (GestionDialogues.instance.RetourneLecture())
@@ -203,7 +203,7 @@ public class DavyGeneral : ConstructeurMiniBoss
         Instantiate(atterrissageMoussTique, davy.transform);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[2]);
         
         while (GestionDialogues.instance.RetourneLecture())

@@ -36,7 +36,7 @@ public class HashelGeneral : ConstructeurMiniBoss
         //Fait apparaître la boîte de dialogue.
         StartCoroutine(GestionDialogues.instance.Ouverture());
         // Gives the dialogue box time to open before the text starts.
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         //Lance les lignes correspondante.
         GestionDialogues.instance.DemarreDialogue(dialoguesRencontre[0]);
         while (GestionDialogues.instance.RetourneLecture())
@@ -62,7 +62,7 @@ public class HashelGeneral : ConstructeurMiniBoss
         }
         //Recommence les dialogues.
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialoguesRencontre[1]);
         while (GestionDialogues.instance.RetourneLecture())
         {
@@ -102,7 +102,7 @@ public class HashelGeneral : ConstructeurMiniBoss
         ProjectDreamGeneral.RegardSprite(hashel.transform.position, ProjectDreamGeneral.TransformAlex().position, hashelAnimator);
         ProjectDreamGeneral.RegardSprite(ProjectDreamGeneral.TransformAlex().position, hashel.transform.position, ProjectDreamGeneral.AnimatorAlex());
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         //Lance les lignes correspondante.
         GestionDialogues.instance.DemarreDialogue(dialoguesFin[0]);
         while (GestionDialogues.instance.RetourneLecture())
@@ -113,7 +113,7 @@ public class HashelGeneral : ConstructeurMiniBoss
         hashelAnimator.SetTrigger("Disparait");
         yield return new WaitForSeconds(1f);
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         //Lance les lignes correspondante.
         GestionDialogues.instance.DemarreDialogue(dialoguesFin[1]);
         while (GestionDialogues.instance.RetourneLecture())

@@ -68,7 +68,7 @@ public class HordeNonossGeneral : ConstructeurMiniBoss
 
         // Dialogue title card
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[0]);
         while (GestionDialogues.instance.RetourneLecture() == true)
         {
@@ -100,7 +100,7 @@ public class HordeNonossGeneral : ConstructeurMiniBoss
 
         // Dialogue fin de titre
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogues[1]);
         while (GestionDialogues.instance.RetourneLecture() == true)
         {
