@@ -61,7 +61,7 @@ public class AdjudantKernel : MonoBehaviour
     {
         float duree = 0f;
 
-        ProjectDreamGeneral.EffetSonore(.3f, effetsSonores[7]);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effetsSonores[7]);
 
         // Waits until 0.5 s before the end of the clip, so the next step overlaps the animation's
         // tail.
@@ -86,7 +86,7 @@ public class AdjudantKernel : MonoBehaviour
 
         animator.SetTrigger("Ressort");
 
-        ProjectDreamGeneral.EffetSonore(.3f, effetsSonores[7]);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effetsSonores[7]);
 
         duree = 0f;
 
@@ -214,11 +214,11 @@ public class AdjudantKernel : MonoBehaviour
     {
         instanceFrappe = instanceFrappe = Instantiate(effetFrappe, transform.position, Quaternion.identity);
 
-        ProjectDreamGeneral.EffetSonore(.3f, effetsSonores[0]);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effetsSonores[0]);
 
         yield return new WaitForSeconds(.2f);
 
-        ProjectDreamGeneral.EffetSonore(.3f, effetsSonores[6]);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effetsSonores[6]);
 
         animator.SetBool("Blesse", true);
 
@@ -251,11 +251,11 @@ public class AdjudantKernel : MonoBehaviour
 
         deplacementsPhase2++;
 
-        ProjectDreamGeneral.EffetSonore(.3f, effetsSonores[0]);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effetsSonores[0]);
 
         yield return new WaitForSeconds(.2f);
 
-        ProjectDreamGeneral.EffetSonore(.3f, effetsSonores[6]);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effetsSonores[6]);
 
         animator.SetBool("Blesse", true);
 
@@ -328,7 +328,7 @@ public class AdjudantKernel : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
 
-        ProjectDreamGeneral.EffetSonore(0.3f, effetsSonores[2]);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effetsSonores[2]);
 
         yield return new WaitForSeconds(1.5f);
     }
@@ -370,7 +370,7 @@ public class AdjudantKernel : MonoBehaviour
     }
     public void HeliceSort()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, effetsSonores[1]);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effetsSonores[1]);
     }
     public void AppelHelice()
     {
@@ -378,11 +378,11 @@ public class AdjudantKernel : MonoBehaviour
     }
     public void HeliceVaincu()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, effetsSonores[5]);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effetsSonores[5]);
     }
     public void CriFinal()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, effetsSonores[0]);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effetsSonores[0]);
     }
     public void LanceRoquetteExplose()
     {

@@ -136,7 +136,7 @@ public class AdjudantKernelGeneral : ConstructeurBoss
 
         adjudantKernelAnimator.SetBool("Enerve", true);
         StartCoroutine(ProjectDreamGeneral.CameraEnerveGameplay());
-        ProjectDreamGeneral.EffetSonore(0.5f, vinyle);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREINTERACTION, vinyle);
         // No Ouverture call here: the dialogue box stays open from dialogues[1].
         GestionDialogues.instance.DemarreDialogue(dialogues[2]);
         while (GestionDialogues.instance.RetourneLecture() == true)

@@ -36,7 +36,7 @@ public class BaronVonBlacktruve : MonoBehaviour
         colliderBaron.enabled = false;
         animator.SetFloat("PosesSpeciales", 0);
         sautFini = false;
-        ProjectDreamGeneral.EffetSonore(0.3f,saut);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE,saut);
         StartCoroutine(ProjectDreamGeneral.DeplacementCourbe(transform,1.25f,0.9f,transform.position,destinationPlateforme,1.25f,false));
         while(!ProjectDreamGeneral.Distance(transform,destinationPlateforme,0.1f))
         {
@@ -44,7 +44,7 @@ public class BaronVonBlacktruve : MonoBehaviour
         }
         sautFini = true;
         animator.SetFloat("PosesSpeciales", 0.5f);
-        ProjectDreamGeneral.EffetSonore(0.3f,atterissage);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE,atterissage);
         colliderBaron.enabled = true;
     }
     public IEnumerator SauteDanceFloor()
@@ -53,14 +53,14 @@ public class BaronVonBlacktruve : MonoBehaviour
         colliderBaron.enabled = false;
         animator.SetFloat("PosesSpeciales", 0);
         sautFini = false;
-        ProjectDreamGeneral.EffetSonore(0.3f,saut);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE,saut);
         StartCoroutine(ProjectDreamGeneral.DeplacementCourbe(transform,1.25f,0.9f,transform.position,destinationDanceFloor,1.25f,false));
         while(!ProjectDreamGeneral.Distance(transform,destinationDanceFloor,0.1f))
         {
             yield return null;
         }
         sautFini = true;
-        ProjectDreamGeneral.EffetSonore(0.3f,atterissage);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE,atterissage);
         colliderBaron.enabled = true;
     }
     public IEnumerator TournoiePhase1()
@@ -112,7 +112,7 @@ public class BaronVonBlacktruve : MonoBehaviour
     {
         animator.SetFloat("PosesSpeciales", 0);
         instanceFrappe = Instantiate(effetFrappe,transform.position,Quaternion.identity);
-        ProjectDreamGeneral.EffetSonore(0.3f,criBlesse);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE,criBlesse);
         StartCoroutine(baronGeneral.Effervescance());
         yield return null;
         // Waits one frame first, so the hit effect and Effervescance start before the window
@@ -193,19 +193,19 @@ public class BaronVonBlacktruve : MonoBehaviour
     }
     public void JoueTournoieSon()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f,tournoieSon);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE,tournoieSon);
     }
     public void JoueFoudroie()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f,foudroie);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE,foudroie);
     }
     public void JoueClineYeux()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f,cligneYeux);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE,cligneYeux);
     }
     public void JoueDebarraPoussiere()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f,debarraPoussiere);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE,debarraPoussiere);
     }
     public void Effervescance()
     {

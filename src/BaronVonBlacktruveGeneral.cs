@@ -61,7 +61,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
 
         yield return new WaitForSeconds(0.25f);
 
-        ProjectDreamGeneral.EffetSonore(0.3f, interrupteur);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, interrupteur);
 
         ProjectDreamGeneral.FonduFermant();
         yield return new WaitForSeconds(1);
@@ -77,7 +77,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
 
         yield return new WaitForSeconds(2);
 
-        ProjectDreamGeneral.EffetSonore(0.3f, interrupteur);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, interrupteur);
 
         ProjectDreamGeneral.FonduOuvrant();
         yield return new WaitForSeconds(1);
@@ -141,7 +141,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
 
         kaiserAnimator.SetFloat("PosesSpeciales", 0);
 
-        ProjectDreamGeneral.EffetSonore(0.3f, saut);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, saut);
 
         StartCoroutine(ProjectDreamGeneral.DeplacementCourbe(kaiserVonDisko.transform, 1.25f, 0.9f, kaiserVonDisko.transform.position, desti, 1.25f, false));
         while (!ProjectDreamGeneral.Distance(kaiserVonDisko.transform, desti, 0.1f))
@@ -149,7 +149,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
 
         ProjectDreamGeneral.NouvelleMusique(MusiqueApres, 1f);
 
-        ProjectDreamGeneral.EffetSonore(0.3f, atterissage);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, atterissage);
         kaiserAnimator.SetFloat("PosesSpeciales", 0.1f);
         kaiserComportement.Collider.enabled = true;
 
@@ -189,7 +189,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
 
         yield return new WaitForSeconds(0.75f);
 
-        ProjectDreamGeneral.EffetSonore(0.3f, sautNonoss);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, sautNonoss);
 
         yield return new WaitForSeconds(Time.deltaTime);
 
@@ -316,7 +316,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
 
         StartCoroutine(ProjectDreamGeneral.FermetureBGM(1f));
 
-        ProjectDreamGeneral.EffetSonore(0.3f, interrupteur);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, interrupteur);
 
         ProjectDreamGeneral.FonduFermant();
         yield return new WaitForSeconds(1);
@@ -356,7 +356,7 @@ public class BaronVonBlacktruveGeneral : ConstructeurBoss
         for (int i = 0; i < animPublic.Count; i++)
             animPublic[i].SetTrigger("Effervescance");
 
-        ProjectDreamGeneral.EffetSonore(0.3f, effervescance);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effervescance);
 
         yield return new WaitForSeconds(1);
 

@@ -234,7 +234,7 @@ public class HordeLasticotsGeneral : ConstructeurMiniBoss // Script principale d
             // Same indexing rule as the caporal: the shadow and gathering arrays must match
             // lasticotsVague2 in size.
             lasticotsVague2Ombre[i].transform.position = lasticotRassemblement2[i];
-            ProjectDreamGeneral.EffetSonore(0.3f, saut);
+            ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, saut);
             StartCoroutine(ProjectDreamGeneral.Saut(60f, lasticotRassemblement2[i], lasticotsVague2[i])); // On fait sauter les lasticots vers leur point de rassemblement
             while (!ProjectDreamGeneral.Distance(lasticotsVague2[i].transform, lasticotRassemblement2[i], 0.1f))
             {

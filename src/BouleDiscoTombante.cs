@@ -20,7 +20,7 @@ public class BouleDiscoTombante : MonoBehaviour
 
     IEnumerator Deroulement()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, chuteBoule);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, chuteBoule);
 
         activeDeplacement = true;
 
@@ -29,7 +29,7 @@ public class BouleDiscoTombante : MonoBehaviour
         while (!ProjectDreamGeneral.Distance(transform, destination, 0.1f))
             yield return null;
 
-        ProjectDreamGeneral.EffetSonore(0.3f, eclat);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, eclat);
 
         ombre.transform.parent = transform;
         // The shadow is re-parented before it is destroyed because Start detached it from this

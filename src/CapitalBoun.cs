@@ -105,7 +105,7 @@ public class CapitalBoun : MonoBehaviour
             destination = positionsPotence[destinationAleatoire];
             yield return new WaitForSeconds(Time.fixedDeltaTime);
             animator.SetTrigger("Saute");
-            ProjectDreamGeneral.EffetSonore(0.3f, saut);
+            ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, saut);
             ProjectDreamGeneral.RegardSprite(transform.position, destination, animator);
             StartCoroutine(ProjectDreamGeneral.DeplacementCourbe(transform, vitesseSaut, deltaBezier, transform.position, destination, tangenteBezier, false));
             // Waits on distance rather than the curve coroutine, so the 0.15 tolerance must be
@@ -217,7 +217,7 @@ public class CapitalBoun : MonoBehaviour
         attenteEntreChaqueSauts -= DELAISSAUTSOUSTRAIT;
         tempsVulnerabilitePhase1 -= DELAISVULNERABLESOUSTRAIT;
         nombreDeplacements += 1;
-        ProjectDreamGeneral.EffetSonore(0.3f, criBlesse);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, criBlesse);
         animator.SetBool("Blesse", true);
         yield return null;
         animator.SetBool("LanceSabre", false);
@@ -240,7 +240,7 @@ public class CapitalBoun : MonoBehaviour
     IEnumerator PriseDegatPhase2()
     {
         instanceFrappe = Instantiate(effetFrappe, transform.position, Quaternion.identity);
-        ProjectDreamGeneral.EffetSonore(0.3f, criBlesse);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, criBlesse);
         animator.SetBool("Blesse", true);
         tempsTournoie += DELAISTOURNOIEAJOUT;
         nombreSabresParAction += NOMBRESABLESSUPPLEMENTAIRES;
@@ -271,7 +271,7 @@ public class CapitalBoun : MonoBehaviour
         changementPriorite.SetActive(false);
         animator.SetTrigger("Saute");
         colliderBoun.enabled = false;
-        ProjectDreamGeneral.EffetSonore(0.3f, saut);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, saut);
         ProjectDreamGeneral.RegardSprite(transform.position, destination, animator);
         StartCoroutine(ProjectDreamGeneral.DeplacementCourbe(transform, vitesseSaut, deltaBezier, transform.position, destination, tangenteBezier, false));
         while (!ProjectDreamGeneral.Distance(transform, destination, 0.15f))
@@ -290,7 +290,7 @@ public class CapitalBoun : MonoBehaviour
         animator.SetBool("LanceSabre", false);
         // Same ground point that DialogueInterPhase jumps to before phase 2.
         destination = new Vector3(3.5f, 87.0f, 0);
-        ProjectDreamGeneral.EffetSonore(0.3f, saut);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, saut);
         animator.SetTrigger("Saute");
         StartCoroutine(ProjectDreamGeneral.DeplacementCourbe(transform, vitesseSaut, deltaBezier, transform.position, destination, tangenteBezier, false));
         while (!ProjectDreamGeneral.Distance(transform, destination, 0.15f))
@@ -373,7 +373,7 @@ public class CapitalBoun : MonoBehaviour
     /// </summary>
     public void MontreSabre()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, montreSabre);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, montreSabre);
     }
 
     /// <summary>
@@ -381,7 +381,7 @@ public class CapitalBoun : MonoBehaviour
     /// </summary>
     public void SonPlongeon()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, sonPlongeon);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, sonPlongeon);
     }
 
     /// <summary>
@@ -389,7 +389,7 @@ public class CapitalBoun : MonoBehaviour
     /// </summary>
     public void SabreLance()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, sabreLance);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, sabreLance);
         instanceSabre.GetComponent<CapitalBounSabre>().Lancer = true;
         nombreSabres += 1;
     }

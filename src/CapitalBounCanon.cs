@@ -32,7 +32,7 @@ public class CapitalBounCanon : ConstructeurInterrupteur
 
     public override void Effet()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, sonTir);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, sonTir);
         Instantiate(effetTir, positionTir, Quaternion.identity);
         instanceBoulet = Instantiate(bouletCanon, positionTir, Quaternion.identity);
         // The ball is given its landing point right after it is created, before its first

@@ -117,7 +117,7 @@ public class CapitalBounGeneral : ConstructeurBoss
             yield return null;
         }
         Vector3 destination = new Vector3(3.5f, 87.0f, 0);
-        ProjectDreamGeneral.EffetSonore(0.3f, saut);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, saut);
         capitalBounAnimator.SetTrigger("Saute");
         // Same jump values as CapitalBoun uses (speed 1.35, delta 1, tangent 1.5), to the same
         // ground point used before phase 2.
@@ -166,7 +166,7 @@ public class CapitalBounGeneral : ConstructeurBoss
         // Phase 3 stops CapitalBoun.PriseDegatPhase2 from starting another cycle.
         Phase += 1;
         capitalBounComportement.ColliderBoun.enabled = false;
-        ProjectDreamGeneral.EffetSonore(0.3f, cri);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, cri);
         capitalBounAnimator.SetTrigger("FinCombat");
         // CoursVersLaMer and PlongeonFini are set by animation events in CapitalBoun.
         while (!capitalBounComportement.CoursVersLaMer)

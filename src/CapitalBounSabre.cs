@@ -54,7 +54,7 @@ public class CapitalBounSabre : MonoBehaviour
 
     public void ChargementElectrique()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, chargementElectrique);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, chargementElectrique);
     }
 
     #region Unity Specific

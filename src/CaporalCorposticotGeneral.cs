@@ -117,7 +117,7 @@ public class CaporalCorposticotGeneral : ConstructeurMiniBoss // Script principa
             yield return null;
         }
         // Le caporal corposticot saute vers le millieu de la zone
-        ProjectDreamGeneral.EffetSonore(0.3f, sautCaporalCorposticot); // On laisse sortir le son du saut du caporal corposticot
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, sautCaporalCorposticot); // On laisse sortir le son du saut du caporal corposticot
         // The jump is started without waiting, so engaging the fight and raising the wave to 1
         // happen while the caporal is still in the air.
         StartCoroutine(ProjectDreamGeneral.Saut(60f, new Vector3(87.5f, 37f, 0), caporalCorposticot));

@@ -75,7 +75,7 @@ public class Cercueil : MonoBehaviour
     public void SonOuverture()
     {
         // Son d'ouverture
-        ProjectDreamGeneral.EffetSonore(0.3f, ouvertureCercueil);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, ouvertureCercueil);
     }
 
     /// <summary>

@@ -98,7 +98,7 @@ public class DavyGeneral : ConstructeurMiniBoss
         }
 
         Vector3 positionSaut = new(-2,18.5f,0);
-        ProjectDreamGeneral.EffetSonore(0.3f,sautDavy);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE,sautDavy);
         StartCoroutine(ProjectDreamGeneral.Saut(30, positionSaut, davy));
         // Combat is engaged before the first-wave insects are flagged active; MoussTiqueDavy only
         // enables its behaviour when both hold and its wave matches vague.
@@ -134,7 +134,7 @@ public class DavyGeneral : ConstructeurMiniBoss
         }
 
         Vector3 positionSaut = new(davy.transform.position.x,18.5f,0);
-        ProjectDreamGeneral.EffetSonore(0.3f,sautDavy);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE,sautDavy);
         StartCoroutine(ProjectDreamGeneral.Saut(100, positionSaut,davy));
         yield return new WaitForSeconds(1.5f);
         ProjectDreamGeneral.NouvelleMusique(MusiqueApres,1);
@@ -155,7 +155,7 @@ public class DavyGeneral : ConstructeurMiniBoss
             yield return null;
         }
         grosseCaisse.GetComponentInChildren<ParticleSystem>().Play();
-        ProjectDreamGeneral.EffetSonore(0.3f,aterrisageCaisse);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE,aterrisageCaisse);
         yield return new WaitForSeconds(2f);
         // The blocker goes away only once the crate has landed and its effects have played.
         Destroy(bloqueur);
@@ -190,7 +190,7 @@ public class DavyGeneral : ConstructeurMiniBoss
         // runs.
         vague++;
         StartCoroutine(BlocageIndetermine());
-        ProjectDreamGeneral.EffetSonore(0.3f,sautDavy);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE,sautDavy);
 
         Vector3 positionSaut = positionDavy;
         StartCoroutine(ProjectDreamGeneral.Saut(90, positionSaut, davy));

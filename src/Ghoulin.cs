@@ -45,7 +45,7 @@ public class Ghoulin : ConstructeurEnnemi
     /// </summary>
     public void DetachementTete()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, atterrisageTeteEffetSonore);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, atterrisageTeteEffetSonore);
         Instantiate(atterrisageTete, tetePosition.position, Quaternion.identity);
         Instantiate(tete, tetePosition.position, Quaternion.identity);
     }
@@ -55,7 +55,7 @@ public class Ghoulin : ConstructeurEnnemi
     }
     public void EffetSonoreVaincu()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, effetSonoreVaincu);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effetSonoreVaincu);
     }
     void OnEnable()
     {

@@ -71,7 +71,7 @@ public class Hashel : ConstructeurEnnemi
             clampFrappe = true;
 
             //Joue l'effet sonore.
-            ProjectDreamGeneral.EffetSonore(0.3f, frappe);
+            ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, frappe);
             //Enclenche l'animation correspondante.
             Animator.SetBool("Blesse", true);
             //Augmente la vitesse de déplacement au prochain tour.
@@ -200,12 +200,12 @@ public class Hashel : ConstructeurEnnemi
     }
     public void ParticulesDisparition()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, effetParticules);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effetParticules);
         particulesDisparition.Play();
     }
     public void PartiticulesApparition()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, effetParticules);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effetParticules);
         particulesApparition.Play();
     }
 

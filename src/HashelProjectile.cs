@@ -86,7 +86,7 @@ public class HashelProjectile : MonoBehaviour
 
         // Jolie explosion + effet
         eclat1.Play();
-        ProjectDreamGeneral.EffetSonore(0.3f, sonBrisse);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, sonBrisse);
         Effet();
 
         // The sprite stays visible 0.2 s so the break shows before it hides; the object is
@@ -119,10 +119,10 @@ public class HashelProjectile : MonoBehaviour
                 gameObject.tag = "Piege2"; return;
             case 2:
                 // Son apparition
-                ProjectDreamGeneral.EffetSonore(0.3f, sonInstance);
+                ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, sonInstance);
                 Instantiate(ghoulin, transform.position, Quaternion.identity); return;
             case 3:
-                ProjectDreamGeneral.EffetSonore(0.3f, sonInstance);
+                ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, sonInstance);
                 Instantiate(nonoss, transform.position, Quaternion.identity); return;
         }
     }
@@ -132,7 +132,7 @@ public class HashelProjectile : MonoBehaviour
     #region Général
     public void ActiveDeplacement()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, sonLancer);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, sonLancer);
 
         // Détachement de l'objet
         transform.parent = null;

@@ -137,7 +137,7 @@ public class HordeNonossGeneral : ConstructeurMiniBoss
             nonossVague2Ombre[i].transform.position = rassemblementNonossVague2[i];
 
             // Effet sonore + saut sur leur position choisie + 'Atterissage' visuel
-            ProjectDreamGeneral.EffetSonore(0.3f, saut);
+            ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, saut);
             StartCoroutine(ProjectDreamGeneral.DeplacementDestination(40, rassemblementNonossVague2[i], nonossVague2[i].transform)); 
 
             // Members are handled one at a time: each jumps, lands, then finishes its dance before

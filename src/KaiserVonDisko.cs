@@ -263,7 +263,7 @@ public class KaiserVonDisko : MonoBehaviour
         colliderPrincipal.enabled = false;
         // The collider stays off during the jump and is only turned on again at the end of
         // SequencePrincipale.
-        ProjectDreamGeneral.EffetSonore(0.3f, saut);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, saut);
         //Monte sur la plateforme.
         StartCoroutine(ProjectDreamGeneral.DeplacementCourbe(transform, 1.25f, 0.9f, transform.position, positionPlateforme, 1.25f, false));
         //Attend avant d'enclencher la séquence principale.
@@ -276,7 +276,7 @@ public class KaiserVonDisko : MonoBehaviour
     }
     void Projectile()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, tirProjectile);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, tirProjectile);
         particulesProjectiles.Play();
         Instantiate(projectile, placementProjectile.position, Quaternion.identity);
     }
@@ -288,11 +288,11 @@ public class KaiserVonDisko : MonoBehaviour
     }
     public void JoueSonParticules()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, sonParticules);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, sonParticules);
     }
     public void JoueSonMagie()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, sonMagie);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, sonMagie);
     }
 
     //Fonctions Unity.

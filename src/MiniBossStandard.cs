@@ -33,8 +33,8 @@ public class MiniBossStandard : ConstructeurEnnemi
     {
         EffetFrappe();
 
-        ProjectDreamGeneral.EffetSonore(0.3f, frappe);
-        ProjectDreamGeneral.EffetSonore(0.5f, cri);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, frappe);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREINTERACTION, cri);
 
         Animator.SetBool("Blesse", true);
 

@@ -31,7 +31,7 @@ public class MoussTique : ConstructeurEnnemi
     public override IEnumerator EstVaincu()
     {
         ColliderPrincipal.enabled = false;
-        ProjectDreamGeneral.EffetSonore(0.5f,criFinal);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREINTERACTION,criFinal);
         gameObject.tag = "Untagged";
         Animator.SetBool("PriseDegat", true);
         Vaincu = true;

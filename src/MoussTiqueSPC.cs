@@ -26,7 +26,7 @@ public class MoussTiqueSPC : ConstructeurEnnemi
     {
         
         ColliderPrincipal.enabled = false;
-        ProjectDreamGeneral.EffetSonore(0.5f,criFinal);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREINTERACTION,criFinal);
         gameObject.tag = "Untagged";
         Animator.SetBool("PriseDegat", true);
         Vaincu = true;
@@ -50,7 +50,7 @@ public class MoussTiqueSPC : ConstructeurEnnemi
     }
     private void Destruction()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f,sonMurBrise);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE,sonMurBrise);
         Instantiate(murBrise,trouMural.transform.position,Quaternion.identity);
         trouMural.transform.parent = null;
         Destroy(gameObject);

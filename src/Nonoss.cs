@@ -71,7 +71,7 @@ public class Nonoss : ConstructeurEnnemi
     // Effets sonores
     public void EffetSonoreVaincu()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, effetSonoreVaincu);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effetSonoreVaincu);
     }
     #endregion
 

@@ -24,7 +24,7 @@ public class NonossBoss : MonoBehaviour
     public IEnumerator DevientActif()
     {
         //Effet sonore.
-        ProjectDreamGeneral.EffetSonore(0.3f, tournoie);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, tournoie);
         //Active l'animation 4.
         animator.SetFloat("PosesSpeciales", 0.4f);
         //Enclenche son comportement classique.
@@ -41,7 +41,7 @@ public class NonossBoss : MonoBehaviour
     }
     public void JoueEffervescance()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, effervescance);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effervescance);
     }
 
     //Animations.

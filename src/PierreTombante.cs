@@ -26,7 +26,7 @@ public class PierreTombante : MonoBehaviour
     #region Général
     IEnumerator Deroulement()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, chutePierre);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, chutePierre);
 
         // Booléen devenu logique par rapport au nom de la variable
         activeDeplacement = true;

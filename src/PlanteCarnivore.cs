@@ -169,14 +169,14 @@ public class PlanteCarnivore : MonoBehaviour
     private void Etirement()
     {
         // Effet sonore de début de l'étirement
-        ProjectDreamGeneral.EffetSonore(0.3f, audioEtirement);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, audioEtirement);
     }
 
     private void MorsureAudioParticules()
     {
         // Lance les particules au même moment que l'effet audio
         particulesMorsure.Play();
-        ProjectDreamGeneral.EffetSonore(0.3f, audioMorsure);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, audioMorsure);
     }
     #endregion
 

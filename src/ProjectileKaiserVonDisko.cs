@@ -36,7 +36,7 @@ public class ProjectileKaiserVonDisko : MonoBehaviour
         anim.Play("Projectile_Atterri");
         yield return new WaitForSeconds(0.1f);
         //Joue l'effet sonore.
-        ProjectDreamGeneral.EffetSonore(0.3f, sonAtterrissage);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, sonAtterrissage);
         //Attend la fin de l'animation.
         while (anim.isPlaying)
         {
