@@ -212,7 +212,7 @@ public class AdjudantKernel : MonoBehaviour
     }
     IEnumerator PriseDegatPhase1()
     {
-        instanceFrappe = instanceFrappe = Instantiate(effetFrappe, transform.position, Quaternion.identity);
+        instanceFrappe = Instantiate(effetFrappe, transform.position, Quaternion.identity);
 
         ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effetsSonores[0]);
 
@@ -247,7 +247,7 @@ public class AdjudantKernel : MonoBehaviour
     }
     IEnumerator PriseDegatPhase2()
     {
-        instanceFrappe = instanceFrappe = Instantiate(effetFrappe, transform.position, Quaternion.identity);
+        instanceFrappe = Instantiate(effetFrappe, transform.position, Quaternion.identity);
 
         deplacementsPhase2++;
 

@@ -211,7 +211,7 @@ public class CapitalBoun : MonoBehaviour
     /// <returns>IEnumerator</returns>
     IEnumerator PriseDegatPhase1()
     {
-        instanceFrappe = instanceFrappe = Instantiate(effetFrappe, transform.position, Quaternion.identity);
+        instanceFrappe = Instantiate(effetFrappe, transform.position, Quaternion.identity);
         // Every hit speeds phase 1 up: e.g. the 1.25 s wait becomes 1.0 s and the 5 s window 4.5
         // s, plus one extra jump. Enough hits can drive these to zero or below.
         attenteEntreChaqueSauts -= DELAISSAUTSOUSTRAIT;

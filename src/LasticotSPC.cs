@@ -25,7 +25,7 @@ public class LasticotSPC : ConstructeurEnnemi
         // -4; the field keeps the flipped value.
         if (alexPosition.y > valdingue.y)
         {
-            valdingueAngle = valdingueAngle -= (valdingueAngle * 2);
+            valdingueAngle -= (valdingueAngle * 2);
         }
         // Sends the enemy 5 units away from the player's side and 3 units up.
         if (alexPosition.x > valdingue.x)
