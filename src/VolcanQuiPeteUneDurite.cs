@@ -22,7 +22,7 @@ public class VolcanQuiPeteUneDurite : MonoBehaviour
 
     private IEnumerator Tremblement()
     {
-        Camera cameraPrincipale = Camera.main.GetComponent<Camera>();
+        Camera cameraPrincipale = Camera.main;
 
         // The zoom pulses between 5.9 and 6.0 at 1.5 units per second, about 0.07 s each way,
         // until Alex's hearts reach 0.
