@@ -17,16 +17,16 @@ public class PoulpatuneBiku : ConstructeurEnnemi
       float delaisDisparition, compteDisparition = 0;
       delaisDisparition = 0.5f;
 
-      Vector3 testAlex, valdingue;
+      Vector3 alexPosition, valdingue;
 
-      testAlex = ProjectDreamGeneral.TransformAlex().position;
+      alexPosition = ProjectDreamGeneral.TransformAlex().position;
       valdingue = new Vector3(transform.position.x, transform.position.y + 3, 0);
 
       // Usual minions fly 5 units away from Alex's side; the special one always goes right, plus 3
       // units up.
       if (!poulpatuneSpecial)
       {
-         if (testAlex.x > valdingue.x)
+         if (alexPosition.x > valdingue.x)
          {
             valdingue.x -= 5;
          }
