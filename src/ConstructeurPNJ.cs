@@ -50,7 +50,7 @@ public abstract class ConstructeurPNJ : MonoBehaviour
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
         // The delay lets the opening coroutine run before the dialogue starts.
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogue);
         yield return null;
     }

@@ -162,7 +162,7 @@ public class DaveDanceFloor : MonoBehaviour
         etape = Etape.Stanby;
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogueSecondMouvement);
 
         while (GestionDialogues.instance.RetourneLecture())
@@ -225,7 +225,7 @@ public class DaveDanceFloor : MonoBehaviour
         etape = Etape.Stanby;
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogueTrosiemeMouvement);
 
         while (GestionDialogues.instance.RetourneLecture())
@@ -362,7 +362,7 @@ public class DaveDanceFloor : MonoBehaviour
         etape = Etape.Stanby;
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogueSixiemeMouvement);
 
         while (GestionDialogues.instance.RetourneLecture())
@@ -480,7 +480,7 @@ public class DaveDanceFloor : MonoBehaviour
         ProjectDreamGeneral.EffetSonore(0.3f, applaudissements);
 
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(dialogueDebut);
 
         while (GestionDialogues.instance.RetourneLecture())

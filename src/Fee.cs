@@ -106,7 +106,7 @@ public class Fee : MonoBehaviour
             // Animation
             StartCoroutine(GestionDialogues.instance.Ouverture());
             // This 0.37 s delay lets the dialogue box open before the dialogue starts.
-            yield return new WaitForSeconds(0.370f);
+            yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
                 // Lance le dialogues
                 GestionDialogues.instance.DemarreDialogue(toutesFees[idFee]);
 

@@ -226,7 +226,7 @@ public class JoueurMineCart : MonoBehaviour {
 
         audioSource.Stop();
         StartCoroutine(GestionDialogues.instance.Ouverture());
-        yield return new WaitForSeconds(0.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         // First-time players get the explanation; players who finished before get the retry
         // dialogue.
         if (!ProjectDreamGeneral.GameManager().RetourneMondes.MontagneVerte().MineCartTermine) {

@@ -203,7 +203,7 @@ public class JoueurScaphandre : MonoBehaviour
         bibliotheque = GameObject.Find("Alex").GetComponent<PlayerBibliotheque>();
         StartCoroutine(GestionDialogues.instance.Ouverture());
 
-        yield return new WaitForSeconds(.37f);
+        yield return new WaitForSeconds(ProjectDreamDonnees.TEMPSOUVERTUREINTERFACE);
         GestionDialogues.instance.DemarreDialogue(explication);
 
         while (GestionDialogues.instance.RetourneLecture())
