@@ -103,19 +103,19 @@ public class Henke : ConstructeurPNJ
 
         switch (ProjectDreamGeneral.Alex().RetourneDirection)
         {
-            case 2:
+            case (int)Orientations.Devant:
                 ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, ProjectDreamGeneral.AnimatorAlex());
                 ProjectDreamGeneral.TransformAlex().position = positionBisou[0];
                 break;
-            case 4:
+            case (int)Orientations.Gauche:
                 ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, ProjectDreamGeneral.AnimatorAlex());
                 ProjectDreamGeneral.TransformAlex().position = positionBisou[1];
                 break;
-            case 6:
+            case (int)Orientations.Droite:
                 ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Droite, ProjectDreamGeneral.AnimatorAlex());
                 ProjectDreamGeneral.TransformAlex().position = positionBisou[2];
                 break;
-            case 8:
+            case (int)Orientations.Derriere:
                 ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, ProjectDreamGeneral.AnimatorAlex());
                 ProjectDreamGeneral.TransformAlex().position = positionBisou[3];
                 break;

@@ -103,19 +103,19 @@ public class JoueurScaphandre : MonoBehaviour
         // axis moves; diagonals keep the last value.
         if (horizontal > 0 && vertical == 0)
         {
-            direction = 6;
+            direction = (int)Orientations.Droite;
         }
         else if (horizontal < 0 && vertical == 0)
         {
-            direction = 4;
+            direction = (int)Orientations.Gauche;
         }
         else if (horizontal == 0 && vertical > 0)
         {
-            direction = 8;
+            direction = (int)Orientations.Derriere;
         }
         else if (horizontal == 0 && vertical < 0)
         {
-            direction = 2;
+            direction = (int)Orientations.Devant;
         }
     }
 
@@ -145,19 +145,19 @@ public class JoueurScaphandre : MonoBehaviour
     {
         switch (direction)
         {
-            case 8: interactionGauche.SetActive(false);
+            case (int)Orientations.Derriere: interactionGauche.SetActive(false);
                 interactionDroite.SetActive(false);
                 interactionHaut.SetActive(true);
                 interactionBas.SetActive(false); break;
-            case 2: interactionGauche.SetActive(false);
+            case (int)Orientations.Devant: interactionGauche.SetActive(false);
                 interactionDroite.SetActive(false);
                 interactionHaut.SetActive(false);
                 interactionBas.SetActive(true); break;
-            case 4: interactionGauche.SetActive(true);
+            case (int)Orientations.Gauche: interactionGauche.SetActive(true);
                 interactionDroite.SetActive(false);
                 interactionHaut.SetActive(false);
                 interactionBas.SetActive(false); break;
-            case 6: interactionGauche.SetActive(false);
+            case (int)Orientations.Droite: interactionGauche.SetActive(false);
                 interactionDroite.SetActive(true);
                 interactionHaut.SetActive(false);
                 interactionBas.SetActive(false); break;
