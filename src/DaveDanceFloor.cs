@@ -355,7 +355,7 @@ public class DaveDanceFloor : MonoBehaviour
         // Moment de préparation des 4 premiers nonoss pour le grande final.
         nonossRestantSautent = true;
 
-        ProjectDreamGeneral.EffetSonore(0.3f, sautNonoss);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, sautNonoss);
 
         yield return new WaitForSeconds(1f);
 

@@ -216,7 +216,7 @@ public class NonossDanseur : MonoBehaviour
         animator.SetFloat("PosesSpeciales", .5f);
         ProjectDreamGeneral.RegardSpriteCinematique(transform.position, desti, animator);
         if (!silencieux)
-            ProjectDreamGeneral.EffetSonore(.3f, saut);
+            ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, saut);
         StartCoroutine(ProjectDreamGeneral.DeplacementCourbe3D(transform, vitesseSaut, deplacementDelta, transform.position, desti, 1.5f));
 
         while (!ProjectDreamGeneral.DistanceCinematique(transform, desti, .1f))
@@ -240,7 +240,7 @@ public class NonossDanseur : MonoBehaviour
         animator.SetFloat("PosesSpeciales", .5f);
         ProjectDreamGeneral.RegardSpriteCinematique(transform.position, desti, animator);
         if (!silencieux)
-            ProjectDreamGeneral.EffetSonore(.3f, saut);
+            ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, saut);
         StartCoroutine(ProjectDreamGeneral.Saut(80f, desti, gameObject));
 
         while (!ProjectDreamGeneral.DistanceCinematique(transform, desti, .1f))
