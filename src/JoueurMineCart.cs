@@ -156,8 +156,7 @@ public class JoueurMineCart : MonoBehaviour {
     /// stack menus.
     /// </summary>
     private void MenuPause() {
-        GameObject menu = GameObject.Find("MenuPause");
-        if (!menu) {
+        if (!GameObject.Find("MenuPause")) {
             Instantiate(menuPause);
         }
     }

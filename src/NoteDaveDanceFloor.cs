@@ -127,16 +127,14 @@ public class NoteDaveDanceFloor : MonoBehaviour
                 }
                  break;
             case DaveDanceFloor.Etape.QuatriemeMouvement:
-                int nombre = daveDanceFloor.NombreNotesQuatriemeMouvement();
-                if (daveDanceFloor.NotesRamassees == nombre)
+                if (daveDanceFloor.NotesRamassees == daveDanceFloor.NombreNotesQuatriemeMouvement())
                 {
                     materialReservoir.SetFloat("_EmissiveBandes", 1f);
                 }
                 break;
 
             case DaveDanceFloor.Etape.CinquiemeMouvement:
-                nombre = daveDanceFloor.NombreNotesCinquiemeMouvement();
-                if (daveDanceFloor.NotesRamassees == nombre)
+                if (daveDanceFloor.NotesRamassees == daveDanceFloor.NombreNotesCinquiemeMouvement())
                 {
                     materialReservoir.SetFloat("_Emissive", 2f);
                 }
