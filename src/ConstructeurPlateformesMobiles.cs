@@ -81,8 +81,8 @@ public abstract class ConstructeurPlateformesMobiles : MonoBehaviour
                 // With vitesse 2 and fixedDeltaTime 0.02 the step is 0.04 units per physics step,
                 // so 2 units per second; a negative vitesse clamps oddly and the platform never
                 // arrives.
-                float direction = Mathf.Clamp(vitesse, 0, vitesse * Time.fixedDeltaTime);
-                gameObject.transform.position = Vector3.MoveTowards(gameObject.transform.position, prochaineDestination, direction);
+                float pas = Mathf.Clamp(vitesse, 0, vitesse * Time.fixedDeltaTime);
+                gameObject.transform.position = Vector3.MoveTowards(gameObject.transform.position, prochaineDestination, pas);
                 yield return new WaitForFixedUpdate();
             }
 
