@@ -923,7 +923,7 @@ public class ProjectDreamGeneral
     {
         // Field of view only affects a perspective camera; the gameplay variant works on
         // orthographicSize instead.
-        Camera cameraPrincipale = Camera.main.GetComponent<Camera>();
+        Camera cameraPrincipale = Camera.main;
         // Zooms in to 50 then back out to 60 at 200 degrees a second; a start below 50 skips the
         // first loop. The final assignment removes overshoot.
         while (cameraPrincipale.fieldOfView > 50f)
@@ -945,7 +945,7 @@ public class ProjectDreamGeneral
     /// </summary>
     public static IEnumerator CameraEnerveGameplay()
     {
-        Camera cameraPrincipale = Camera.main.GetComponent<Camera>();
+        Camera cameraPrincipale = Camera.main;
         // Orthographic counterpart: shrinks to 5 then grows back to 6 at 20 units a second, ending
         // exactly at 6.
         while (cameraPrincipale.orthographicSize > 5f)
