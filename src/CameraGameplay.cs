@@ -44,7 +44,7 @@ public class CameraGameplay : MonoBehaviour
     private void Start()
     {
         if (!autreCible) gameObjectCible = ProjectDreamGeneral.TransformAlex();
-        transform.position = gameObjectCible.transform.position;
+        transform.position = gameObjectCible.position;
     }
 
     private void LateUpdate()

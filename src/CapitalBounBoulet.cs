@@ -42,7 +42,7 @@ public class CapitalBounBoulet : MonoBehaviour
     public IEnumerator RetablissementPotence(GameObject potence)
     {
         Instantiate(effetExplosion, transform.position, Quaternion.identity);
-        potence.gameObject.tag = "PlayerBlow";
+        potence.tag = "PlayerBlow";
         colliderBoulet.enabled = false;
         yield return new WaitForSeconds(0.2f);
         // Tags reset after 0.2 s so the overlapping object only counts as a blow for a short time.

@@ -22,7 +22,7 @@ public class ChangeurLocal : MonoBehaviour
         // Alex is moved only after a 1 s close, so the jump is hidden; the fade reopens 1.25 s
         // later.
         yield return new WaitForSeconds(1);
-        ProjectDreamGeneral.TransformAlex().transform.position = target;
+        ProjectDreamGeneral.TransformAlex().position = target;
         ProjectDreamGeneral.CameraRecentrageAlex();
         ProjectDreamGeneral.RegardSpriteIdependant(direction, ProjectDreamGeneral.AnimatorAlex());
 

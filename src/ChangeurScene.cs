@@ -32,7 +32,7 @@ public class ChangeurScene : MonoBehaviour
         if (fonduBGS && audio.clip) StartCoroutine(ProjectDreamGeneral.FonduBGS(1.5f));
         ProjectDreamGeneral.FonduFermantForme();
         yield return new WaitForSeconds(2);
-        ProjectDreamGeneral.TransformAlex().transform.position = target;
+        ProjectDreamGeneral.TransformAlex().position = target;
         ProjectDreamGeneral.ChangementDeScene(scene, ProjectDreamGeneral.AnimatorAlex(), direction);
         yield return new WaitForSeconds(1.25f);
     }
@@ -50,7 +50,7 @@ public class ChangeurScene : MonoBehaviour
         yield return new WaitForSeconds(2);
         Instantiate(artworkMonde);
         while (GameObject.Find("AffichageArtwork")) yield return null;
-        ProjectDreamGeneral.TransformAlex().transform.position = target;
+        ProjectDreamGeneral.TransformAlex().position = target;
         ProjectDreamGeneral.ChangementDeScene(scene, ProjectDreamGeneral.AnimatorAlex(), direction);
         yield return new WaitForSeconds(1.25f);
     }

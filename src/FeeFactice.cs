@@ -26,7 +26,7 @@ public class FeeFactice : ConstructeurPNJ
         // The parent moves 15 units straight down, e.g. from y 20 to y 5, while the second line
         // plays.
         Vector3 destination = new Vector3(transform.position.x, transform.position.y - 15, 0);
-        StartCoroutine(ProjectDreamGeneral.DeplacementDestination(10, destination, transform.parent.transform));
+        StartCoroutine(ProjectDreamGeneral.DeplacementDestination(10, destination, transform.parent));
 
         StartCoroutine(ExecutionDialogue(dialogue[1], false));
         while (GestionDialogues.instance.RetourneLecture()) yield return null;

@@ -91,7 +91,6 @@ public class Intervale23Scene3Surplus : MonoBehaviour
 
         tempoAnimator = groupeDroite[2].GetComponent<Animator>();
         tempoAnimator.SetFloat("PosesSpeciales", 0.7f);
-        tempoAnimator.SetFloat("PosesSpeciales", 0.7f);
             
         tempoAnimator = groupeGauche[5].GetComponent<Animator>();
         tempoAnimator.SetFloat("PosesSpeciales", 0.4f);
@@ -276,13 +275,13 @@ public class Intervale23Scene3Surplus : MonoBehaviour
             if(tempo == 0)
             {
                 // groupeGaucheEnsemble needs at least six entries; index i pairs with i + 3.
-                groupeGaucheEnsemble[i].transform.position = new Vector3(0, 0, 22);
-                groupeGaucheEnsemble[i + 3].transform.position = new Vector3(0, 0, 0);
+                groupeGaucheEnsemble[i].position = new Vector3(0, 0, 22);
+                groupeGaucheEnsemble[i + 3].position = new Vector3(0, 0, 0);
             }
             else
             {
-                groupeGaucheEnsemble[i].transform.position = new Vector3(0, 0, 0);
-                groupeGaucheEnsemble[i + 3].transform.position = new Vector3(0, 0, 22);
+                groupeGaucheEnsemble[i].position = new Vector3(0, 0, 0);
+                groupeGaucheEnsemble[i + 3].position = new Vector3(0, 0, 22);
             }
         }
 

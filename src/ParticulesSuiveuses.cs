@@ -19,7 +19,7 @@ public class ParticulesSuiveuses : MonoBehaviour
                 if(GameObject.Find("CameraPrincipale"))
                 {
                     cameraDetectee = true;
-                    cameraPrincipale = GameObject.Find("CameraPrincipale").GetComponent<Transform>();
+                    cameraPrincipale = GameObject.Find("CameraPrincipale").transform;
                 }
             }
             else {   transform.position = new Vector3(cameraPrincipale.position.x, cameraPrincipale.position.y + 6f, 0); }
