@@ -197,7 +197,7 @@ public class ProjectDreamGeneral
 
         // Planar test (x, y only) with a 0.1 tolerance; a destination with a different z still
         // ends the loop once x and y match.
-        while (!Distance(gameObject.transform, destination, .1f))
+        while (!Distance(gameObject, destination, .1f))
         {
             // Evite le dépassement du joueur si la vitesse est trop élevée 
             float frame = Mathf.Clamp(velocite, 0f, velocite * Time.deltaTime);
@@ -241,7 +241,7 @@ public class ProjectDreamGeneral
             animator.SetBool("IsMove", true);
         }
         // Full 3D distance, so this coroutine only ends once z also matches within 0.1.
-        while (!DistanceCinematique(gameObject.transform, destination, .1f))
+        while (!DistanceCinematique(gameObject, destination, .1f))
         {
             // Evite le dépassement du joueur si la vitesse est trop élevée 
             float frame = Mathf.Clamp(velocite, 0f, velocite * Time.deltaTime);
