@@ -88,7 +88,7 @@ public abstract class ConstructeurBoss : MonoBehaviour
         TMP_Text[] listeTexte = affichageNomBoss.GetComponentsInChildren<TMP_Text>();
         // Every text in the display gets the same localized name, looked up in the "system" table
         // with nomBoss as the key.
-        foreach(TMP_Text tMP_Text in listeTexte ) { tMP_Text.text = LocalizationSettings.StringDatabase.GetLocalizedString("system", nomBoss); }
+        foreach(TMP_Text texte in listeTexte ) { texte.text = LocalizationSettings.StringDatabase.GetLocalizedString("system", nomBoss); }
         Animator animatorNomBoss = affichageNomBoss.GetComponent<Animator>();
 
         affichageNom = true;

@@ -14,12 +14,12 @@ public class EnnemiStandard : ConstructeurEnnemi
         float delaisDisparition = 0.5f;
         float compteDisparition = 0f;
 
-        Vector3 alex = ProjectDreamGeneral.TransformAlex().position;
+        Vector3 alexPosition = ProjectDreamGeneral.TransformAlex().position;
         Vector3 valdingue = new Vector3(transform.position.x, transform.position.y + 3, 0f);
 
         // The target is 3 units up and 5 units on the side away from Alex. When the X values are
         // equal it goes right.
-        if (alex.x > valdingue.x)
+        if (alexPosition.x > valdingue.x)
             valdingue.x -= 5f;
 
         else

@@ -127,10 +127,10 @@ public class HashelGeneral : ConstructeurMiniBoss
     {
         if (FeeGagnee != null)
         {
-            int fee = FeeGagnee.GetComponent<Fee>().RetourneID;
+            int idFee = FeeGagnee.GetComponent<Fee>().RetourneID;
 
             // If the fairy has not been recorded as collected, it is put back at its spawn point.
-            if(!ProjectDreamGeneral.GameManager().RetourneMondes.ManoirDeBlacktruve().VerificationFee(fee))
+            if(!ProjectDreamGeneral.GameManager().RetourneMondes.ManoirDeBlacktruve().VerificationFee(idFee))
             {
                 //Fée déplacée à sa position de spawn.
                 FeeGagnee.transform.position = PositionFee;

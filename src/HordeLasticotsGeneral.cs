@@ -254,9 +254,9 @@ public class HordeLasticotsGeneral : ConstructeurMiniBoss // Script principale d
 
         if (FeeGagnee != null) // On vérifie que la fée est bien obtenu, si non on replace sa position à sa bonne position
         {
-            int memoire = FeeGagnee.GetComponent<Fee>().RetourneID;
+            int idFee = FeeGagnee.GetComponent<Fee>().RetourneID;
 
-            if (!ProjectDreamGeneral.GameManager().RetourneMondes.MontagneVerte().VerificationFee(memoire))
+            if (!ProjectDreamGeneral.GameManager().RetourneMondes.MontagneVerte().VerificationFee(idFee))
             {
                 FeeGagnee.transform.position = PositionFee;
             }

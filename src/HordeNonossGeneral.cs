@@ -180,8 +180,8 @@ public class HordeNonossGeneral : ConstructeurMiniBoss
         // Vérification si aucune cloche déjà à l'endroit prévu
         if (FeeGagnee != null)
         {
-            int fee = FeeGagnee.GetComponent<Fee>().RetourneID;
-            if (ProjectDreamGeneral.GameManager().RetourneMondes.ManoirDeBlacktruve().VerificationFee(fee) == false)
+            int idFee = FeeGagnee.GetComponent<Fee>().RetourneID;
+            if (ProjectDreamGeneral.GameManager().RetourneMondes.ManoirDeBlacktruve().VerificationFee(idFee) == false)
             {
                 FeeGagnee.transform.position = PositionFee;
             }
