@@ -292,7 +292,7 @@ public class CinematiqueMort : MonoBehaviour
     {
         // Keeps the hit on Alex to a single trigger, since x stays at or below 3.5 for the rest of
         // the loop.
-        bool alexTouche = false;
+        bool clamp = false;
         yield return new WaitForSeconds(2.5f);
         wamobileAnimator.SetBool("IsMove", true);
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Gauche, wamobileAnimator);
@@ -304,9 +304,9 @@ public class CinematiqueMort : MonoBehaviour
                 new Vector3(-26.4f, 1.65f, 0),
                 30 * Time.deltaTime
             );
-            if (wamobile.transform.localPosition.x <= 3.5f && !alexTouche)
+            if (wamobile.transform.localPosition.x <= 3.5f && !clamp)
             {
-                alexTouche = true;
+                clamp = true;
                 alexAudioSource.Stop();
                 alexAudioSource.clip = effetsSonores[1];
                 alexAudioSource.Play();
