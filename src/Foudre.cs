@@ -25,12 +25,12 @@ public class Foudre : MonoBehaviour
     // Par via les événements de l'animation
     public void FoudreTombe()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, foudreTombe);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, foudreTombe);
     }
 
     public void FoudreImpact()
     {
-        ProjectDreamGeneral.EffetSonore(0.3f, foudreImpact);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, foudreImpact);
     }
     #endregion
 
