@@ -23,12 +23,12 @@ public class Hashel : ConstructeurEnnemi
     [SerializeField] GameObject potion;
     GameObject potionInstanciee;
     [SerializeField] ParticleSystem particulesDisparition;
+    [SerializeField] ParticleSystem particulesApparition;
+
     /// <summary>
     /// Spots used for teleporting; the indices 0 to 3 come from Random.Range(0, 4), so the array
     /// must keep exactly four entries.
     /// </summary>
-    [SerializeField] ParticleSystem particulesApparition;
-
     Vector3[] positionAlea = new Vector3[]
     {
         new Vector3 (-32f, 56.5f, 0f),
