@@ -25,7 +25,7 @@ public class Fee : MonoBehaviour
     [SerializeField] GameObject ombre;
 
     // COMPOSANT
-    private Collider2D collision;
+    private Collider2D colliderFee;
     private Animator animator;
     private Light2D eclatFee;
     private TrailRenderer trail;
@@ -88,7 +88,7 @@ public class Fee : MonoBehaviour
 
         ombre.SetActive(false);
         // The collider is turned off so the same fairy cannot be counted again while it rises.
-        collision.enabled = false;
+        colliderFee.enabled = false;
 
         while (transform.position.y < positionFinale.y)
         {
@@ -164,7 +164,7 @@ public class Fee : MonoBehaviour
         }
 
         trail = GetComponentInChildren<TrailRenderer>(true);
-        collision = GetComponent<Collider2D>();
+        colliderFee = GetComponent<Collider2D>();
         eclatFee = GetComponentInChildren<Light2D>();
         eclatFee.color = couleurLight[idFee];
 
