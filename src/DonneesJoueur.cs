@@ -534,13 +534,12 @@ public class PreferencesSysteme
     
     public void ChargementPreference()
     {
-        // Despite its name this is the full file path, and it must match the one
-        // SauvegardePreferences writes.
-        string dossierSauvegarde = Application.persistentDataPath + "/Saves/PreferencesSysteme.json";
+        // It must match the path SauvegardePreferences writes.
+        string cheminPreferences = Application.persistentDataPath + "/Saves/PreferencesSysteme.json";
 
-        if (File.Exists(dossierSauvegarde))
+        if (File.Exists(cheminPreferences))
         {
-            string donnees = File.ReadAllText(dossierSauvegarde);
+            string donnees = File.ReadAllText(cheminPreferences);
 
             // Replaces the manager's instance with a new object instead of filling this one, so
             // any reference to the old instance keeps its stale values.

@@ -215,20 +215,19 @@ public class IntroScene1 : ConstructeurCinematique
         // up.
         destinationTempo = new Vector3(0f, 120, 120);
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(35, destinationTempo, Acteur(13).transform));
-        // Hides the trou field inside this method; it makes the hole, sound and particles trigger
-        // only once.
-        bool trou = false;
+        // Makes the hole, sound and particles trigger only once.
+        bool trouFait = false;
         while(ProjectDreamGeneral.DistanceCinematique(Acteur(13).transform, destinationTempo, 0.1f) == false)
         {
             // The hole triggers when actor 13 comes within 1 unit of the hole sprite, as it passes
             // through the roof.
             if(ProjectDreamGeneral.DistanceCinematique(Acteur(13).transform, spriteTrou.transform, 1) == true
-            && trou == false)
+            && trouFait == false)
             {
                 spriteTrou.sprite = trouApparence;
                 ProjectDreamGeneral.EffetSonore(0.35f, effetSonore[0]);
                 cassureToit.Play();
-                trou = true;
+                trouFait = true;
             }
             yield return new WaitForSeconds(Time.deltaTime);
         }
