@@ -123,7 +123,7 @@ public abstract class ConstructeurEnnemi : MonoBehaviour
 
             ProjectDreamGeneral.RegardSprite(transform.position, destination, animator);
 
-            // Alex is only chased while his state is enMarche; in any other state the enemy heads
+            // Alex is only chased while his state is Normal; in any other state the enemy heads
             // home.
             if(poursuite && ProjectDreamGeneral.Alex().RetourneEtat == PlayerBehavior.Etat.Normal)
             {
@@ -142,7 +142,7 @@ public abstract class ConstructeurEnnemi : MonoBehaviour
             StartCoroutine(EstVaincu());
         }
 
-        // Once Alex leaves the enMarche state the script disables itself and stays off until
+        // Once Alex leaves the Normal state the script disables itself and stays off until
         // something re-enables it; FixedUpdate stops with it.
         if(ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal)
         {

@@ -85,7 +85,7 @@ public class LasticotSPC : ConstructeurEnnemi
             valdingueLance = true;
             StartCoroutine(EstVaincu());
         }
-        // Stops updating whenever the player leaves the DEFAULT state; nothing shown re-enables
+        // Stops updating whenever the player leaves the Normal state; nothing shown re-enables
         // it.
         if (ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal)
         {

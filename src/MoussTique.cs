@@ -161,7 +161,7 @@ public class MoussTique : ConstructeurEnnemi
             }
             
         }
-        // Stops this enemy for good as soon as the player leaves the None state.
+        // Stops this enemy for good as soon as the player leaves the Normal state.
         if (ProjectDreamGeneral.Alex().RetourneEtat != PlayerBehavior.Etat.Normal) { enabled = false; }
     }
 }

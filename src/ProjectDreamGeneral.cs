@@ -596,7 +596,7 @@ public class ProjectDreamGeneral
     /// </summary>
     /// <param name="jingle">Le jingle choisi</param>
     /// <param name="repriseFondue">Reprise en fondu ou non</param>
-    /// <param name="musiqueNouvelle">La musique qui suivra le jingle</param>
+    /// <param name="nouvelleMusique">La musique qui suivra le jingle</param>
     public static void Jingle(AudioClip jingle, bool repriseFondue, AudioClip nouvelleMusique)
     {
         if (!jingleEnCours)
