@@ -20,7 +20,7 @@ public class CanonsRegiment : MonoBehaviour
     /// </summary>
     private int nombreObus;
 
-    //PosSpawn
+    //positionSpawn
     Vector3[] positionSpawn = new Vector3[3] { new Vector3(-1.75f, 66f, 0f),
                                                new Vector3(-0.5f, 66f, 0f),
                                                new Vector3(0.75f, 66f, 0f) };

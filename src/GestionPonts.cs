@@ -144,8 +144,7 @@ public class GestionPonts : MonoBehaviour
         ProjectDreamGeneral.EffetSonore(0.3f, apparitionPont);
         while (pont.TransformApparence.localScale.x < pont.TailleX)
         {
-            Vector3 vecteur = new Vector3(pont.Apparence.transform.localScale.x + Time.deltaTime * 2, pont.Apparence.transform.localScale.y, 0);
-            pont.Apparence.transform.localScale = vecteur;
+            pont.Apparence.transform.localScale = new Vector3(pont.Apparence.transform.localScale.x + Time.deltaTime * 2, pont.Apparence.transform.localScale.y, 0);
             yield return new WaitForSeconds(Time.deltaTime);
         }
     }

@@ -171,8 +171,7 @@ public class JoueurScaphandre : MonoBehaviour
 
     void AffichageCoffre()
     {
-        string value = ProjectDreamGeneral.GameManager().RetourneMondes.ArchipelPacifique().TresorsRecuperes.ToString();
-        coffreHUD.text = value + "/5";
+        coffreHUD.text = ProjectDreamGeneral.GameManager().RetourneMondes.ArchipelPacifique().TresorsRecuperes.ToString() + "/5";
         // Five chests is the goal shown as "/5"; the count turns to the goal colour once it is
         // reached.
         if (ProjectDreamGeneral.GameManager().RetourneMondes.ArchipelPacifique().TresorsRecuperes == 5)

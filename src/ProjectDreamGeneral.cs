@@ -299,14 +299,14 @@ public class ProjectDreamGeneral
     /// <summary>
     /// Calcul la position d'opposition d'un ennemi dans le but de fuir
     /// </summary>
-    /// <param name="gameObject">La position du gameObject actuel</param>
+    /// <param name="position">La position du gameObject actuel</param>
     /// <param name="aFuir">La position du gameObject auquel on veut fuir</param>
-    public static Vector3 CalculPositionOpposee(Vector3 gameObject, Vector3 aFuir)
+    public static Vector3 CalculPositionOpposee(Vector3 position, Vector3 aFuir)
     {
         // Lands 40 units past the threat on each axis, away from the object; equal coordinates
         // count as the greater side, giving +40. Z is always reset to 0.
         float posX, posY;
-        if (gameObject.x < aFuir.x)
+        if (position.x < aFuir.x)
         {
             posX = aFuir.x - 40;
         }
@@ -315,7 +315,7 @@ public class ProjectDreamGeneral
             posX = aFuir.x + 40;
         }
 
-        if (gameObject.y < aFuir.y)
+        if (position.y < aFuir.y)
         {
             posY = aFuir.y - 40;
         } else

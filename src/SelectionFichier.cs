@@ -113,9 +113,8 @@ public class SelectionFichier : MonoBehaviour
         // its time is left out of the total.
         int totalTemps = mondes.TempsHub + mondes.MontagneVerte().TempsMonde + mondes.ArchipelPacifique().TempsMonde + mondes.ManoirDeBlacktruve().TempsMonde + mondes.DesertToupouri().TempsMonde + mondes.AlpesBlanches().TempsMonde + mondes.BoisPome().TempsMonde + mondes.CustinesToysFactor().TempsMonde + mondes.ParkisLand().TempsMonde;
         int secondes = totalTemps % 60;
-        int minutes = totalTemps / 60;
         int heures = 0;
-        int minutesTempo = minutes;
+        int minutesTempo = totalTemps / 60;
         // Yields once per hour counted, so the text appears a few frames after the details panel
         // opens.
         while (minutesTempo >= 60)
