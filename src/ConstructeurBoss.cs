@@ -107,7 +107,6 @@ public abstract class ConstructeurBoss : MonoBehaviour
         #region CONFIGURATION
         // The previous camera target is saved so it can be restored after the key has landed.
         Transform memoirePrecedenteCible = ProjectDreamGeneral.CameraCibleActuelle();
-        Cle cleScript = cleGagnee.GetComponent<Cle>();
         Animator animatorCle = cleGagnee.GetComponent<Animator>();
 
         cleGagnee.transform.position = positionClePremierPlacement;
