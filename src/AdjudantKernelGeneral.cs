@@ -74,7 +74,7 @@ public class AdjudantKernelGeneral : ConstructeurBoss
 
     public override IEnumerator Rencontre()
     {
-        // Turns the player sprite with facing code 8 before the camera pans away to the caporal.
+        // Turns the player sprite to face Derriere before the camera pans away to the caporal.
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, ProjectDreamGeneral.AnimatorAlex());
         ProjectDreamGeneral.CameraChangerCible(ProjectDreamGeneral.CameraMemoireVitesse(), caporalCorposticot.transform);
         // Waits until the camera is within 0.1 of the caporal before restoring the camera speed

@@ -198,7 +198,7 @@ public class Biku : ConstructeurEnnemi
    // Déplacement à chaque opportunité
    public override void Deplacement()
    {
-      // Moves only while Alex is in the walking state and no animation has set clamp.
+      // Moves only while Alex is in the Normal state and no animation has set clamp.
       if (!clamp && ProjectDreamGeneral.Alex().RetourneEtat == PlayerBehavior.Etat.Normal)
       {
          // Se déplace au sol lorsqu'il t'attaque

@@ -3,7 +3,7 @@ using UnityEngine.Tilemaps;
 using System.Collections;
 
 /// <summary>
-/// Base enemy: chases Alex while he is within tolerenceDetection and walking, otherwise returns to
+/// Base enemy: chases Alex while he is within tolerenceDetection and in the Normal state, otherwise returns to
 /// PositionParDefaut; subclasses do the movement in Deplacement, called every physics step.
 /// </summary>
 public abstract class ConstructeurEnnemi : MonoBehaviour

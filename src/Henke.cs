@@ -19,7 +19,7 @@ public class Henke : ConstructeurPNJ
     private bool remetLeCouvert;
     private Vector3 positionFee = new Vector3(-2.5f, 2.5f, 0);
     /// <summary>
-    /// Player spots for the kiss, indexed by facing direction 2, 4, 6, 8 in that order.
+    /// Player spots for the kiss, indexed by facing direction Devant, Gauche, Droite, Derriere in that order.
     /// </summary>
     private Vector3[] positionBisou = new Vector3[] { new Vector3(0.6f, 5.7f, 0), new Vector3(1, 5.2f, 0), new Vector3(0.24f, 5.2f, 0), new Vector3(0.6f, 4.7f, 0) };
     [SerializeField] private GameObject fee;

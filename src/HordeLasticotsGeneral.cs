@@ -145,7 +145,7 @@ public class HordeLasticotsGeneral : ConstructeurMiniBoss // Script principale d
 
         ProjectDreamGeneral.RegardSprite(beezbiLibere.transform.position, ProjectDreamGeneral.TransformAlex().position, beezbiLibere.GetComponent<Animator>());
         // One frame is waited so the facing set from RegardSprite takes effect before it is
-        // overridden by pose 8.
+        // overridden by Derriere.
         yield return new WaitForSeconds(Time.deltaTime);
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Derriere, beezbiLibere.GetComponent<Animator>());
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, ProjectDreamGeneral.AnimatorAlex());

@@ -211,8 +211,7 @@ public class Intervale12Scene2 : ConstructeurCinematique
         groupeActeur[1].SetActive(true);
 
         AnimatorActeur(1).SetFloat("PosesSpeciales", 0);
-        // Actors 2 to 17 are the extras and are set to face direction 8; actor 1 faces direction
-        // 2.
+        // Actors 2 to 17 are the extras and are set to face Derriere; actor 1 faces Devant.
         ProjectDreamGeneral.RegardSpriteIdependant((int)Orientations.Devant, AnimatorActeur(1));
 
         for (int i = 2; i < 18; i++)

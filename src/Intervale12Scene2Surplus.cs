@@ -27,7 +27,7 @@ public class Intervale12Scene2Surplus : MonoBehaviour
 
     public IEnumerator ReplacementOrigine()
     {
-        // Home is the position recorded in Start; the extra turns to face direction 8 once it gets
+        // Home is the position recorded in Start; the extra turns to face Derriere once it gets
         // there.
         StartCoroutine(ProjectDreamGeneral.DeplacementCinematique(6.5f, positionOrigine, transform));
 

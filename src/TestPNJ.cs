@@ -43,7 +43,7 @@ public class TestPNJ : ConstructeurPNJ
         }
 
         // Only result 1 takes the first branch, which also starts a 10-second timer. Any other
-        // result takes the second branch and turns the character to direction 2.
+        // result takes the second branch and turns the character to Devant.
         if (Choix.instance.RetourneResultat() == 1)
         {
             StartCoroutine(ExecutionDialogue(dialogueReponse1, true));
