@@ -19,7 +19,7 @@ public class Remonter : ConstructeurPNJ
 
     Vector3 targetAlex = new Vector3(43.5f, 7f, 0f);
 
-    string sceneFondsMarins = "ArchipelPacifiqueMaisons";
+    string sceneMaisons = "ArchipelPacifiqueMaisons";
 
     IEnumerator DialogueRemonter()
     {
@@ -45,7 +45,7 @@ public class Remonter : ConstructeurPNJ
             ProjectDreamGeneral.FonduFermantForme();
             yield return new WaitForSeconds(2f);
             ProjectDreamGeneral.TransformAlex().position = targetAlex;
-            ProjectDreamGeneral.ChangementDeScene(this.sceneFondsMarins, ProjectDreamGeneral.AnimatorAlex(), (int)Orientations.Derriere);
+            ProjectDreamGeneral.ChangementDeScene(this.sceneMaisons, ProjectDreamGeneral.AnimatorAlex(), (int)Orientations.Derriere);
         }
 
     }
