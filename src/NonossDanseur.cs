@@ -286,13 +286,13 @@ public class NonossDanseur : MonoBehaviour
     public void JoueTournoie()
     {
         if (!silencieux)
-            ProjectDreamGeneral.EffetSonore(.3f, tournoie);
+            ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, tournoie);
     }
 
     public void JoueEffervescense()
     {
         if(!silencieux)
-        ProjectDreamGeneral.EffetSonore(.3f, effervescense);
+        ProjectDreamGeneral.EffetSonore(ProjectDreamDonnees.SONOREFRAPPE, effervescense);
     }
 
     void Start()

@@ -831,7 +831,7 @@ public class ProjectDreamGeneral
     }
 
     /// <summary>
-    /// /// Retourne la cible principale de la caméra principale
+    /// Retourne la cible principale de la caméra principale
     /// </summary>
     public static Transform CameraCibleActuelle()
     {
